@@ -1,0 +1,7 @@
+/// <summary>
+/// None is the first member, so it is the default (0) value.
+/// </summary>
+public enum MentorStatType
+{
+    None, BonusXp, BonusGold, BonusGems
+}
