@@ -294,9 +294,10 @@ public class PackOpening : MonoBehaviour
             // A new card prefab is instantiated under CardTransform for each card slot.
             var cardPrefab = Instantiate(card.Prefab, CardTransform, false);
             FrontImage.enabled = false;
+            PowerupFront.SetActive(false);
             PowerupBack.SetActive(false);
             CardBackground.enabled = true;
-            cardPrefab.SetCard(card, false, lAFM: CardPrefab.LookAndFeelMode.ShowOwned);
+            cardPrefab.SetCard(card, false, mode: CardPrefab.LookAndFeelMode.ShowOwned);
             CardBottomText.gameObject.SetActive(false);
             CardCountLayout.SetActive(true);
             CardCountText.text = "x" + cardSlot.Count;

@@ -44,8 +44,8 @@ public class TextFadeIn : MonoBehaviour
 
             var breakCount = m_counter + 2;
 
-            // The || keeps this loop going until the last word, so onComplete runs once.
-            while (m_counter < breakCount || m_counter < m_wordArray.Length)
+            // Runs to the last word, so onComplete runs once; a one-word text stops after its word.
+            while (m_counter < m_wordArray.Length)
             {
                 if (m_colorFloat < 1)
                 {

@@ -439,11 +439,11 @@ namespace Scripts
         }
 
         /// <summary>
-        /// Only Hidden and Number badge types change the display; any other type is ignored.
+        /// Only None (hidden) and Number change the display; any other badge type is ignored.
         /// </summary>
         private void AchievementBadge(BadgeData badgeData)
         {
-            if (badgeData.Type == BadgeType.Hidden)
+            if (badgeData.Type == BadgeType.None)
             {
                 AchievementsHex.SetActive(false);
                 AchievementsBcgImage.sprite = AchievementsHexNoClaim;

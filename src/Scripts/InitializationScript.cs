@@ -29,6 +29,7 @@ namespace Scripts
                     Instantiate(GoogleAnalyticsPrefab);
 
                 DOTween.Init();
+                Game.Services.Services.Current.GameManager.OnGameDataLoaded(GameData);
             }
         }
     }

@@ -46,7 +46,7 @@ namespace Scripts
             // Only an enabled transition animates. Otherwise the root simply appears.
             if (SceneRoot.GetComponent<SmoothScreenTransition>() != null && SceneRoot.GetComponent<SmoothScreenTransition>().enabled)
             {
-                SceneRoot.GetComponent<SmoothScreenTransition>().StartTransition(transitionIn: true, shouldDisableAfter: true, null);
+                SceneRoot.GetComponent<SmoothScreenTransition>().StartTransition(moveToTheRight: true, showBackground: true, null);
                 SceneRoot.GetComponent<SmoothScreenTransition>().MoveToRight();
             }
         }
@@ -60,7 +60,7 @@ namespace Scripts
                 {
                     // The root stays active until the slide-out finishes, and the callback then
                     // hides it. Disabling it before the tween ends would cut the animation off.
-                    SceneRoot.GetComponent<SmoothScreenTransition>().StartTransition(transitionIn: true, shouldDisableAfter: false, delegate
+                    SceneRoot.GetComponent<SmoothScreenTransition>().StartTransition(moveToTheRight: true, showBackground: false, delegate
                     {
                         SceneRoot.SetActive(false);
                     });

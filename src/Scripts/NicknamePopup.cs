@@ -27,7 +27,8 @@ namespace Scripts {
 
         private const float CHECK_NICKNAME_DELAY = 0.3f;
 
-        IEnumerator timer;
+        // The pending check's coroutine; stopping it is what cancels the check.
+        Coroutine timer;
         Action lastAction;
 
         readonly Game.Model.GameModel gameModel = Services.Current.GameModel;
@@ -91,7 +92,7 @@ namespace Scripts {
                     StopCoroutine(timer);
                 }
 
-                StartCoroutine(ExecuteWithDelay(CHECK_NICKNAME_DELAY,
+                timer = StartCoroutine(ExecuteWithDelay(CHECK_NICKNAME_DELAY,
                     () => {
                         SetErrorMessage(LocalizedString.SCREEN_NICKNAME_INVALID_NAME.Get());
                     }));
@@ -115,7 +116,7 @@ namespace Scripts {
                 OkButton.interactable = true;
             }
             else {
-                StartCoroutine(ExecuteWithDelay(CHECK_NICKNAME_DELAY,
+                timer = StartCoroutine(ExecuteWithDelay(CHECK_NICKNAME_DELAY,
                     () => {
                         gameManager.CheckNickname(nicknameCandidate, HandleResponse);
                     }));
@@ -233,8 +234,8 @@ namespace Scripts {
         }
         
         /// <summary>
-        /// Debounce: each new call stops the pending wait, so only the action from the last call
-        /// within the delay runs.
+        /// Debounce: each new call stops the pending coroutine (the one in timer, which the caller
+        /// then replaces by this one), so only the action from the last call within the delay runs.
         /// </summary>
         IEnumerator ExecuteWithDelay(float delay, Action action) {
             if (timer != null) {
@@ -243,8 +244,7 @@ namespace Scripts {
             
             lastAction = action;
             // Real-time wait, so it still elapses when the game's time scale is zero.
-            timer = new WaitForSecondsRealtime(delay);
-            yield return timer;
+            yield return new WaitForSecondsRealtime(delay);
             timer = null;
             
             // The action is cleared before it runs so it can only run once.

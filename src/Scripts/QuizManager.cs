@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Commons.Unity.Logging;
 using DG.Tweening;
 using Game.Localization;
+using Game.Model;
 using Game.Model.Client;
 using Game.Model.Shared;
 using Game.Protocol.Inbound;
@@ -220,7 +221,9 @@ namespace Scripts {
             OpponentFreezeEffectOverlay.gameObject.SetActive(true);
             OpponentBlackoutEffectOverlay.gameObject.SetActive(true);
             OpponentRushEffectOverlay.gameObject.SetActive(true);
-            QuizProgressBar.Init(totalRounds);
+            // A reconnect mid-match (RestartGame, after a GAME) comes back here: the rounds shown
+            // so far and the scores tracked (which the next ANSW is compared with) are kept.
+            if (!gameMessageReceived) QuizProgressBar.Init(totalRounds);
 
             foreach (var answerButton in answerButtons) answerButton.OnAnswerClicked = OnAnswerClicked;
 
@@ -240,13 +243,13 @@ namespace Scripts {
                     powerupButtonMap.Add(powerup.Data.Id, powerupButtons[i]);
                     powerupButtons[i].OnClickCallback = OnPowerupClicked;
                     powerupButtons[i].SetPowerup(powerup);
-                    powerupButtons[i].ChangeState(powerup.Unlocked ? PowerupButton.State.Normal : PowerupButton.State.NotUnlocked);
+                    powerupButtons[i].ChangeState(powerup.Unlocked ? PowerupButton.State.Normal : PowerupButton.State.Locked);
                 } else {
                     powerupButtons[i].ChangeState(PowerupButton.State.Locked);
                 }
             }
 
-            gameAnalytics = new GameAnalytics();
+            if (!gameMessageReceived) gameAnalytics = new GameAnalytics();
 
             if (TutorialGame != null) {
                 if (tutorial.Step == 0 || tutorial.Step == 1) {
@@ -838,14 +841,14 @@ namespace Scripts {
                         // another round, are ignored.
                         if (!canAnswer || round != attackMessage.Round) break;
 
-                        // Any outcome other than Unsuccesful uses up the shield. The attack still
-                        // takes effect on Unsuccesful and on Duplicate.
-                        if (attackMessage.Outcome != DefenseType.Unsuccesful) {
+                        // Any outcome but None (the defence failed) uses up the shield. The attack still
+                        // takes effect on None and on Duplicate.
+                        if (attackMessage.Outcome != DefenseType.None) {
                             PlayerShield.gameObject.SetActive(false);
                             PowerupButton2.ChangeState(PowerupButton.State.Waiting);
                         }
 
-                        var hasEffect = attackMessage.Outcome == DefenseType.Unsuccesful || attackMessage.Outcome == DefenseType.Duplicate;
+                        var hasEffect = attackMessage.Outcome == DefenseType.None || attackMessage.Outcome == DefenseType.Duplicate;
 
                         if (hasEffect) {
                             switch (attackMessage.PowerupId) {
@@ -957,7 +960,7 @@ namespace Scripts {
 
                     if (freezeMessage.Success) {
                         OpponentFreezeEffectOverlay.StartFreeze();
-                        if(freezeMessage.Outcome == DefenseType.Unsuccesful) soundManager.PlaySFX(this.gameSounds.AttackFreeze, 0f, 0.3f);
+                        if(freezeMessage.Outcome == DefenseType.None) soundManager.PlaySFX(this.gameSounds.AttackFreeze, 0f, 0.3f);
                     }
 
                     UpdateAttackPowerupButton(PowerupId.AttackFreeze, freezeMessage, 3);
@@ -967,7 +970,7 @@ namespace Scripts {
 
                     if (blackoutMessage.Success) {
                         OpponentBlackoutEffectOverlay.StartBlackout();
-                        if(blackoutMessage.Outcome == DefenseType.Unsuccesful) soundManager.PlaySFX(this.gameSounds.AttackBlackout, 0f, 0.3f);
+                        if(blackoutMessage.Outcome == DefenseType.None) soundManager.PlaySFX(this.gameSounds.AttackBlackout, 0f, 0.3f);
                     }
 
                     UpdateAttackPowerupButton(PowerupId.AttackBlackout, blackoutMessage, 3);

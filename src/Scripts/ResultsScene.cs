@@ -7,7 +7,6 @@ using Game.Model;
 using Game.Model.Client;
 using Game.Model.Shared;
 using Game.Services;
-using Game.Services.SceneLoading;
 using Scripts.Tutorial;
 using Scripts.UI;
 using UnityEngine;
@@ -82,7 +81,7 @@ namespace Scripts {
                             // Competitions, so the "CompetitionQuiz" routing applies only once.
                             Game.Services.SceneManager.ScenesFlag = string.Empty;
                             soundManager.PlaySFX(gameSounds.LeagueUp);
-                            Services.Current.SceneManager.ChangeScene(Scene.Leagues, Scene.Home, init: false);
+                            Services.Current.SceneManager.ChangeScene(Scene.Leagues, Scene.Home, reload: false);
                         }
                         else if (Game.Services.SceneManager.ScenesFlag.Equals("CompetitionQuiz"))
                         {
@@ -105,7 +104,7 @@ namespace Scripts {
                     }
 
                     Game.Services.SceneManager.ScenesFlag = string.Empty;
-                    Services.Current.SceneManager.ChangeScene(Scene.Leagues, Scene.Home, init: false);                    
+                    Services.Current.SceneManager.ChangeScene(Scene.Leagues, Scene.Home, reload: false);                    
                 }
                 else
                 {
@@ -213,7 +212,7 @@ namespace Scripts {
                     }
                     XpAmount.text = "+" + xpGained;
                     XpLayout.SetActive(true);
-                    if (results.Pack == GameIcon.None) {
+                    if (results.Pack == PackType.Empty) {
                         AllFullSlot.SetActive(true);
                     }
                     else {

@@ -14,7 +14,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Assert = UnityEngine.Assertions.Assert;
 using Random = UnityEngine.Random;
-using Util = Game.Util;
 
 namespace Scripts {
     /// <summary>
@@ -73,6 +72,7 @@ namespace Scripts {
             Nickname.UpdateLocalizations();
             TermsOfService.UpdateLocalizations();
             PrivacyPolicy.UpdateLocalizations();
+            FacebookLogin.UpdateLocalizations();
             SetCountry.UpdateLocalizations();
         }
 
@@ -128,13 +128,19 @@ namespace Scripts {
                 SetCountryButtonText();
             });
 
+            // The row shows the language in use (its name is LANGUAGE plus its value). A press
+            // switches to the other language and relabels the screen; the country button, which
+            // shows a code instead of its label, is then refilled.
             var displayLanguageSetting = new Setting<DisplayLanguage>(
                     Services.Current.LocalizationManager.DisplayLanguage,
                     LocalizedString.LANGUAGE,
-                    _ => LocalizedString.ENGLISH,
-                    _ => {
+                    language => (LocalizedString)((int)LocalizedString.LANGUAGE + (int)language),
+                    language => {
+                var next = language == DisplayLanguage.English ? DisplayLanguage.Turkish : DisplayLanguage.English;
+                Services.Current.LocalizationManager.LoadLanguage(next);
+                UpdateLocalizations();
                 SetCountryButtonText();
-                return Services.Current.LocalizationManager.DisplayLanguage;
+                return next;
                     });
 
             var facebookLogin = new Setting<bool>();

@@ -8,6 +8,7 @@ using Game.Services;
 using Scripts.Tutorial;
 using Scripts.UI;
 using UnityEngine;
+using PackSlot = Scripts.UI.PackSlot;
 
 namespace Scripts
 {
@@ -182,7 +183,7 @@ namespace Scripts
 							var analyticsPart2 = DateTime.Now.ToString("HH");
 							analyticsManager.LogEvent("Pack", "Open", "Pack_" + analyticsPart1, 1);
 							analyticsManager.LogEvent("Pack", "Open", "HourOfDay_" + analyticsPart2, 1);
-							Services.Current.SceneManager.ChangeScene(Scene.PackOpening, Scene.Home, animate: false);
+							Services.Current.SceneManager.ChangeScene(Scene.PackOpening, Scene.Home, reload: false);
 						});
 					break;
 				default:

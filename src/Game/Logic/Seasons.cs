@@ -50,12 +50,12 @@ namespace Game.Logic
                 Action onContinue = delegate
                 {
                     Services.Services.Current.GameManager.ConfirmNewSeasonPopupSeenByPlayer(
-                        onSuccess: delegate
+                        success: delegate
                         {
                             // Only a confirmed acknowledgement moves on to pack opening.
                             Services.Services.Current.SceneManager.ChangeScene(Scene.PackOpening, Scene.Home, false);
                         },
-                        onFailure: delegate
+                        conflict: delegate
                         {
                             // Do nothing
                         });

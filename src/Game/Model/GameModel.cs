@@ -14,6 +14,9 @@ namespace Game.Model
 	/// </summary>
 	public sealed class GameModel
 	{
+		// An achievement row's look; the value indexes AchievementInfo's sprite arrays.
+		public enum AchievementSkins { Collect, Completed, Unlocked }
+
 		private GameData gameData;
 
 		public readonly Currency Currency = new Currency(0, 0);

@@ -149,7 +149,7 @@ namespace Game.Services
                 LastMessage.Title = msg.Notification.Title;
             }
 
-            LastMessage.RawData = msg.RawData;
+            LastMessage.RawData = msg.RawData == null ? string.Empty : System.Text.Encoding.UTF8.GetString(msg.RawData);
 
             if (msg.Data != null)
             {
@@ -181,7 +181,7 @@ namespace Game.Services
             FirebaseAnalytics.LogEvent($"{eventCategory}_{eventAction}");
         }
 
-        public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value)
+        public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value = 1)
         {
             GoogleAnalyticsV4.getInstance().LogEvent(eventCategory, eventAction, eventLabel, value);
 

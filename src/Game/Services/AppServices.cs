@@ -1,7 +1,5 @@
 using System;
 using Commons.Unity.Logging;
-using Game.Communication.REST;
-using Game.Managers;
 using Scripts;
 using UnityEngine;
 

@@ -17,10 +17,9 @@ using Game.Model.Client;
 using Game.Model.Shared;
 
 using Scripts.Tutorial;
-using Scripts.UnityServices;
+using static Scripts.UnityServices;
 
 using Game.Mocks;
-using Game.Environment;
 using Game.Localization;
 
 namespace Game.Services
@@ -1289,9 +1288,6 @@ namespace Game.Services
                         if ( r.IsSuccessStatusCode == true )
                         {
                             var rewardPack = JsonUtility.FromJson<RewardPack> ( r.Data );
-                            // ProcessRewardPack applies the same currency again, after capturing
-                            // the balance that already includes it.
-                            this.UpdateCurrency ( rewardPack.State.Currency );
                             this.ProcessRewardPack ( rewardPack );
                             this.GetState (
                                 () =>
@@ -1482,7 +1478,7 @@ namespace Game.Services
                 if ( r.IsSuccessStatusCode == true )
                 {
                     var reward = JsonUtility.FromJson<CompetitionReward> ( r.Data );
-                    if ( reward.PackReward != null && reward.PackReward.Pack.Type != PackType.None )
+                    if ( reward.PackReward != null && reward.PackReward.Pack.Type != PackType.Empty )
                     {
                         this.ProcessRewardPack ( reward.PackReward.Pack );
                     }

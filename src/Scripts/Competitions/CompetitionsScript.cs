@@ -8,7 +8,6 @@ using Game.Model.Client;
 using Game.Model.Shared;
 using Game.Services;
 using JetBrains.Annotations;
-using Scripts.CollectableStadiums;
 using Scripts.Leaderboards;
 using UnityEngine;
 using UnityEngine.UI;

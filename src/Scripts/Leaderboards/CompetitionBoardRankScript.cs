@@ -87,7 +87,7 @@ namespace Scripts.Leaderboards
             }
 
             Sprite packSprite = null;
-            if (data.Reward.Pack != PackType.None)
+            if (data.Reward.Pack != PackType.Empty)
             {
                 packSprite = data.Reward.Pack.GetRewardSmallSprite();
                 if (packSprite != null)
@@ -103,7 +103,7 @@ namespace Scripts.Leaderboards
             // the leader icon, so gems go to slot 1.
             if (!string.IsNullOrEmpty(data.Reward.TeamLeaderReward) &&
                 (data.Reward.ExternalReward == null || data.Reward.ExternalReward.Type == default) &&
-                data.Reward.Pack == PackType.None)
+                data.Reward.Pack == PackType.Empty)
             {
                 index++;
             }

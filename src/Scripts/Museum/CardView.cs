@@ -164,7 +164,8 @@ namespace Scripts.Museum
         {
             // level persists between calls, so after an upgrade only the newly unlocked levels are
             // appended. For example, at level 4 after 1–3 were shown, only section 4 is added.
-            int levelOfCard = card.Progress.Level;
+            // A card with no Progress has no level yet, as in UpdateState.
+            int levelOfCard = card.Progress != null ? card.Progress.Level : 0;
             while (level <= levelOfCard)
             {
                 // A level with no text still gets a section, with empty content, so the numbering

@@ -52,9 +52,9 @@ namespace Scripts.Quiz {
 
         /// <summary>
         /// Each snowflake starts at its wave offset plus its index times Delay. With the defaults,
-        /// element 3 of wave 1 starts at 0.3 s and element 3 of wave 2 at 0.2 + 0.3 = 0.5 s. The
-        /// pulse delay alternates between 0.5 and 0.1, so neighbouring snowflakes pulse out of
-        /// step.
+        /// element 3 of wave 1 starts at 0.3 s, of wave 2 at 0.2 + 0.3 = 0.5 s and of wave 3 at
+        /// 2 × 0.2 + 0.3 = 0.7 s. The pulse delay alternates between 0.5 and 0.1, so neighbouring
+        /// snowflakes pulse out of step.
         /// </summary>
         public void StartFreeze() {
             for (var i = 0; i < this.SnowflakesWave01.Length; i++) {
@@ -64,7 +64,7 @@ namespace Scripts.Quiz {
                 this.AnimateSnowflake(this.SnowflakesWave02[i], this.FadeInPerWaveDelay + i * this.Delay, i % 2 == 0 ? 0.5f : 0.1f);
             }
             for (var i = 0; i < this.SnowflakesWave03.Length; i++) {
-                this.AnimateSnowflake(this.SnowflakesWave03[i], this.FadeInPerWaveDelay + i * this.Delay, i % 2 == 0 ? 0.5f : 0.1f);
+                this.AnimateSnowflake(this.SnowflakesWave03[i], 2 * this.FadeInPerWaveDelay + i * this.Delay, i % 2 == 0 ? 0.5f : 0.1f);
             }
         }
         /// <summary>

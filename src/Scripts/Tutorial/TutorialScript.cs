@@ -9,8 +9,6 @@ using Commons.Unity.Logging;
 using Game.Model.Client;
 using Game.Model.Shared;
 using Game.Services;
-using HowTo;
-using Scripts.Localization;
 
 namespace Scripts.Tutorial
 {
@@ -405,7 +403,7 @@ namespace Scripts.Tutorial
             else if (targetScene == Scene.Quiz)
             {
                 // Quiz is opened with Home as its fallback target so leaving it returns home.
-                sceneManager.ChangeScene(Scene.Quiz, Scene.Home, push: false);
+                sceneManager.ChangeScene(Scene.Quiz, Scene.Home, reload: false);
             }
             else
             {

@@ -6,7 +6,6 @@ using Game.Model.Client;
 using Game.Model.Shared;
 using Game.Services;
 using Scripts.Museum;
-using SetupClasses.Script;
 using UnityEngine;
 using Commons.Logging;
 
@@ -232,8 +231,10 @@ namespace Scripts.Tutorial {
         protected override void OnGoalCompleted(Scene scene, int state) {
             switch (state) {
                 case (int)State.PlayGame: {
-                        // Equals State.OpenPack.
-                        tutorial.UpdateState(1000);
+                        // Equals State.OpenPack. The states OnActivated can resume (OpenPack,
+                        // UpgradeCard, GoHome) are saved, so a restart resumes there instead of
+                        // replaying the step.
+                        tutorial.UpdateState(1000, persist: true);
                         break;
                     }
                 case (int)State.OpenPack: {
@@ -245,11 +246,11 @@ namespace Scripts.Tutorial {
                     }
                 case (int)State.ShowPackRewards: {
                         textIdx = TEXT_CARD_UNLOCKED;
-                        tutorial.UpdateState((int)State.UpgradeCard);
+                        tutorial.UpdateState((int)State.UpgradeCard, persist: true);
                         break;
                     }
                 case (int)State.UpgradeCard: {
-                        tutorial.UpdateState((int)State.GoHome);
+                        tutorial.UpdateState((int)State.GoHome, persist: true);
                         break;
                     }
                 case (int)State.GoHome: {

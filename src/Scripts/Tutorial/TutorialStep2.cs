@@ -48,7 +48,7 @@ namespace Scripts.Tutorial {
             switch (state) {
                 case (int)State.PlayGame: {
                         tutorial.CurrentProgress = 2;
-                        tutorial.UpdateState(1000);
+                        tutorial.UpdateState(1000, persist: true);
                         break;
                     }
                 case (int)State.OpenPack: {
@@ -57,7 +57,7 @@ namespace Scripts.Tutorial {
                     }
                 case (int)State.ShowPackRewards: {
                         textIdx = TEXT_POWERUP_FOUND;
-                        tutorial.UpdateState((int)State.SelectPowerup);
+                        tutorial.UpdateState((int)State.SelectPowerup, persist: true);
                         break;
                     }
                 case (int)State.SelectPowerup: {

@@ -42,8 +42,9 @@ namespace Scripts.Tutorial {
 
         public override void OnGameCompleted(Scene scene, int state, PlayedGameResults results) {
             // A loss leaves the state at PlayGame, so the match must be replayed until it is won.
+            // The win is saved: a restart goes on to the nickname (TutorialScript.OnEnable).
             if (state == (int)State.PlayGame && results.Outcome == GameOutcome.Won) {
-                tutorial.UpdateState((int)State.SelectNickname);
+                tutorial.UpdateState((int)State.SelectNickname, persist: true);
             }
         }
 
@@ -66,7 +67,7 @@ namespace Scripts.Tutorial {
 
                 // The state is saved as Done before onComplete, so a restart resumes straight into
                 // completion.
-                tutorial.UpdateState((int)State.Done);
+                tutorial.UpdateState((int)State.Done, persist: true);
                 onComplete();
             });
         }

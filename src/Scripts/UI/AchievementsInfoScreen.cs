@@ -56,7 +56,7 @@ namespace Scripts.UI
         {
             if (this.HomeScene != null)
             {
-                this.HomeScene.UpdateAchievementsBadgeValue();
+                this.HomeScene.UpdateAchievementsBadgeValue(-int.MaxValue); // all claimed: clears the badge
             }
         }
 
@@ -67,7 +67,7 @@ namespace Scripts.UI
             Services.Current.GameManager.GetAchievements(collection =>
             {
                 this.gameObject.SetActive(false);
-            });
+            }, error => Debug.LogError("ERROR: " + error));
         }
     }
 }

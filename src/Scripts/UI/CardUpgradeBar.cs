@@ -1,5 +1,4 @@
 using System;
-using Commons.Unity.DebugUtil;
 using Commons.Unity.UI;
 using DG.Tweening;
 using Game.Model.Client;

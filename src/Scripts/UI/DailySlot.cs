@@ -1,7 +1,6 @@
 using System;
 using Commons;
 using Commons.Unity;
-using Commons.Unity.DebugUtil;
 using Commons.Unity.UI;
 using DG.Tweening;
 using Game.Localization;
@@ -271,11 +270,11 @@ namespace Scripts.UI
 				}
 			}
 
-			// Ticks only call this while the state is Empty, so this Locked check does not fire
-			// from UpdateTick.
-			if (secondsLeft == 0 && state == State.Locked)
+			// Ticks only call this while the state is Empty; at 0 the slot is applied again, which
+			// shows it Locked with its wins bar, or Unlocked with enough wins.
+			if (secondsLeft == 0 && state == State.Empty)
 			{
-				ChangeState(State.Unlocked);
+				SetPack(PackSlotData);
 			}
 		}
 

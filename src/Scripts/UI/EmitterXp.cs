@@ -107,17 +107,17 @@ namespace Scripts.UI
                         
                         // Level already rolled over: the count subtracts oldXp.XpNext so the bar
                         // shows the remainder against newXp.XpNext. Example: old 80/100, new 30,
-                        // halfway: 80 + 130 * 0.5 - 100 = 45.
-                        var count = (int) (oldXp.Xp + (newXp.Xp + oldXp.XpNext) * (timer / timeEmitting) - oldXp.XpNext);
+                        // a gain of 50, at the end: 80 + 50 - 100 = 30.
+                        var count = (int) (oldXp.Xp + (oldXp.XpNext - oldXp.Xp + newXp.Xp) * (timer / timeEmitting) - oldXp.XpNext);
                         barScript.SetRange(0, newXp.XpNext, count, gameModel.XpTextFormatter);
                         
                     }
                     else
                     {
-                        // Before rollover the count runs from oldXp.Xp toward oldXp.Xp +
-                        // oldXp.XpNext + newXp.Xp, shown against the old level's maximum until it
-                        // reaches oldXp.XpNext.
-                        var count = (int) (oldXp.Xp + (newXp.Xp + oldXp.XpNext) * (timer / timeEmitting));
+                        // Before rollover the count runs from oldXp.Xp toward oldXp.XpNext +
+                        // newXp.Xp, shown against the old level's maximum until it reaches
+                        // oldXp.XpNext.
+                        var count = (int) (oldXp.Xp + (oldXp.XpNext - oldXp.Xp + newXp.Xp) * (timer / timeEmitting));
 
                         barScript.SetRange(0, oldXp.XpNext, count, gameModel.XpTextFormatter);
 
@@ -129,7 +129,7 @@ namespace Scripts.UI
                             level++;
                             
                             levelText.text = level.ToString();
-                            count = (int) (oldXp.Xp + (newXp.Xp + oldXp.XpNext) * (timer / timeEmitting) - oldXp.XpNext);
+                            count = (int) (oldXp.Xp + (oldXp.XpNext - oldXp.Xp + newXp.Xp) * (timer / timeEmitting) - oldXp.XpNext);
                             
                             barScript.SetRange(0, newXp.XpNext, count, gameModel.XpTextFormatter);
 

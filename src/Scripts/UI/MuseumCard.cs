@@ -31,9 +31,9 @@ namespace Scripts.UI
         [UsedImplicitly]
         public void OnClick()
         {
-            // Taps only reach the callback for locked cards; SetCard must run first, or card is
-            // null here.
-            if (card.State == CardState.Locked)
+            // Taps reach the callback for every card but locked ones; SetCard must run first, or
+            // card is null here.
+            if (card.State != CardState.Locked)
             {
                 OnTapCallback(this);
             }

@@ -41,7 +41,7 @@ namespace Scripts.UI
 
 		public void Init(ShopItemData data) 
 		{
-			if (data.FormattedTitle != LocalizedString.NONE) 
+			if (data.FormattedTitle != LocalizedString.Undefined) 
 			{
 				Title.gameObject.SetActive(true);
 				Title.text = data.FormattedTitle.Get();

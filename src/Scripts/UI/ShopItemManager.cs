@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using Game.Model.Client;
 using System.Collections.Generic;
-using Game.Scripts.Util;
 using UnityEngine.Purchasing.Security;
 using Game.Services;
 using System.Linq;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Networking;
 
 namespace Game.Model.Shared
 {

@@ -21,7 +21,7 @@ namespace Game.Model.Shared {
 		/// Returns how many thresholds value has reached. Thresholds must be ascending. With
 		/// {10,50,100}, 50 gives 2 and 120 gives 3.
 		/// </summary>
-		public static int GetLevel(int value, int[] progressLevels)
+		public static int GetLevel(this int value, int[] progressLevels)
 		{
 			for (int i = 0; i < progressLevels.Length; ++i)
 			{
@@ -46,7 +46,7 @@ namespace Game.Model.Shared {
 
 			return achievement.ProgressLevels[achievement.ProgressLevels.Length - 1] - achievement.ProgressLevels[achievement.ProgressLevels.Length - 2];
 		}
-		public static int GetNextLevelRelativeValue(int currentValue, int[] progressLevels)
+		public static int GetNextLevelRelativeValue(this int currentValue, int[] progressLevels)
 		{
 			for (int i = 0; i < progressLevels.Length; ++i)
 			{
@@ -61,7 +61,7 @@ namespace Game.Model.Shared {
 		/// <summary>
 		/// Returns the first threshold above value, or the last threshold once all are passed.
 		/// </summary>
-		public static int GetNextLevelValue(int value, AchievementProgress achievement)
+		public static int GetNextLevelValue(this int value, AchievementProgress achievement)
 		{
 			for (int i = 0; i < achievement.ProgressLevels.Length; ++i)
 			{
@@ -77,7 +77,7 @@ namespace Game.Model.Shared {
 		/// GetNextLevelRelativeValue. With {10,50,100}, 120 gives 70. Fewer than two levels throws
 		/// there.
 		/// </summary>
-		public static int GetRelativeProgress(int value, int[] progressLevels)
+		public static int GetRelativeProgress(this int value, int[] progressLevels)
 		{
 			for (int i = 0; i < progressLevels.Length; ++i)
 			{

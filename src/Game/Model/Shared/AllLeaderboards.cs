@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Networking;
 
 namespace Game.Model.Shared
 {

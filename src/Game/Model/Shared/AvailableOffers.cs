@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Game.Networking;
 using System.Collections.Generic;
 namespace Game.Model.Shared
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Game.Networking;
 using Game.Localization;
 
 namespace Game.Model.Shared

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Game.Networking;
 
 namespace Game.Model.Shared
 {

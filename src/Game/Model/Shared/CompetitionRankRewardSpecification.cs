@@ -50,7 +50,7 @@ namespace Game.Model.Shared
             return Gems > 0
                    || Coins > 0
                    || Pack != PackType.Empty
-                   || ExternalReward.Type != ExternalRewardType.NONE
+                   || ExternalReward.Type != ExternalRewardType.None
                    || TeamLeaderReward != null && !string.IsNullOrEmpty(TeamLeaderReward);
         }
         

@@ -29,7 +29,7 @@ namespace Game.Protocol.Inbound
 
 		public GotoMessage(string hostname, int port, long gameId, long playerId)
 		{
-			Uri = new Uri(hostname + ":" + port);
+			Uri = new Uri("tcp://" + hostname + ":" + port);
 			GameId = gameId;
 			PlayerId = playerId;
 		}

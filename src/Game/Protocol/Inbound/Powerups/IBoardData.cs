@@ -10,9 +10,7 @@ namespace Game.Protocol.Inbound.Powerups {
     /// <summary>
     /// An attack reports the defense outcome alongside the powerup and round it concerns.
     /// </summary>
-    public interface IAttackMessage : IInboundMessage {
-      Model.Shared.PowerupId PowerupId { get; }
-      int Round { get; }
+    public interface IAttackMessage : IPowerupMessage {
       Model.Client.DefenseType Outcome { get; }
     }
 
