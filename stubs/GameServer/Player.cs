@@ -330,7 +330,7 @@ internal sealed class Player
     {
         new
         {
-            offerId = 1L, type = "welcome pack 1", iapId = "welcome1", expires = new DateTimeOffset(Joined).ToUnixTimeMilliseconds() + 7 * Clock.Day,
+            offerId = 1L, type = "welcome pack 1", iapId = "welcome1", expires = (new DateTimeOffset(Joined).ToUnixTimeMilliseconds() + 7 * Clock.Day) / 1000,
             currencyOffer = new { currency = new { coins = Catalog.WelcomeCoins, gems = Catalog.WelcomeGems } },
             packOffer = new { currency = new { coins = Catalog.WelcomeCoins, gems = Catalog.WelcomeGems }, pack = 3 },
         },

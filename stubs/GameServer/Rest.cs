@@ -395,7 +395,7 @@ public sealed partial class Server
         object Gems(int i) => new { id = (long)i, rewardGems = Catalog.ShopGems[i - 1].Gems, iapId = Catalog.ShopGems[i - 1].IapId };
         return new
         {
-            cards = new { expires = p.ShopExpires, card1 = p.ShopCard(1), card2 = p.ShopCard(2), card3 = p.ShopCard(3) },
+            cards = new { expires = p.ShopExpires / 1000, card1 = p.ShopCard(1), card2 = p.ShopCard(2), card3 = p.ShopCard(3) },
             packs = new { pack1 = Pack(1), pack2 = Pack(2), pack3 = Pack(3) },
             coins = new { coins1 = Coins(1), coins2 = Coins(2), coins3 = Coins(3), coins4 = Coins(4), coins5 = Coins(5), coins6 = Coins(6) },
             gems = new { gems1 = Gems(1), gems2 = Gems(2), gems3 = Gems(3), gems4 = Gems(4), gems5 = Gems(5), gems6 = Gems(6) },

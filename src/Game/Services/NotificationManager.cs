@@ -97,7 +97,7 @@ namespace Game.Services
             var offer = model.Offers.Value?.FirstOrDefault(o => o.Type == GameManager.OFFER_WELCOME_PACK_1);
             if (offer != null)
             {
-                var untilWarning = UnixEpoch.ToDateTimeFromMilliseconds(offer.Expires) - OfferWarningBeforeExpiry - Services.Current.GameManager.ServerTimeNow;
+                var untilWarning = UnixEpoch.ToDateTimeFromSeconds(offer.Expires) - OfferWarningBeforeExpiry - Services.Current.GameManager.ServerTimeNow;
                 if (untilWarning > TimeSpan.Zero)
                 {
                     Schedule(PlayerPreferences.NotificationOfferExpiresIn24Hours, title, LocalizedString.NOTIFICATIONS_MESSAGE_OFFER_EXPIRES, DateTime.Now + untilWarning);

@@ -46,6 +46,8 @@ namespace UnityEngine
         }
 
         public string text { get; }
+
+        public override string ToString() => text;
     }
 
     public class Material : Object

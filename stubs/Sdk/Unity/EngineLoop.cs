@@ -40,6 +40,22 @@ namespace UnityEngine
             return Build(new[] { type }, configure)[0];
         }
 
+        /// <summary>
+        /// Loads an asset as the engine loads one from the build: a new instance filled from its JSON, its unset
+        /// references (sprites, clips, prefabs), and those of the assets and entries it holds, blank placeholders.
+        /// Prefabs hang under an inactive root that outlives scene loads, so they get no messages; their copies do.
+        /// </summary>
+        public static T LoadAsset<T>(string json) where T : ScriptableObject
+        {
+            T asset = ScriptableObject.CreateInstance<T>();
+            JsonUtility.FromJsonOverwrite(json, asset);
+            var prefabs = new GameObject(typeof(T).Name + " prefabs");
+            prefabs.SetActive(false);
+            Object.DontDestroyOnLoad(prefabs);
+            Placeholders.FillAsset(asset, prefabs);
+            return asset;
+        }
+
         /// <summary>One frame, its delta the real time since the previous frame (at most 0.1 s).</summary>
         public static void RunFrame()
         {

@@ -90,6 +90,24 @@ namespace UnityEngine
             Fill(component, component.gameObject, new List<object> { component });
         }
 
+        /// <summary>An asset's unset references, and those of the assets, lists and plain entries it holds.</summary>
+        internal static void FillAsset(object asset, GameObject prefabs)
+        {
+            Fill(asset, prefabs, new List<object> { asset });
+            foreach (FieldInfo field in SerializedFields.Of(asset.GetType()))
+            {
+                object value = field.GetValue(asset);
+                var items = value as System.Collections.IList;
+                foreach (object item in items ?? new[] { value })
+                {
+                    if (item is ScriptableObject || item != null && SerializedFields.IsPlainSerializable(item.GetType()))
+                    {
+                        FillAsset(item, prefabs);
+                    }
+                }
+            }
+        }
+
         private static void Fill(object target, GameObject host, List<object> chain)
         {
             foreach (FieldInfo field in SerializedFields.Of(target.GetType()))

@@ -1,0 +1,245 @@
+// The engine's part, and no more: registers the game's scenes with the engine stand-in, points the game at a
+// command server, loads the first scene and runs frames in real time. What the screens show is printed as text.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Game.Model;
+using Game.Services;
+using Scripts;
+using Scripts.Competitions;
+using Scripts.Debugging;
+using Scripts.Leaderboards;
+using Scripts.Museum;
+using Scripts.PowerupSelection;
+using Scripts.Quiz;
+using Scripts.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using GameServices = Game.Services.Services;
+using Scene = Game.Services.Scene;
+
+namespace Player
+{
+    /// <summary>
+    /// The root components each of the game's Unity scenes holds, registered with the engine stand-in.
+    /// </summary>
+    public static class Scenes
+    {
+        private static readonly Dictionary<Scene, Type[]> roots = new Dictionary<Scene, Type[]>
+        {
+            // The first scene: the game's start pieces, which stay (UnityServices, FacebookAPI) or hand on.
+            [Scene.Loading] = new[]
+            {
+                typeof(InitializationScript), typeof(UnityServices), typeof(FacebookAPI), typeof(PurchaseManager),
+                typeof(LoadingScene), typeof(EventSystem)
+            },
+            // The multi-scene parent and the screens it loads into itself.
+            [Scene.ParentHome] = new[] { typeof(MultiSceneManager), typeof(EventSystem) },
+            [Scene.Home] = new[] { typeof(HomeScene), typeof(SlotManager) },
+            [Scene.Shop] = new[] { typeof(ShopItemManager) },
+            [Scene.Museum] = new[] { typeof(MuseumScript) },
+            [Scene.Powerups] = new[] { typeof(PowerupsManager) },
+            [Scene.Leaderboards] = new[] { typeof(LeaderboardsScript) },
+            [Scene.Results] = new[] { typeof(ResultsScene) },
+            // Standalone screens; those without their own back handling have a SceneSwitcher.
+            [Scene.Quiz] = new[] { typeof(QuizManager), typeof(EventSystem) },
+            [Scene.Settings] = Standalone(typeof(SettingScene)),
+            [Scene.Nickname] = Standalone(typeof(NicknameSettings), typeof(NicknamePopup)),
+            [Scene.PackOpening] = Standalone(typeof(PackOpening)),
+            [Scene.Mentor] = Standalone(typeof(MentorManager)),
+            [Scene.Leagues] = Standalone(typeof(LeagueScript)),
+            [Scene.Competitions] = Standalone(typeof(CompetitionsScript)),
+            [Scene.Debug] = Standalone(typeof(DebugSettings)),
+        };
+
+        /// <summary>The root components of every scene loaded so far (destroyed ones compare equal to null).</summary>
+        public static readonly List<Component> Loaded = new List<Component>();
+
+        /// <summary>
+        /// Registers every Unity scene that SceneManager.Scenes names. Besides the placeholders, a root gets the
+        /// values its scene file would give it: the game data asset, each ParentHome screen's Scene and SceneRoot
+        /// (its own object, so that it is hidden until switched to and OnEnable runs on each show), and the
+        /// manager's back screen and screens to load.
+        /// </summary>
+        public static void Register(GameData gameData)
+        {
+            Loaded.Clear();
+            foreach (var scene in GameServices.Current.SceneManager.Scenes)
+            {
+                EngineLoop.RegisterScene(scene.Value.SceneName, roots[scene.Key], component =>
+                {
+                    Loaded.Add(component);
+                    if (component is InitializationScript initialization)
+                    {
+                        initialization.GameData = gameData;
+                    }
+                    if (component is MultiScene screen)
+                    {
+                        screen.Scene = scene.Key;
+                        screen.SceneRoot = screen.gameObject;
+                    }
+                    if (component is HomeScene home)
+                    {
+                        // The banners Home's start copies: prefabs, which a blank placeholder can't be.
+                        home.CompetitionNotificationPrefab = Prefab(typeof(CompetitionNotification));
+                        home.SpecialOfferButtonPrefab = Prefab(typeof(SpecialOfferButton));
+                    }
+                    if (component is QuizManager quiz)
+                    {
+                        // Labelled answer buttons and the round indicators: children a placeholder doesn't have.
+                        quiz.AnswerButton0 = Child<AnswerButton>(quiz, "AnswerButton0", "Text");
+                        quiz.AnswerButton1 = Child<AnswerButton>(quiz, "AnswerButton1", "Text");
+                        quiz.AnswerButton2 = Child<AnswerButton>(quiz, "AnswerButton2", "Text");
+                        quiz.AnswerButton3 = Child<AnswerButton>(quiz, "AnswerButton3", "Text");
+                        quiz.QuizProgressBar = Child<QuizProgressBar>(quiz, "QuizProgressBar");
+                        quiz.QuizProgressBar.ProgressIndicators = Enumerable.Range(1, 7)
+                            .Select(round => (Graphic)Child<Image>(quiz.QuizProgressBar, "Round" + round)).ToArray();
+                    }
+                    if (component is MultiSceneManager manager)
+                    {
+                        manager.BackToScene = Scene.Home;
+                        manager.RequiredScenes = GameServices.Current.SceneManager.Scenes
+                            .Where(other => other.Value.Holder == Scene.ParentHome && other.Key != Scene.ParentHome)
+                            .Select(other => other.Key).ToArray();
+                    }
+                });
+            }
+        }
+
+        /// <summary>A prefab held by a scene: the component (with an Animator) under an inactive holder, inert.</summary>
+        private static GameObject Prefab(Type type)
+        {
+            var holder = new GameObject("Prefabs");
+            holder.SetActive(false);
+            return EngineLoop.CreateSceneObject(type, component =>
+            {
+                component.transform.SetParent(holder.transform, false);
+                component.gameObject.AddComponent<Animator>();
+            }).gameObject;
+        }
+
+        /// <summary>A T on a new child of parent, filled as a scene object; with a child Text if label is given.</summary>
+        private static T Child<T>(Component parent, string name, string label = null) where T : Component
+        {
+            return (T)EngineLoop.CreateSceneObject(typeof(T), component =>
+            {
+                component.name = name;
+                component.transform.SetParent(parent.transform, false);
+                if (label != null)
+                {
+                    new GameObject(label).AddComponent<Text>().transform.SetParent(component.transform, false);
+                }
+            });
+        }
+
+        private static Type[] Standalone(params Type[] screen)
+        {
+            return screen.Concat(new[] { typeof(SceneSwitcher), typeof(EventSystem) }).ToArray();
+        }
+
+        /// <summary>
+        /// The program's start: points the game at the command server, registers the scenes with the shipped game
+        /// data and loads the first scene (built at the start of the next frame).
+        /// </summary>
+        public static IServices Start(Uri server)
+        {
+            IServices services = GameServices.Current;
+            services.SwitchCommandServer(server);
+            Register(GameData.Load());
+            UnityEngine.SceneManagement.SceneManager.LoadScene(services.SceneManager.Scenes[Scene.Loading].SceneName);
+            return services;
+        }
+
+        /// <summary>Each active Text under the loaded scenes, as (path, text).</summary>
+        public static List<(string Path, string Text)> Texts()
+        {
+            Loaded.RemoveAll(root => root == null);
+            return Loaded.Where(root => root.gameObject.activeInHierarchy)
+                .SelectMany(root => root.GetComponentsInChildren<Text>())
+                .Select(text => (PathOf(text.transform), text.text))
+                .ToList();
+        }
+
+        private static string PathOf(Transform transform)
+        {
+            return transform.parent == null ? transform.name : PathOf(transform.parent) + "/" + transform.name;
+        }
+    }
+
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            var server = new Uri("http://127.0.0.1:5080/v1");
+            double seconds = double.PositiveInfinity;
+            bool log = false;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--server" && i + 1 < args.Length && Uri.TryCreate(args[i + 1], UriKind.Absolute, out var uri) && uri.IsLoopback)
+                {
+                    server = uri;
+                    i++;
+                }
+                else if (args[i] == "--seconds" && i + 1 < args.Length && double.TryParse(args[i + 1], out seconds))
+                {
+                    i++;
+                }
+                else if (args[i] == "--log")
+                {
+                    log = true;
+                }
+                else
+                {
+                    Console.Error.WriteLine("usage: Player [--server http://127.0.0.1:PORT/v1] [--seconds N] [--log]  (the server must be on loopback)");
+                    return 2;
+                }
+            }
+
+            var stopped = new ManualResetEventSlim();
+            Console.CancelKeyPress += (sender, e) =>
+            {
+                e.Cancel = true;
+                stopped.Set();
+            };
+
+            IServices services = Scenes.Start(server);
+            // The game turns its log off; --log turns it back on (to standard error).
+            Debug.unityLogger.logEnabled = log;
+            Console.WriteLine($"Player: server {server}, first scene {Scene.Loading}");
+
+            // A screen has settled when its set of shown texts has not changed for 1.5 s; it is printed once then,
+            // and again after each scene change.
+            string shown = null, last = null;
+            DateTime lastChange = DateTime.UtcNow;
+            services.SceneManager.OnSceneChanged += (from, to) =>
+            {
+                Console.WriteLine($"[scene] {from} -> {to}");
+                shown = null;
+                lastChange = DateTime.UtcNow;
+            };
+            EngineLoop.RunUntil(() =>
+            {
+                var texts = Scenes.Texts();
+                string layout = string.Join("\n", texts.Select(t => t.Path));
+                if (layout != last)
+                {
+                    last = layout;
+                    lastChange = DateTime.UtcNow;
+                }
+                else if (layout != shown && (DateTime.UtcNow - lastChange).TotalSeconds >= 1.5)
+                {
+                    shown = layout;
+                    Console.WriteLine($"[screen] {services.SceneManager.CurrentScene}");
+                    foreach (var (path, text) in texts.Where(t => !string.IsNullOrEmpty(t.Text)))
+                    {
+                        Console.WriteLine($"  {path}: {text.Replace("\n", " / ")}");
+                    }
+                }
+                return stopped.IsSet;
+            }, seconds);
+            return 0;
+        }
+    }
+}
