@@ -42,8 +42,6 @@ public class TextFadeIn : MonoBehaviour
             // exactly one word.
             m_colorFloat = 1f;
 
-            var breakCount = m_counter + 2;
-
             // Runs to the last word, so onComplete runs once; a one-word text stops after its word.
             while (m_counter < m_wordArray.Length)
             {

@@ -264,7 +264,8 @@ namespace Scripts.Leaderboards
 		void AddSeasonRowToLeaderboards(LeaderboardsScrollView leaderboardsScrollView)
 		{
 			var row = Instantiate(LeaderboardsSeasonRow, leaderboardsScrollView.ScrollRect.content, false);
-			row.GetComponentInChildren<SeasonEndTimer>().StartTimer( () => Seasons.ShowNewSeasonPopup());
+			// The boards not shown are inactive, so the row's timer is looked up among inactive ones too.
+			row.GetComponentInChildren<SeasonEndTimer>(true).StartTimer( () => Seasons.ShowNewSeasonPopup());
 			var text = row.transform.Find("Season Text").GetComponent<Text>();
 			text.text = LocalizedString.LEADERBOARDS_SEASON.Get() + " " + this.seasonState.SeasonName;
 			row.transform.SetSiblingIndex(0);

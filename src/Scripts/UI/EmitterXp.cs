@@ -107,9 +107,10 @@ namespace Scripts.UI
                         
                         // Level already rolled over: the count subtracts oldXp.XpNext so the bar
                         // shows the remainder against newXp.XpNext. Example: old 80/100, new 30,
-                        // a gain of 50, at the end: 80 + 50 - 100 = 30.
+                        // a gain of 50, at the end: 80 + 50 - 100 = 30. Clamped at newXp.Xp as the
+                        // same-level gain is, since the timer runs past timeEmitting.
                         var count = (int) (oldXp.Xp + (oldXp.XpNext - oldXp.Xp + newXp.Xp) * (timer / timeEmitting) - oldXp.XpNext);
-                        barScript.SetRange(0, newXp.XpNext, count, gameModel.XpTextFormatter);
+                        barScript.SetRange(0, newXp.XpNext, System.Math.Min(count, newXp.Xp), gameModel.XpTextFormatter);
                         
                     }
                     else
@@ -131,7 +132,7 @@ namespace Scripts.UI
                             levelText.text = level.ToString();
                             count = (int) (oldXp.Xp + (oldXp.XpNext - oldXp.Xp + newXp.Xp) * (timer / timeEmitting) - oldXp.XpNext);
                             
-                            barScript.SetRange(0, newXp.XpNext, count, gameModel.XpTextFormatter);
+                            barScript.SetRange(0, newXp.XpNext, System.Math.Min(count, newXp.Xp), gameModel.XpTextFormatter);
 
                             levelPoppingEffect = StartCoroutine(LevelPoppingEffect());
                         }

@@ -1,0 +1,460 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using Game.Localization;
+using Game.Model.Client;
+using Game.Model.Shared;
+using Game.Services;
+using Game.Tests.ServiceTests;
+using Scripts;
+using Scripts.Competitions;
+using Scripts.Leaderboards;
+using Scripts.Museum;
+using Scripts.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests.Screens
+{
+    /// <summary>
+    /// The other screens (shop, museum, leaderboards, competitions, achievements, mentors, pack
+    /// opening) through their scripts, created as a scene load creates them, on the frame loop,
+    /// against the game server stand-in.
+    /// </summary>
+    public class OtherScreensTests : ServerTest
+    {
+        public OtherScreensTests()
+        {
+            // The spinner the screens show while they wait, as the scene holds it.
+            Services.UnityServices.SpinnerScreen.AddComponent<CanvasGroup>();
+            Services.UnityServices.SpinnerScreen.AddComponent<Animator>();
+        }
+
+        /// <summary>
+        /// Runs frames of 0.1 s game time, as fast as they go, until done or the real timeout.
+        /// </summary>
+        private static bool Frames(Func<bool> done, double seconds = 20)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < seconds)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            return done();
+        }
+
+        private static T Make<T>(Action<T> configure = null) where T : Component =>
+            (T)EngineLoop.CreateSceneObject(typeof(T), c => configure?.Invoke((T)c));
+
+        /// <summary>
+        /// A prefab: made as a scene object is, under an inactive holder, so it stays inert.
+        /// </summary>
+        private static T Prefab<T>(Action<T> configure = null) where T : Component
+        {
+            var holder = new GameObject("Prefabs");
+            holder.SetActive(false);
+            return Make<T>(c =>
+            {
+                c.transform.SetParent(holder.transform, false);
+                configure?.Invoke(c);
+            });
+        }
+
+        private ShopItemManager OpenShop()
+        {
+            LogIn();
+            LoadServerData();
+            Make<PurchaseManager>();
+            var shop = Make<ShopItemManager>();
+            EngineLoop.RunFrame(0.1f);
+            return shop;
+        }
+
+        /// <summary>
+        /// A board as the scene holds it: its rows are the scroll content, laid out vertically.
+        /// </summary>
+        private static LeaderboardsScrollView ScrollView()
+        {
+            var view = Make<LeaderboardsScrollView>();
+            view.LeaderboardsContents = view.ScrollRect.content;
+            view.ScrollRect.content.gameObject.AddComponent<VerticalLayoutGroup>();
+            return view;
+        }
+
+        private static T[] Rows<T>(Func<T> row) => new[] { row(), row(), row() };
+
+        private static string[] Names(LeaderboardsScrollView view) =>
+            view.GetComponentsInChildren<BoardRankScript>().Select(r => r.PlayerNameText.text).ToArray();
+
+        [Fact]
+        public void ShopSellsCoinsForGemsAndAPackThatIsOpenedAndShowsTooFewGems()
+        {
+            EngineLoop.RegisterScene("PackOpening", new Type[0]);
+            var shop = OpenShop();
+            var header = Services.UnityServices.Header;
+
+            shop.Coins1.OnTap();
+            Assert.True(Frames(() => Model.Currency.Gems == 90));
+            Assert.Equal(2100, Model.Currency.Coins);
+            // The header counts up to the new balance.
+            Assert.True(Frames(() => header.CurrencyEmitterCoins.poppingText.text == 2100.FormatAsLargeNumber()));
+
+            shop.Packs1.OnTap();
+            Assert.True(Frames(() => Services.SceneManager.CurrentScene == Scene.PackOpening));
+            Assert.NotNull(Model.PendingRewardPack);
+            Assert.Equal(60 + Model.PendingRewardPack.Gems, Model.Currency.Gems);
+
+            // 250 gems for the epic pack: refused, shown as too few gems.
+            shop.Packs3.OnTap();
+            var popup = Services.UnityServices.GetMorePopup;
+            Assert.True(Frames(() => popup.MessageText.text == LocalizedString.YOU_DO_NOT_HAVE_ENOUGH_GEMS.Get()));
+            Assert.True(popup.gameObject.activeSelf && Services.UnityServices.Overlay.activeSelf);
+            Assert.Equal(60 + Model.PendingRewardPack.Gems, Model.Currency.Gems);
+        }
+
+        [Fact]
+        public void GemsBoughtInTheStoreAnswerUnpaid()
+        {
+            var shop = OpenShop();
+            Assert.Equal("0.99 $", shop.Gems1.FormattedPrice.text);
+
+            shop.Gems1.OnTap();
+            EngineLoop.RunFrame(0.1f);
+
+            var toast = Services.UnityServices.MessageToast;
+            Assert.True(toast.gameObject.activeSelf);
+            Assert.Equal("PURCHASE FAILED", toast.MessageText.text);
+            Assert.Equal(100, Model.Currency.Gems);
+        }
+
+        [Fact]
+        public void MuseumOpensAnOwnedCardAndUpgradesItButNotWithTooFewCardsOrCoins()
+        {
+            LogIn();
+            LoadServerData();
+            var museum = Make<MuseumScript>();
+            var view = museum.CardView;
+            // The card view's story rows fade their words in.
+            var section = Prefab<TextSection>(t => t.gameObject.AddComponent<TextFadeIn>());
+            section.GetComponent<TextFadeIn>().m_text = section.Content;
+            view.TextSectionPrefab = section.gameObject;
+            view.UpgradeToLearnMore.gameObject.AddComponent<Shadow>();
+            EngineLoop.RunFrame(0.1f);
+            MuseumCard Tile(int id) => museum.CardSectionsTransform.GetComponentsInChildren<MuseumCard>(true).First(t => t.Card.Id == id);
+            Card card = Tile(1106).Card, few = Tile(1101).Card;
+
+            // A locked card stays shut; an owned one opens with its story.
+            Tile(2101).OnClick();
+            Assert.False(view.gameObject.activeSelf);
+            Tile(1106).OnClick();
+            Assert.True(view.gameObject.activeSelf);
+            Assert.True(Frames(() => view.CardStory.transform.childCount == 1));
+            Assert.Equal("Made-up story of card 1106, chapter 1.", view.LastAddedTextSection.Content.text);
+
+            // 409 (one card of two) and 402 (too few coins) change nothing.
+            Tile(1101).OnClick();
+            view.UpgradeCard();
+            Server.ForceStatus("/cards/1106/upgrade", 402);
+            Tile(1106).OnClick();
+            view.UpgradeCard();
+            Assert.True(Await<bool>(done => Game.GetCardTexts(few, () => done(true))));
+            Server.ClearForcedStatus();
+            Assert.Equal((1, 1, 1, 2000), (few.Progress.Level, few.Progress.Count, card.Progress.Level, Model.Currency.Coins));
+
+            view.UpgradeCard();
+            Assert.True(Frames(() => card.Progress.Level == 2));
+            Assert.Equal(1995, Model.Currency.Coins);
+            // The new chapter is added and faded in to its last word.
+            Assert.True(Frames(() => view.UpgradeToLearnMore.GetComponent<Shadow>().enabled));
+            Assert.Equal(2, view.CardStory.transform.childCount);
+            Assert.Equal("Made-up story of card 1106, chapter 2. ", view.LastAddedTextSection.Content.text);
+        }
+
+        [Fact]
+        public void LeaderboardsShowTheBoardsAndAnArchivedSeason()
+        {
+            LogIn();
+            LoadServerData();
+            Make<FacebookAPI>();
+            BoardRankScript Row() => Prefab<BoardRankScript>(r => r.gameObject.AddComponent<Button>());
+            var seasonRow = Prefab<SeasonEndTimer>(t => new GameObject("Season Text").AddComponent<Text>().transform.SetParent(t.transform));
+            var boards = Make<LeaderboardsScript>(l =>
+            {
+                l.GlobalLeaderboards = ScrollView();
+                l.CountryLeaderboards = ScrollView();
+                l.FriendsLeaderboards = ScrollView();
+                l.LegendaryLeaderboards = ScrollView();
+                l.PreviousSeasonLeaderboards = ScrollView();
+                l.LeaderboardsDefaultRows = Rows(Row);
+                l.LeaderboardsLegendaryRows = Rows(Row);
+                l.LeaderboardsSeasonRow = seasonRow.gameObject;
+            });
+            var select = boards.SeasonSelect;
+            select.SeasonRow = Prefab<Button>(b => new GameObject("Name").AddComponent<Text>().transform.SetParent(b.transform)).gameObject;
+
+            // Global: the ten best and the player, last, under the profile's name.
+            Assert.True(Frames(() => Names(boards.GlobalLeaderboards).Length == 11));
+            Assert.Equal("QUIZ WIZARD", Names(boards.GlobalLeaderboards)[0]);
+            Assert.Equal(Model.Profile.Name, Names(boards.GlobalLeaderboards)[10]);
+            Assert.Equal(LocalizedString.GLOBAL.Get(), boards.LeaderboardsTitle.text);
+            boards.OnNextButtonPressed();
+            Assert.Equal("UNITED KINGDOM", boards.LeaderboardsTitle.text);
+            Assert.True(boards.CountryLeaderboards.gameObject.activeSelf && !boards.GlobalLeaderboards.gameObject.activeSelf);
+            Assert.Equal(new[] { "QUIZ WIZARD", "THE PROFESSOR", "BRAINBOX", "ROOKIE", Model.Profile.Name }, Names(boards.CountryLeaderboards));
+
+            // The archive: its season is picked from the list and loaded.
+            boards.OnPrevButtonPressed();
+            boards.OnPrevButtonPressed();
+            Assert.Equal(LocalizedString.ARCHIVE.Get(), boards.LeaderboardsTitle.text);
+            Assert.Equal(10, Names(boards.PreviousSeasonLeaderboards).Length);
+            var archive = boards.PreviousSeasonLeaderboards.ScrollRect.content.GetComponentInChildren<ArchiveTopRowScript>();
+            Assert.Equal("Season 1", archive.SeasonText.text);
+            archive.OnButtonPressed();
+            Assert.True(select.gameObject.activeSelf);
+            var rows = select.SeasonsContent.GetComponentsInChildren<Button>();
+            Assert.Equal(new[] { "Season 1" }, rows.Select(r => r.GetComponentInChildren<Text>().text));
+            rows[0].onClick.Invoke();
+            select.OnChooseButtonPressed();
+            Assert.True(Frames(() => !select.gameObject.activeSelf));
+            Assert.Equal(10, Names(boards.PreviousSeasonLeaderboards).Length);
+            Assert.Equal("Season 1", boards.PreviousSeasonLeaderboards.ScrollRect.content.GetComponentInChildren<ArchiveTopRowScript>().SeasonText.text);
+        }
+
+        [Fact]
+        public void CompetitionIsJoinedForItsFeeAndThePreviousOnesRewardClaimed()
+        {
+            LogIn();
+            LoadServerData();
+            CompetitionBoardRankScript Rank() => Prefab<CompetitionBoardRankScript>(r => r.gameObject.AddComponent<Button>());
+            var screen = Make<CompetitionsScript>(c =>
+            {
+                c.CompetitionLeaderboard = ScrollView();
+                c.RewardSlots = Rows(() => Make<IconWithBackgroundAndText>());
+                c.DefaultRank = Rank();
+                c.FirstRank = Rank();
+                c.PlayerRank = Rank();
+            });
+            screen.ClaimRewardButton.gameObject.AddComponent<Image>();
+            Assert.True(Frames(() => screen.JoinWithFeeButton.activeSelf && !Services.UnityServices.SpinnerScreen.activeSelf));
+            Assert.Equal("10", screen.EntryFeeText.text);
+
+            screen.OnJoinPressed();
+            Services.UnityServices.MessagePopup.OnConfirmPressed();
+            Assert.True(Frames(() => screen.PlayButton.gameObject.activeSelf));
+            Assert.True(Model.Competitions.Data.Last.Entered);
+
+            // The previous one ranked the player 4th: 100 coins and 5 gems to claim, once.
+            screen.OnNextButtonPressed();
+            Assert.Equal(LocalizedString.PREVIOUS_COMPETITION.Get(), screen.LeaderboardsTitle.text);
+            Assert.True(screen.ClaimRewardButton.interactable);
+            screen.OnClaimRewardsPressed();
+            Assert.True(Frames(() => Model.Currency.Coins == 2100));
+            // The balance the server answers, the entry fee taken.
+            Assert.Equal(95, Model.Currency.Gems);
+            Assert.True(Frames(() => Model.Competitions.Data.Previous.Claimed && !Services.UnityServices.SpinnerScreen.activeSelf));
+            screen.OnNextButtonPressed();
+            Assert.False(screen.ClaimRewardButton.interactable);
+            Assert.Equal(LocalizedString.ALREADY_CLAIMED.Get(), screen.Timer.TimerText.text);
+        }
+
+        [Fact]
+        public void AchievementIsClaimedForItsGems()
+        {
+            LogIn();
+            LoadServerData();
+            // A first card upgrade reaches level 1 of "upgrade cards".
+            var card = Model.Cards.Get(1106);
+            Assert.NotNull(Await<CardUpgraded>(done => Game.UpgradeCard(card, done, () => done(null), () => done(null), _ => done(null))));
+            var prefab = Prefab<AchievementInfo>(a =>
+            {
+                a.Medals = Rows(() => new GameObject("Medal").AddComponent<Image>());
+                a.MedalImages = a.RewardPlanesSprites = a.TextPlaneSprites = Rows(() => new Sprite());
+            });
+            var screen = Make<AchievementsInfoScreen>(s =>
+            {
+                s.AchievementPrefab = prefab.gameObject;
+                s.HomeScene = Prefab<HomeScene>();
+            });
+            Assert.True(Frames(() => screen.ScrollContent.childCount == 11));
+            var upgrades = screen.ScrollContent.GetComponentsInChildren<AchievementInfo>()
+                .Single(a => a.TitleText.text == AchievementId.upgradeCardsXTimes.GetTitle().ToUpper());
+            Assert.True(upgrades.CollectReward.activeSelf);
+            Assert.Equal("5", upgrades.GemsText.text);
+
+            upgrades.ClaimAchievement();
+            Assert.True(Frames(() => Model.Currency.Gems == 105));
+            // The animation's event then shows the next level's reward.
+            upgrades.ShowNewSkin();
+            Assert.False(upgrades.CollectReward.activeSelf);
+            Assert.Equal("10", upgrades.GemsText.text);
+
+            screen.OnCloseButtonPressed();
+            Assert.True(Frames(() => !screen.gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void MentorIsBoughtAndChanged()
+        {
+            LogIn();
+            LoadServerData();
+            // A rare pack's cards upgraded until level 2, where mentor 2 can be bought.
+            Assert.NotNull(Await<RewardPack>(done => Game.BuyPackItem(2, done, () => done(null))));
+            while (Model.Profile.Level < 2)
+            {
+                var card = Model.Cards.AllCards.First(c => c.Progress != null && !c.Progress.Max && c.Progress.Count >= c.Progress.Required);
+                Assert.NotNull(Await<CardUpgraded>(done => Game.UpgradeCard(card, done, () => done(null), () => done(null), _ => done(null))));
+            }
+            var mentors = Make<MentorManager>();
+            EngineLoop.RunFrame(0.1f);
+            var items = mentors.ContentTransform.GetComponentsInChildren<MentorItem>();
+            int coins = Model.Currency.Coins;
+            Assert.Equal(8, items.Length);
+            Assert.True(items[1].BuyButton.activeSelf);
+
+            items[1].OnTap();
+            Services.UnityServices.MessagePopup.OnConfirmPressed();
+            Assert.True(Frames(() => items[1].SelectButtonText.text == LocalizedString.ACTIVE.Get()));
+            Assert.Equal((MentorId)2, Model.MentorsCollection.CurrentMentor);
+            Assert.Equal(coins - 500, Model.Currency.Coins);
+            Assert.Equal(LocalizedString.SELECT.Get(), items[0].SelectButtonText.text);
+
+            items[0].OnTap();
+            Assert.True(Frames(() => Model.MentorsCollection.CurrentMentor == (MentorId)1));
+            Assert.Equal(LocalizedString.ACTIVE.Get(), items[0].SelectButtonText.text);
+            Assert.Equal(LocalizedString.SELECT.Get(), items[1].SelectButtonText.text);
+        }
+
+        [Fact]
+        public void PackIsOpenedCardByCard()
+        {
+            EngineLoop.RegisterScene("PackOpening", new[] { typeof(PackOpening) });
+            EngineLoop.RegisterScene("ParentHome", new Type[0]);
+            LogIn();
+            LoadServerData();
+            // A pack as a claim leaves it: coins, then a powerup, then a card.
+            Model.PendingRewardPack = JsonUtility.FromJson<RewardPack>(
+                "{\"type\":1,\"coins\":100,\"powerups\":[{\"id\":1,\"count\":2,\"order\":0}],\"cards\":[{\"id\":1106,\"count\":2,\"order\":1}]}");
+            Services.SceneManager.ChangeScene(Scene.PackOpening, Scene.Home);
+            PackOpening opening = null;
+            Assert.True(Frames(() => (opening = UnityEngine.Object.FindObjectOfType<PackOpening>()) != null));
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal("3", opening.SlotsLeft.text);
+
+            opening.OnNextCard();
+            Assert.Equal((LocalizedString.COINS.Get(), "+" + 100.FormatAsLargeNumber(), "2"), (opening.Title.text, opening.CardBottomText.text, opening.SlotsLeft.text));
+            Assert.False(opening.PowerupFront.activeSelf);
+
+            opening.OnNextCard();
+            Assert.True(opening.PowerupFront.activeSelf);
+            Assert.Equal((Model.Powerups.Get(PowerupId.AssistRemoveOne).Data.Name, "x2"), (opening.Title.text, opening.CardCountText.text));
+
+            // The card shows without the powerup's front over it.
+            opening.OnNextCard();
+            Assert.False(opening.PowerupFront.activeSelf);
+            Assert.Equal((LocalizedString.CARD_1106.Get(), "x2", "0"), (opening.Title.text, opening.CardCountText.text, opening.SlotsLeft.text));
+            Assert.True(opening.CardUpgradeBar.gameObject.activeSelf);
+
+            opening.OnNextCard();
+            Assert.Equal(Scene.Home, Services.SceneManager.CurrentScene);
+        }
+
+        [Fact]
+        public void RetryTriesAgainWithGrowingWaitsUntilStopped()
+        {
+            var times = new System.Collections.Generic.List<float>();
+            var retry = new Commons.Unity.Retry(0.5f, 2f, 3, r =>
+            {
+                times.Add(Time.time);
+                return true;
+            });
+            retry.Start();
+            Assert.True(Frames(() => times.Count == 3));
+            Frames(() => false, 0.2);
+            Assert.Equal(3, times.Count);
+            // Waits of 0.5, 1 and 2 s, give or take a frame.
+            Assert.InRange(times[0], 0.5, 0.65);
+            Assert.InRange(times[1] - times[0], 0.95, 1.15);
+            Assert.InRange(times[2] - times[1], 1.95, 2.15);
+
+            times.Clear();
+            retry.Start();
+            retry.Stop();
+            Frames(() => false, 0.2);
+            Assert.Empty(times);
+        }
+
+        [Fact]
+        public void DailySlotCountdownEndsInWinsToOpen()
+        {
+            LogIn();
+            var slot = Make<DailySlot>();
+            long start = DateTimeOffset.UtcNow.AddSeconds(1).ToUnixTimeMilliseconds();
+            slot.SetPack(JsonUtility.FromJson<DailyPackSlot>("{\"type\":5,\"current\":1,\"total\":3,\"startTime\":" + start + "}"));
+            Assert.Equal(DailySlot.State.Empty, slot.GetState());
+
+            Assert.True(Frames(() =>
+            {
+                slot.UpdateTick();
+                return slot.GetState() == DailySlot.State.Locked;
+            }, 5));
+            Assert.Equal("WINS\nTO OPEN", slot.MessageText.text);
+            Assert.True(slot.ProgressBar.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void OneWordStoryFadesInToTheEnd()
+        {
+            var fade = Make<TextFadeIn>();
+            fade.m_text.text = "Goal!";
+            bool done = false;
+
+            fade.StartTextFadeIn(fade.m_text, () => done = true);
+
+            Assert.True(Frames(() => done, 2));
+            Assert.Equal("Goal! ", fade.m_text.text);
+        }
+
+        [Fact]
+        public void XpBarCountsToTheNewValueOverALevelUp()
+        {
+            var emitter = Make<EmitterXp>();
+            XpState Xp(int xp, int next, int level) => JsonUtility.FromJson<XpState>($"{{\"xp\":{xp},\"xpNext\":{next},\"level\":{level}}}");
+            float most = 0;
+
+            // 80 of 100 plus 50 is level 2 with 30 of 200: the new level's bar never passes 30.
+            Model.UpdateXp(Xp(80, 100, 1), Xp(30, 200, 2));
+            Frames(() =>
+            {
+                if (emitter.levelText.text == "2")
+                {
+                    most = Math.Max(most, emitter.barScript.Bar.fillAmount);
+                }
+                return false;
+            }, 1);
+            Assert.Equal(0.15f, emitter.barScript.Bar.fillAmount);
+            Assert.InRange(most, 0.01f, 0.15f);
+        }
+
+        [Fact]
+        public void LevelUpListsTheUnlockedMentorAndPowerups()
+        {
+            LogIn();
+            LoadServerData();
+            var popup = Make<LevelUpScript>(l =>
+            {
+                l.MentorUnlockPrefab = Prefab<MentorUnlock>().gameObject;
+                l.PowerupUnlockPrefab = Prefab<PowerupUnlock>().gameObject;
+            });
+            var level2 = JsonUtility.FromJson<XpState>("{\"xp\":0,\"xpNext\":100,\"level\":2,\"unlocks\":{\"mentors\":[2],\"powerups\":[4,7]}}");
+
+            popup.Show(null, level2, () => { });
+
+            var powerups = popup.UnlocksGrid.GetComponentsInChildren<PowerupUnlock>();
+            Assert.Single(popup.UnlocksGrid.GetComponentsInChildren<MentorUnlock>());
+            Assert.Equal(new[] { PowerupId.AttackFreeze, PowerupId.DefenseShield }.Select(id => Model.Powerups.Get(id).Data.Name), powerups.Select(p => p.NameText.text));
+            Assert.Equal(PowerupId.AttackFreeze.ToLocalizedTypeString().Get(), powerups[0].TitleText.text);
+            Assert.True(Model.Powerups.Get(PowerupId.AttackFreeze).Unlocked);
+        }
+    }
+}
