@@ -147,9 +147,21 @@ namespace Player
         {
             IServices services = GameServices.Current;
             services.SwitchCommandServer(server);
-            Register(GameData.Load());
+            Register(LoadGameData());
             UnityEngine.SceneManagement.SceneManager.LoadScene(services.SceneManager.Scenes[Scene.Loading].SceneName);
             return services;
+        }
+
+        /// <summary>
+        /// The game data asset as the engine loads it: the data file shipped in the game's assembly, its art blank.
+        /// </summary>
+        public static GameData LoadGameData()
+        {
+            using (var stream = typeof(GameData).Assembly.GetManifestResourceStream("GameData.json"))
+            using (var reader = new System.IO.StreamReader(stream))
+            {
+                return EngineLoop.LoadAsset<GameData>(reader.ReadToEnd());
+            }
         }
 
         /// <summary>Each active Text under the loaded scenes, as (path, text).</summary>

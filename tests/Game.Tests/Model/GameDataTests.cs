@@ -18,7 +18,7 @@ namespace Game.Tests.ModelTests
     {
         public GameDataTests()
         {
-            Model.SetGameData(GameData.Load());
+            Model.SetGameData(Player.Scenes.LoadGameData());
         }
 
         [Fact]

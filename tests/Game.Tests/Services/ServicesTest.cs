@@ -66,7 +66,7 @@ namespace Game.Tests.ServiceTests
         protected ServerTest()
         {
             Services.SwitchCommandServer(Server.BaseUri);
-            Game.OnGameDataLoaded(GameData.Load());
+            Game.OnGameDataLoaded(Player.Scenes.LoadGameData());
         }
 
         public override void Dispose()
