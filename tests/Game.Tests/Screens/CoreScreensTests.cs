@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using Commons.Unity.UI;
@@ -29,22 +28,6 @@ namespace Game.Tests.Screens
     /// </summary>
     public class CoreScreensTests : ServerTest
     {
-        /// <summary>
-        /// Runs frames of 0.1 s game time, as fast as they go, until done or the real timeout.
-        /// </summary>
-        private static bool Frames(Func<bool> done, double seconds = 20)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && clock.Elapsed.TotalSeconds < seconds)
-            {
-                EngineLoop.RunFrame(0.1f);
-            }
-            return done();
-        }
-
-        private static T Make<T>(Action<T> configure = null) where T : Component =>
-            (T)EngineLoop.CreateSceneObject(typeof(T), c => configure?.Invoke((T)c));
-
         /// <summary>
         /// Scene content a placeholder can't give: made in the parent's configure, under it.
         /// </summary>

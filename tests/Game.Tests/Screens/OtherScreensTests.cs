@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using Game.Localization;
 using Game.Model.Client;
@@ -30,22 +29,6 @@ namespace Game.Tests.Screens
             Services.UnityServices.SpinnerScreen.AddComponent<CanvasGroup>();
             Services.UnityServices.SpinnerScreen.AddComponent<Animator>();
         }
-
-        /// <summary>
-        /// Runs frames of 0.1 s game time, as fast as they go, until done or the real timeout.
-        /// </summary>
-        private static bool Frames(Func<bool> done, double seconds = 20)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && clock.Elapsed.TotalSeconds < seconds)
-            {
-                EngineLoop.RunFrame(0.1f);
-            }
-            return done();
-        }
-
-        private static T Make<T>(Action<T> configure = null) where T : Component =>
-            (T)EngineLoop.CreateSceneObject(typeof(T), c => configure?.Invoke((T)c));
 
         /// <summary>
         /// A prefab: made as a scene object is, under an inactive holder, so it stays inert.

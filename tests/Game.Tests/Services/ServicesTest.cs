@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using Game.Model;
 using Game.Model.Shared;
@@ -37,6 +38,22 @@ namespace Game.Tests.ServiceTests
             EngineLoop.Reset();
             GameServices.Current = null;
         }
+
+        /// <summary>
+        /// Runs frames of 0.1 s game time, as fast as they go, until done or the real timeout.
+        /// </summary>
+        protected static bool Frames(Func<bool> done, double seconds = 20)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < seconds)
+            {
+                EngineLoop.RunFrame(0.1f);
+            }
+            return done();
+        }
+
+        protected static T Make<T>(Action<T> configure = null) where T : Component =>
+            (T)EngineLoop.CreateSceneObject(typeof(T), c => configure?.Invoke((T)c));
 
         /// <summary>
         /// Starts a call and runs frames until it calls back (at most 10 s); returns what it gave.
