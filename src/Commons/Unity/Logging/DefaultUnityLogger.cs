@@ -2,8 +2,6 @@ using System;
 
 using UnityEngine;
 
-using Object = UnityEngine.Object;
-
 namespace Commons.Unity.Logging
 {
     /// <summary>
@@ -56,42 +54,6 @@ namespace Commons.Unity.Logging
         {
             logger.Log(LogType.Error, tag, message);
             logger.LogException(e);
-        }
-
-        public override void Info(object message, Object context)
-        {
-            logger.Log(LogType.Log, message, context);
-        }
-
-        public override void InfoT(string tag, object message, Object context)
-        {
-            logger.Log(LogType.Log, tag, message, context);
-        }
-
-        public override void Warn(object message, Object context)
-        {
-            logger.Log(LogType.Warning, message, context);
-        }
-
-        public override void WarnT(string tag, object message, Object context)
-        {
-            logger.Log(LogType.Warning, tag, message, context);
-        }
-
-        public override void Error(object message, Object context)
-        {
-            logger.Log(LogType.Error, message, context);
-        }
-
-        public override void ErrorT(string tag, object message, Object context)
-        {
-            logger.Log(LogType.Error, tag, message, context);
-        }
-
-        public override void ErrorT(string tag, object message, Exception e, Object context)
-        {
-            logger.Log(LogType.Error, tag, message, context);
-            logger.LogException(e, context);
         }
     }
 }

@@ -1,28 +1,11 @@
-using System;
-
 using Commons.Logging;
-
-using Object = UnityEngine.Object;
 
 namespace Commons.Unity.Logging
 {
     /// <summary>
-    /// A logger whose messages may name the engine object they concern.
+    /// The logger of the engine's side, beside UnityDebugLogger.
     /// </summary>
     public abstract class UnityLogger : Logger
     {
-        public abstract void Info(object message, Object context);
-
-        public abstract void InfoT(string tag, object message, Object context);
-
-        public abstract void Warn(object message, Object context);
-
-        public abstract void WarnT(string tag, object message, Object context);
-
-        public abstract void Error(object message, Object context);
-
-        public abstract void ErrorT(string tag, object message, Object context);
-
-        public abstract void ErrorT(string tag, object message, Exception e, Object context);
     }
 }
