@@ -13,13 +13,19 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        private static readonly JsonSerializerSettings settings = new JsonSerializerSettings
+        private static readonly JsonSerializerSettings settings = Settings(false);
+        private static readonly JsonSerializerSettings writeSettings = Settings(true);
+
+        private static JsonSerializerSettings Settings(bool writing)
         {
-            ContractResolver = new UnityContractResolver(),
-            DateParseHandling = DateParseHandling.None,
-            MissingMemberHandling = MissingMemberHandling.Ignore,
-            ReferenceLoopHandling = ReferenceLoopHandling.Error
-        };
+            return new JsonSerializerSettings
+            {
+                ContractResolver = new UnityContractResolver(writing),
+                DateParseHandling = DateParseHandling.None,
+                MissingMemberHandling = MissingMemberHandling.Ignore,
+                ReferenceLoopHandling = ReferenceLoopHandling.Error
+            };
+        }
 
         public static string ToJson(object obj)
         {
@@ -28,7 +34,7 @@ namespace UnityEngine
 
         public static string ToJson(object obj, bool prettyPrint)
         {
-            return obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
+            return obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, writeSettings);
         }
 
         public static T FromJson<T>(string json)
@@ -71,6 +77,14 @@ namespace UnityEngine
         private sealed class UnityContractResolver : DefaultContractResolver
         {
             private const int MaxDepth = 10;
+
+            /// <summary>Writing puts blanks in place of nulls; reading fills them afterwards (FillNulls).</summary>
+            private readonly bool writing;
+
+            internal UnityContractResolver(bool writing)
+            {
+                this.writing = writing;
+            }
 
             internal static object Create(Type type)
             {
@@ -165,7 +179,10 @@ namespace UnityEngine
                 property.ObjectCreationHandling = property.PropertyType.IsArray || SerializedFields.IsList(property.PropertyType)
                     ? ObjectCreationHandling.Replace
                     : ObjectCreationHandling.Reuse;
-                property.ValueProvider = new BlankForNull(property.ValueProvider, property.PropertyType);
+                if (writing)
+                {
+                    property.ValueProvider = new BlankForNull(property.ValueProvider, property.PropertyType);
+                }
                 return property;
             }
 
@@ -188,10 +205,7 @@ namespace UnityEngine
                     {
                         return value;
                     }
-                    value = type == typeof(string) ? "" : typeof(ScriptableObject).IsAssignableFrom(type) ? null : Blank(type, 0);
-                    // Kept in the field, so that a reader that fills the blank in place fills the object's own.
-                    inner.SetValue(target, value);
-                    return value;
+                    return type == typeof(string) ? "" : typeof(ScriptableObject).IsAssignableFrom(type) ? null : Blank(type, 0);
                 }
 
                 public void SetValue(object target, object value)
