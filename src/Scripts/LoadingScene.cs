@@ -192,6 +192,7 @@ namespace Scripts
                     }
                     
                     ResetRetries();
+                    gameManager.WaitingForSession = gameManager.MaintenanceMode = false;
                     selectionToken = null;
                     MessageLayout.SetActive(false);
 

@@ -1461,7 +1461,7 @@ namespace Game.Services
                     default:
                         if ( r.IsSuccessStatusCode == true )
                         {
-                            this.GetCompetitions ( success, success, error );
+                            this.GetState ( () => this.GetCompetitions ( success, success, error ), error );
                         }
                         else
                         {

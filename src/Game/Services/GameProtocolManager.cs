@@ -225,7 +225,7 @@ namespace Game.Services
 			
 			this.tcpClient = new TcpClient();
 			
-			this.sendThread = new Thread(this.SendThread_Start);
+			this.sendThread = new Thread(this.SendThread_Start) { IsBackground = true };
 			this.sendThread.Start();
 		}
 		
@@ -280,7 +280,7 @@ namespace Game.Services
 			writer.Flush();
 			
 			// Allow for server response / pings
-			this.receiveThread = new Thread(this.ReceiveThread_Start);
+			this.receiveThread = new Thread(this.ReceiveThread_Start) { IsBackground = true };
 			// Started only after authentication has been flushed, so the server has seen the auth
 			// message before any replies are read.
 			this.receiveThread.Start();

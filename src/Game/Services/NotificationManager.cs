@@ -94,7 +94,7 @@ namespace Game.Services
                 Schedule(PlayerPreferences.NotificationPackAvailable, title, LocalizedString.NOTIFICATIONS_MESSAGE_PACKSLOT_AVAILABLE, DateTime.Now + PackAvailableDelay);
             }
 
-            var offer = model.Offers.Value?.FirstOrDefault(o => o.Type == GameManager.OFFER_WELCOME_PACK_1);
+            var offer = model.ShopSpec.Value?.Offers.FirstOrDefault(o => o.Type == GameManager.OFFER_WELCOME_PACK_1);
             if (offer != null)
             {
                 var untilWarning = UnixEpoch.ToDateTimeFromSeconds(offer.Expires) - OfferWarningBeforeExpiry - Services.Current.GameManager.ServerTimeNow;

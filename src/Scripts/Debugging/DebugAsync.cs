@@ -60,7 +60,7 @@ namespace Scripts.Debugging
             // The thread is started only once and keeps queuing while the component is disabled.
             // Only OnDestroy ends it, and the backlog is flushed after the next enable.
             if ( bcg == null ) {
-                bcg = new Thread (Run);
+                bcg = new Thread (Run) { IsBackground = true };
                 bcg.Start ();
             }
             updateStateCoroutine = StartCoroutine (UpdateState ());

@@ -103,17 +103,17 @@ namespace Scripts.UI
                 // reached shows "LEVEL 2"); otherwise it names the level in progress.
                 if (this.levelClaimed < this.level)
                 {
-                    this.LevelText.text = LocalizedString.LEVEL + " " + (this.levelClaimed + 1).ToString();
+                    this.LevelText.text = LocalizedString.LEVEL.Get() + " " + (this.levelClaimed + 1).ToString();
                 }
                 else
                 {
-                    this.LevelText.text = LocalizedString.LEVEL + " " + (this.level + 1).ToString();
+                    this.LevelText.text = LocalizedString.LEVEL.Get() + " " + (this.level + 1).ToString();
                 }
             }
             else
             {
                 // All rewards claimed: shows the last reached level without the +1.
-                this.LevelText.text = LocalizedString.LEVEL + " " + this.level.ToString();
+                this.LevelText.text = LocalizedString.LEVEL.Get() + " " + this.level.ToString();
             }
 
             // Only reached levels get their medal sprite; Medals and MedalImages must hold at

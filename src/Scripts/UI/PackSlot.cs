@@ -132,8 +132,8 @@ namespace Scripts.UI
             UnlockTime = UnixEpoch.ToDateTimeFromMilliseconds(packSlot.UnlockTime);
             packSprite = packSlot.PackType.GetSprite();
             // Cost rounds both the minutes and the final amount up. For example, at 60 per hour
-            // and 3601 s it is ceil(1.0 × ceil(60.02)) = 61.
-            int CurrentSecondsTemp = (int)Math.Ceiling(gameModel.UnlockCostPerHour / 60.0f * Math.Ceiling(packSlot.TotalUnlockSeconds / 60.0f));
+            // and 3601 s it is ceil(60 × ceil(60.02) / 60) = 61.
+            int CurrentSecondsTemp = (int)Math.Ceiling(gameModel.UnlockCostPerHour * Math.Ceiling(packSlot.TotalUnlockSeconds / 60.0) / 60);
             AmountText.text = CurrentSecondsTemp.ToString();
 
             switch (packSlot.CurrentState)
@@ -281,7 +281,7 @@ namespace Scripts.UI
                 secondsLeft = newSecondsLeft;
                 var newTimerText = FormatTimerText(secondsLeft);
                 TimerText.text = newTimerText;
-                var currentSecondsTemp = (int)Math.Ceiling(gameModel.UnlockCostPerHour / 60.0f * Math.Ceiling(secondsLeft / 60.0f));
+                var currentSecondsTemp = (int)Math.Ceiling(gameModel.UnlockCostPerHour * Math.Ceiling(secondsLeft / 60.0) / 60);
                 if (currentSecondsTemp != price)
                 {
                     price = currentSecondsTemp;
