@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application, Screen, SleepTimeout, SystemInfo, GUIUtility and ScreenCapture (the engine is not here): a desktop player.
+// Stand-in for UnityEngine.Application, Screen, SleepTimeout, SystemInfo, GUIUtility and ScreenCapture (the engine is not here): a desktop player; a URL to open is written to the log.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -52,9 +52,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Opens nothing.</summary>
+        /// <summary>Opens nothing; writes the URL to the device's log (standard error), whether or not the game's log is on.</summary>
         public static void OpenURL(string url)
         {
+            Console.Error.WriteLine("[device] open URL " + url);
         }
 
         /// <summary>Sends OnApplicationQuit to the running behaviours; the program decides when to stop running frames.</summary>

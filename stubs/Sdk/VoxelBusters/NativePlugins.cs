@@ -1,4 +1,4 @@
-// Stand-in for VoxelBusters Native Plugins (VoxelBusters.NativePlugins; the device's native services are not here): notifications get an id and can be cancelled, share views answer closed, alerts answer with their button, rate-my-app does nothing.
+// Stand-in for VoxelBusters Native Plugins (VoxelBusters.NativePlugins; the device's native services are not here): notifications get an id and can be cancelled (both written to the log), share views answer closed, alerts answer with their button, rate-my-app does nothing.
 using System.Collections;
 using UnityEngine;
 
@@ -63,7 +63,7 @@ namespace VoxelBusters.NativePlugins
         }
     }
 
-    /// <summary>Nothing is ever shown; a scheduled notification only gets its id.</summary>
+    /// <summary>Nothing is ever shown; a scheduled notification gets its id, and it and each cancel are written to the device's log (standard error).</summary>
     public class NotificationService
     {
         private int lastId;
@@ -78,11 +78,15 @@ namespace VoxelBusters.NativePlugins
 
         public string ScheduleLocalNotification(CrossPlatformNotification notification)
         {
-            return "notification-" + System.Threading.Interlocked.Increment(ref lastId);
+            string id = "notification-" + System.Threading.Interlocked.Increment(ref lastId);
+            System.Console.Error.WriteLine("[device] " + id + " at " + notification.FireDate.ToString("yyyy-MM-dd HH:mm:ss") + " (repeat " + notification.RepeatInterval + "): "
+                + notification.AndroidProperties?.ContentTitle + " / " + notification.AlertBody);
+            return id;
         }
 
         public void CancelLocalNotification(string notificationID)
         {
+            System.Console.Error.WriteLine("[device] " + notificationID + " cancelled");
         }
 
         public void CancelAllLocalNotification()
