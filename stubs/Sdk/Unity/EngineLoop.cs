@@ -63,7 +63,7 @@ namespace UnityEngine
             RunFrame(Math.Min(elapsed, 0.1f));
         }
 
-        /// <summary>One frame: time, scene loads, Start, Update, coroutines, LateUpdate, end-of-frame coroutines, destroys.</summary>
+        /// <summary>One frame: time, scene loads, Start, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, destroys.</summary>
         public static void RunFrame(float deltaTime)
         {
             frameClock.Restart();
@@ -78,6 +78,7 @@ namespace UnityEngine
             Engine.SendToAll("Update");
             Coroutines.Resume(false);
             Engine.SendToAll("LateUpdate");
+            Engine.SendToAll("OnGUI");
             Coroutines.Resume(true);
             Engine.FlushDestroys();
             Time.frameCount++;
