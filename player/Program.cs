@@ -3,8 +3,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using Commons.Unity.UI;
 using Game.Model;
+using Game.Model.Client;
 using Game.Services;
 using Scripts;
 using Scripts.Competitions;
@@ -97,6 +100,79 @@ namespace Player
                         quiz.QuizProgressBar.ProgressIndicators = Enumerable.Range(1, 7)
                             .Select(round => (Graphic)Child<Image>(quiz.QuizProgressBar, "Round" + round)).ToArray();
                     }
+                    if (component is UnityServices services)
+                    {
+                        // The spinner with what ShowSpinnerScreen looks up, and the header (a private serialized field).
+                        services.SpinnerScreen = Child<CanvasGroup>(services, "SpinnerScreen").gameObject;
+                        services.SpinnerScreen.AddComponent<Animator>();
+                        typeof(UnityServices).GetField("header", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .SetValue(services, Part<HeaderScript>(services, "Header", Header));
+                    }
+                    if (component is SettingScene settings)
+                    {
+                        settings.CountryPopup = CountryPopup(settings).gameObject;
+                    }
+                    if (component is MuseumScript museum)
+                    {
+                        // The card view's story rows fade their words in.
+                        museum.CardView = Part<CardView>(museum, "CardView", view =>
+                        {
+                            view.MuseumManager = museum;
+                            var section = Prefab<TextSection>(view, "TextSection");
+                            section.gameObject.AddComponent<TextFadeIn>().m_text = section.Content;
+                            view.TextSectionPrefab = section.gameObject;
+                            view.UpgradeToLearnMore = Child<Text>(view, "UpgradeToLearnMore");
+                            view.UpgradeToLearnMore.gameObject.AddComponent<Shadow>();
+                        });
+                    }
+                    if (component is ShopItemManager shop)
+                    {
+                        // Each tile knows its slot.
+                        T Tile<T>(ShopItemSlot slot) where T : ShopItem
+                        {
+                            return Part<T>(shop, slot.ToString(), tile => tile.slot = slot);
+                        }
+                        shop.Cards1 = Tile<ShopCardsItem>(ShopItemSlot.Card1);
+                        shop.Cards2 = Tile<ShopCardsItem>(ShopItemSlot.Card2);
+                        shop.Cards3 = Tile<ShopCardsItem>(ShopItemSlot.Card3);
+                        shop.Packs1 = Tile<ShopPacksItem>(ShopItemSlot.Pack1);
+                        shop.Packs2 = Tile<ShopPacksItem>(ShopItemSlot.Pack2);
+                        shop.Packs3 = Tile<ShopPacksItem>(ShopItemSlot.Pack3);
+                        shop.Coins1 = Tile<ShopCoinsItem>(ShopItemSlot.Coins1);
+                        shop.Coins2 = Tile<ShopCoinsItem>(ShopItemSlot.Coins2);
+                        shop.Coins3 = Tile<ShopCoinsItem>(ShopItemSlot.Coins3);
+                        shop.Gems1 = Tile<ShopGemsItem>(ShopItemSlot.Gems1);
+                        shop.Gems2 = Tile<ShopGemsItem>(ShopItemSlot.Gems2);
+                        shop.Gems3 = Tile<ShopGemsItem>(ShopItemSlot.Gems3);
+                        shop.Gems4 = Tile<ShopGemsItem>(ShopItemSlot.Gems4);
+                        shop.Gems5 = Tile<ShopGemsItem>(ShopItemSlot.Gems5);
+                        shop.Gems6 = Tile<ShopGemsItem>(ShopItemSlot.Gems6);
+                    }
+                    if (component is LeaderboardsScript boards)
+                    {
+                        // The boards, their row prefabs (first, the player's, the others), the season row and the pickers.
+                        boards.GlobalLeaderboards = Board(boards, "GlobalLeaderboards");
+                        boards.CountryLeaderboards = Board(boards, "CountryLeaderboards");
+                        boards.FriendsLeaderboards = Board(boards, "FriendsLeaderboards");
+                        boards.LegendaryLeaderboards = Board(boards, "LegendaryLeaderboards");
+                        boards.PreviousSeasonLeaderboards = Board(boards, "PreviousSeasonLeaderboards");
+                        boards.LeaderboardsDefaultRows = new[] { "FirstRow", "PlayerRow", "DefaultRow" }.Select(name => Row<BoardRankScript>(boards, name)).ToArray();
+                        boards.LeaderboardsLegendaryRows = new[] { "FirstRow", "PlayerRow", "DefaultRow" }.Select(name => Row<BoardRankScript>(boards, name)).ToArray();
+                        boards.LeaderboardsSeasonRow = Prefab<SeasonEndTimer>(boards, "LeaderboardsSeasonRow", "Season Text").gameObject;
+                        boards.SeasonSelect = Part<SeasonSelect>(boards, "SeasonSelect", select => select.SeasonRow = Prefab<Button>(select, "SeasonRow", "Text").gameObject);
+                        boards.CountrySelect = CountryPopup(boards);
+                    }
+                    if (component is CompetitionsScript competitions)
+                    {
+                        // The standings, their row prefabs, the claim button's image and the reward pool's slots.
+                        competitions.CompetitionLeaderboard = Board(competitions, "CompetitionLeaderboard");
+                        competitions.FirstRank = Row<CompetitionBoardRankScript>(competitions, "FirstRank");
+                        competitions.PlayerRank = Row<CompetitionBoardRankScript>(competitions, "PlayerRank");
+                        competitions.DefaultRank = Row<CompetitionBoardRankScript>(competitions, "DefaultRank");
+                        competitions.ClaimRewardButton = Child<Image>(competitions, "ClaimRewardButton").gameObject.AddComponent<Button>();
+                        competitions.RewardSlots = Enumerable.Range(1, 3)
+                            .Select(slot => Child<IconWithBackgroundAndText>(competitions, "RewardSlot" + slot)).ToArray();
+                    }
                     if (component is MultiSceneManager manager)
                     {
                         manager.BackToScene = Scene.Home;
@@ -132,6 +208,83 @@ namespace Player
                     new GameObject(label).AddComponent<Text>().transform.SetParent(component.transform, false);
                 }
             });
+        }
+
+        /// <summary>A T on a new child of parent, given its parts before the rest are filled as a scene object's.</summary>
+        private static T Part<T>(Component parent, string name, Action<T> parts) where T : Component
+        {
+            return (T)EngineLoop.CreateSceneObject(typeof(T), component =>
+            {
+                component.name = name;
+                component.transform.SetParent(parent.transform, false);
+                parts((T)component);
+            });
+        }
+
+        /// <summary>A prefab held by owner: a T (with a child Text if label is given) under an inactive holder, inert.</summary>
+        private static T Prefab<T>(Component owner, string name, string label = null) where T : Component
+        {
+            var holder = new GameObject("Prefabs");
+            holder.SetActive(false);
+            holder.transform.SetParent(owner.transform, false);
+            return Child<T>(holder.transform, name, label);
+        }
+
+        /// <summary>A row prefab that a tap opens: a T with a Button.</summary>
+        private static T Row<T>(Component owner, string name) where T : Component
+        {
+            var row = Prefab<T>(owner, name);
+            row.gameObject.AddComponent<Button>();
+            return row;
+        }
+
+        /// <summary>A board: its rows are the scroll content, laid out vertically.</summary>
+        private static LeaderboardsScrollView Board(Component parent, string name)
+        {
+            var view = Child<LeaderboardsScrollView>(parent, name);
+            view.LeaderboardsContents = view.ScrollRect.content;
+            view.LeaderboardsContents.gameObject.AddComponent<VerticalLayoutGroup>();
+            return view;
+        }
+
+        /// <summary>The country popup: a row is a Button with its name as first child; the selected row's highlight.</summary>
+        private static CountrySelect CountryPopup(Component parent)
+        {
+            return Part<CountrySelect>(parent, "CountryPopup", select =>
+            {
+                select.CountryRow = Prefab<Button>(select, "Country", "Text").gameObject;
+                select.CountryRowSelected = Prefab<Image>(select, "Country Selected").gameObject;
+            });
+        }
+
+        /// <summary>
+        /// The header: its coin and gem emitters count on its currency texts and its XP emitter fills its XP bar; each
+        /// emits coins; the profile panel (with its Animator) that the avatar and leaderboard rows open.
+        /// </summary>
+        private static void Header(HeaderScript header)
+        {
+            header.CoinsCurrency = Child<Text>(header, "CoinsCurrency");
+            header.GemsCurrency = Child<Text>(header, "GemsCurrency");
+            header.XpBar = Child<ProgressBarScript>(header, "XpBar");
+            header.CurrencyEmitterCoins = Part<EmitterCurrency>(header, "CurrencyEmitterCoins", emitter =>
+            {
+                emitter.currencyPrefab = Prefab<EmittedItem>(emitter, "Coin").gameObject;
+                emitter.poppingText = header.CoinsCurrency;
+            });
+            header.CurrencyEmitterGems = Part<EmitterCurrency>(header, "CurrencyEmitterGems", emitter =>
+            {
+                emitter.currencyPrefab = Prefab<EmittedItem>(emitter, "Gem").gameObject;
+                emitter.poppingText = header.GemsCurrency;
+            });
+            header.XpEmitter = Part<EmitterXp>(header, "XpEmitter", emitter =>
+            {
+                emitter.currencyPrefab = Prefab<EmittedItem>(emitter, "Xp").gameObject;
+                emitter.poppingText = header.XpBar.ValueText;
+                emitter.levelText = header.XpBar.LevelText;
+                emitter.barScript = header.XpBar;
+            });
+            header.PlayerProfileScreen = Prefab<PlayerInfoPanel>(header, "PlayerProfileScreen").gameObject;
+            header.PlayerProfileScreen.AddComponent<Animator>();
         }
 
         private static Type[] Standalone(params Type[] screen)

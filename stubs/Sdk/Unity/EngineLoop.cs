@@ -40,6 +40,12 @@ namespace UnityEngine
             return Build(new[] { type }, configure)[0];
         }
 
+        /// <summary>Builds one root object of a registered scene the way its load does, at once.</summary>
+        public static Component CreateSceneObject(string sceneName, Type type)
+        {
+            return Build(new[] { type }, scenes[sceneName].Configure)[0];
+        }
+
         /// <summary>
         /// Loads an asset as the engine loads one from the build: a new instance filled from its JSON, its unset
         /// references (sprites, clips, prefabs), and those of the assets and entries it holds, blank placeholders.

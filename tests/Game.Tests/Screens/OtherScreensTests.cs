@@ -23,13 +23,6 @@ namespace Game.Tests.Screens
     /// </summary>
     public class OtherScreensTests : ServerTest
     {
-        public OtherScreensTests()
-        {
-            // The spinner the screens show while they wait, as the scene holds it.
-            Services.UnityServices.SpinnerScreen.AddComponent<CanvasGroup>();
-            Services.UnityServices.SpinnerScreen.AddComponent<Animator>();
-        }
-
         /// <summary>
         /// A prefab: made as a scene object is, under an inactive holder, so it stays inert.
         /// </summary>
@@ -44,25 +37,19 @@ namespace Game.Tests.Screens
             });
         }
 
+        /// <summary>
+        /// A screen's root as the player's scene holds it.
+        /// </summary>
+        private static T Screen<T>(string scene) where T : Component => (T)EngineLoop.CreateSceneObject(scene, typeof(T));
+
         private ShopItemManager OpenShop()
         {
             LogIn();
             LoadServerData();
             Make<PurchaseManager>();
-            var shop = Make<ShopItemManager>();
+            var shop = Screen<ShopItemManager>("Shop");
             EngineLoop.RunFrame(0.1f);
             return shop;
-        }
-
-        /// <summary>
-        /// A board as the scene holds it: its rows are the scroll content, laid out vertically.
-        /// </summary>
-        private static LeaderboardsScrollView ScrollView()
-        {
-            var view = Make<LeaderboardsScrollView>();
-            view.LeaderboardsContents = view.ScrollRect.content;
-            view.ScrollRect.content.gameObject.AddComponent<VerticalLayoutGroup>();
-            return view;
         }
 
         private static T[] Rows<T>(Func<T> row) => new[] { row(), row(), row() };
@@ -116,13 +103,8 @@ namespace Game.Tests.Screens
         {
             LogIn();
             LoadServerData();
-            var museum = Make<MuseumScript>();
+            var museum = Screen<MuseumScript>("Museum");
             var view = museum.CardView;
-            // The card view's story rows fade their words in.
-            var section = Prefab<TextSection>(t => t.gameObject.AddComponent<TextFadeIn>());
-            section.GetComponent<TextFadeIn>().m_text = section.Content;
-            view.TextSectionPrefab = section.gameObject;
-            view.UpgradeToLearnMore.gameObject.AddComponent<Shadow>();
             EngineLoop.RunFrame(0.1f);
             MuseumCard Tile(int id) => museum.CardSectionsTransform.GetComponentsInChildren<MuseumCard>(true).First(t => t.Card.Id == id);
             Card card = Tile(1106).Card, few = Tile(1101).Card;
@@ -160,21 +142,8 @@ namespace Game.Tests.Screens
             LogIn();
             LoadServerData();
             Make<FacebookAPI>();
-            BoardRankScript Row() => Prefab<BoardRankScript>(r => r.gameObject.AddComponent<Button>());
-            var seasonRow = Prefab<SeasonEndTimer>(t => new GameObject("Season Text").AddComponent<Text>().transform.SetParent(t.transform));
-            var boards = Make<LeaderboardsScript>(l =>
-            {
-                l.GlobalLeaderboards = ScrollView();
-                l.CountryLeaderboards = ScrollView();
-                l.FriendsLeaderboards = ScrollView();
-                l.LegendaryLeaderboards = ScrollView();
-                l.PreviousSeasonLeaderboards = ScrollView();
-                l.LeaderboardsDefaultRows = Rows(Row);
-                l.LeaderboardsLegendaryRows = Rows(Row);
-                l.LeaderboardsSeasonRow = seasonRow.gameObject;
-            });
+            var boards = Screen<LeaderboardsScript>("Leaderboards");
             var select = boards.SeasonSelect;
-            select.SeasonRow = Prefab<Button>(b => new GameObject("Name").AddComponent<Text>().transform.SetParent(b.transform)).gameObject;
 
             // Global: the ten best and the player, last, under the profile's name.
             Assert.True(Frames(() => Names(boards.GlobalLeaderboards).Length == 11));
@@ -209,16 +178,7 @@ namespace Game.Tests.Screens
         {
             LogIn();
             LoadServerData();
-            CompetitionBoardRankScript Rank() => Prefab<CompetitionBoardRankScript>(r => r.gameObject.AddComponent<Button>());
-            var screen = Make<CompetitionsScript>(c =>
-            {
-                c.CompetitionLeaderboard = ScrollView();
-                c.RewardSlots = Rows(() => Make<IconWithBackgroundAndText>());
-                c.DefaultRank = Rank();
-                c.FirstRank = Rank();
-                c.PlayerRank = Rank();
-            });
-            screen.ClaimRewardButton.gameObject.AddComponent<Image>();
+            var screen = Screen<CompetitionsScript>("Competitions");
             Assert.True(Frames(() => screen.JoinWithFeeButton.activeSelf && !Services.UnityServices.SpinnerScreen.activeSelf));
             Assert.Equal("10", screen.EntryFeeText.text);
 

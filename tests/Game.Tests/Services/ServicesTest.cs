@@ -26,7 +26,9 @@ namespace Game.Tests.ServiceTests
             EngineLoop.Reset();
             GameServices.Current = null;
             Services = GameServices.Current;
-            EngineLoop.CreateSceneObject(typeof(UnityServices));
+            // UnityServices as the player's Loading scene holds it; the tests register the other scenes they load.
+            Player.Scenes.Register(Player.Scenes.LoadGameData());
+            EngineLoop.CreateSceneObject("Loading", typeof(UnityServices));
         }
 
         protected GameManager Game => Services.GameManager;
