@@ -9,7 +9,7 @@ internal static class Clock
 
     public static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
-    /// <summary>Fixed anchor for the season and competition dates, so their JSON (and ETag) stays put.</summary>
+    /// <summary>Fixed anchor for the competition dates, so their JSON (and ETag) stays put.</summary>
     public static readonly long Started = Now / Hour * Hour;
 }
 
@@ -45,6 +45,12 @@ internal static class Catalog
         new[] { 20, 50, 0, 1, 10, 0, 0, 1 },
         new[] { 200, 500, 1, 3, 100, 1, 5, 3 },
     };
+
+    /// <summary>Trophies above the cap turn into legendary trophies when a season ends.</summary>
+    public const int TrophyCap = 4000;
+
+    /// <summary>A season's reward by the league it ended in: gems and a PackType.</summary>
+    public static (int Gems, int Pack) SeasonReward(int league) => (10 * league, league >= 5 ? 3 : league >= 3 ? 2 : 1);
 
     public static int SlotSeconds(int packType) => packType switch { 3 => 43200, 2 => 28800, _ => 10800 };
 
@@ -88,6 +94,12 @@ internal sealed class OwnedCard
     public int Level = 1;
 }
 
+/// <summary>A player's result in an ended season (Name is its number) and the reward for it.</summary>
+internal sealed record SeasonResult(string Name, int Position, int TrophiesOld, int TrophiesNew, int LegendaryOld, int LegendaryNew, int Gems, int Pack)
+{
+    public static readonly SeasonResult None = new SeasonResult(string.Empty, 0, 0, 0, 0, 0, 0, 0);
+}
+
 internal sealed class SlotState
 {
     public int Type;
@@ -104,7 +116,10 @@ internal sealed class Player
     public string Name;
     public string Avatar = "avatar://1";
     public string Country = "GB";
-    public int Coins = 2000, Gems = 100, Level = 1, Xp, Trophies, MaxTrophies, MaxLeague = 1;
+    public int Coins = 2000, Gems = 100, Level = 1, Xp, Trophies, MaxTrophies, MaxLeague = 1, LegendaryTrophies;
+    /// <summary>The last ended season the player was in, until its reward is claimed.</summary>
+    public SeasonResult LastSeason;
+    public bool SeasonClaimed;
     /// <summary>0..2 = the tutorial step the player is in; 3 = tutorial done.</summary>
     public int TutorialStep;
     public bool FirstRun = true;
@@ -136,7 +151,7 @@ internal sealed class Player
         // What the game's tutorial hands out: card 1106 ready to upgrade, three "remove one" hints.
         Cards[1106] = new OwnedCard { Count = 2 };
         Cards[1101] = new OwnedCard { Count = 1 };
-        Cards[1301] = new OwnedCard();
+        Cards[1301] = new OwnedCard { Count = 1 };
         Powerups[1] = 3;
         Slots[0] = new SlotState { Type = 1, State = 2, Seconds = Catalog.SlotSeconds(1) };
         FreeAt = Clock.Now;
@@ -179,7 +194,8 @@ internal sealed class Player
     {
         name = Name, avatar = Avatar, level = Level, xp = Xp, xpLvlUp = XpNext, cardsFound = Cards.Count, cardsTotal = Catalog.Cards.Length,
         leagueId = League, maxLeagueId = MaxLeague, trophies = Trophies, maxTrophies = MaxTrophies, joinedMonth = Joined.Month, joinedYear = Joined.Year,
-        wins = Wins, perfectWins = PerfectWins, country = Catalog.Country(Country), legendaryTrophies = 0, rank, previousSeasonRank = 0,
+        wins = Wins, perfectWins = PerfectWins, country = Catalog.Country(Country), legendaryTrophies = LegendaryTrophies, rank,
+        previousSeasonRank = LastSeason?.Position ?? 0,
     };
 
     public object Conflict() => new
@@ -199,13 +215,13 @@ internal sealed class Player
         };
     }
 
-    /// <summary>The first copy of a card unlocks it at level 1; further copies count towards the next level.</summary>
+    /// <summary>The first copy of a card unlocks it at level 1; every copy counts towards the next level.</summary>
     public void AddCards(int id, int count)
     {
         if (Cards.TryGetValue(id, out var card))
             card.Count += count;
         else
-            Cards[id] = new OwnedCard { Count = count - 1 };
+            Cards[id] = new OwnedCard { Count = count };
         CardsCollected += count;
     }
 
@@ -386,7 +402,7 @@ internal sealed class Player
             if (Entered && Clock.Now < Clock.Started + 6 * Clock.Day)
                 CompetitionWins++;
             var empty = Array.FindIndex(Slots, s => s.State == 1);
-            if (!single && empty >= 0)
+            if (empty >= 0)
             {
                 var roll = Random.Shared.Next(100);
                 pack = roll < 5 ? 3 : roll < 30 ? 2 : 1;

@@ -3,7 +3,7 @@
 using GameServer;
 
 int httpPort = 5080, tcpPort = 5081;
-int? tutorialStep = null;
+int? tutorialStep = null, seasonMinutes = null;
 for (int i = 0; i < args.Length; i++)
 {
     if (i + 1 < args.Length && int.TryParse(args[i + 1], out var value))
@@ -13,13 +13,14 @@ for (int i = 0; i < args.Length; i++)
             case "--http-port": httpPort = value; i++; continue;
             case "--tcp-port": tcpPort = value; i++; continue;
             case "--tutorial-step": tutorialStep = value; i++; continue;
+            case "--season-minutes": seasonMinutes = value; i++; continue;
         }
     }
-    Console.Error.WriteLine("usage: GameServer [--http-port N] [--tcp-port N] [--tutorial-step N]  (tutorial step 0 = first, 3 = done)");
+    Console.Error.WriteLine("usage: GameServer [--http-port N] [--tcp-port N] [--tutorial-step N] [--season-minutes N]  (tutorial step 0 = first, 3 = done; a season lasts 14 days)");
     return 2;
 }
 
-using var server = Server.Start(httpPort, tcpPort, tutorialStep);
+using var server = Server.Start(httpPort, tcpPort, tutorialStep, seasonMinutes);
 Console.WriteLine($"GameServer: http://127.0.0.1:{server.HttpPort} (REST base {server.BaseUri}), tcp 127.0.0.1:{server.TcpPort}");
 
 var stopped = new ManualResetEventSlim();

@@ -1,6 +1,6 @@
 // The game's server stand-in (the real server can't be had): one quiz match over the game's TCP
 // protocol. After AUTH and TIME it answers TIME, sends GAME, then per round PREP, QUIZ, the
-// opponent's ANSW, TRUE and THEY, and at the end OVER; it plays the opponent itself.
+// opponent's attack (AT01..AT03, now and then) and ANSW, TRUE and THEY, and at the end OVER; it plays the opponent itself.
 using System.Buffers.Binary;
 using System.Net.Sockets;
 using System.Threading.Channels;
@@ -20,7 +20,7 @@ internal sealed class QuizMatch
     private readonly Random random = new Random();
     private QuizSettings settings;
     private Stream stream;
-    private bool started;
+    private bool started, gameSent;
     private int score, opponentScore, correctCount;
 
     public QuizMatch(Server server, Player player, long gameId, bool single, string opponentName, string opponentAvatar)
@@ -42,6 +42,20 @@ internal sealed class QuizMatch
 
     public void Cancel() => cancel.Cancel();
 
+    /// <summary>GONE before GAME: the player left the queue, so the match is cancelled and nothing is scored.</summary>
+    private void Leave()
+    {
+        lock (server.Gate)
+        {
+            if (gameSent)
+                return;
+            Cancel();
+            if (player.Game == this)
+                player.Game = null;
+            server.MatchEnded(this);
+        }
+    }
+
     /// <summary>Serves one connection: AUTH names the match, TIME is answered at once, then the client's ANSW and PUxx feed the match until GONE.</summary>
     public static async Task ServeAsync(Server server, TcpClient client, CancellationToken stopping)
     {
@@ -56,7 +70,9 @@ internal sealed class QuizMatch
                 switch (tag)
                 {
                     case null:
+                        return;
                     case "GONE":
+                        match?.Leave();
                         return;
                     case "AUTH":
                         match = server.FindMatch(BinaryPrimitives.ReadInt64BigEndian(body), BinaryPrimitives.ReadInt64BigEndian(body.AsSpan(8)));
@@ -150,6 +166,12 @@ internal sealed class QuizMatch
         try
         {
             await Task.Delay(settings.MatchmakingMs, cancel.Token);
+            lock (server.Gate)
+            {
+                if (cancel.IsCancellationRequested)
+                    return;
+                gameSent = true;
+            }
             SendGame();
             for (int round = 0; round < settings.Rounds; round++)
             {
@@ -159,6 +181,7 @@ internal sealed class QuizMatch
             // The results are in place before OVER, so the game's /game/last right after it finds them.
             lock (server.Gate)
             {
+                server.CloseSeason();
                 player.FinishMatch(Single, score, correctCount, settings.Rounds, opponentScore, opponentName, opponentAvatar);
                 if (player.Game == this)
                     player.Game = null;
@@ -201,7 +224,12 @@ internal sealed class QuizMatch
             : roll < settings.OpponentCorrectPercent + settings.OpponentSilentPercent ? -1
             : (correct + random.Next(1, 4)) % 4;
         var opponentAt = opponentAnswer < 0 ? long.MaxValue : start + random.Next(settings.OpponentMinMs, settings.OpponentMaxMs + 1);
+        // Now and then the opponent attacks (AttackFreeze, AttackBlackout or AttackTimewarp), halfway to its answer or through the round.
+        var attack = !Single && random.Next(100) < settings.OpponentAttackPercent ? random.Next(4, 7) : 0;
+        var attackAt = start + (Math.Min(opponentAt, end) - start) / 2;
         bool playerDone = false, opponentDone = Single, secondChance = false;
+        int defence = 0; // the player's defence this round, as DefenseType: 1 Protect, 2 Duplicate, 3 Reflect
+        var playerEnd = end;
         var removed = new List<int>();
 
         while (!(playerDone && opponentDone))
@@ -209,6 +237,27 @@ internal sealed class QuizMatch
             var now = Clock.Now;
             if (now >= end)
                 break;
+            if (!playerDone && now >= playerEnd)
+            {
+                playerDone = true;
+                Send(new WireMessage("TRUE").U8(round).U8(correct).I8(-1).U16(score));
+                continue;
+            }
+            if (attack != 0 && now >= attackAt)
+            {
+                // A defence takes the attack: Protect blocks it, Duplicate lets it land and sends it back too, Reflect sends it back.
+                if (!playerDone)
+                {
+                    if (attack == 6 && defence is 0 or 2)
+                        playerEnd = now + (playerEnd - now) * 65 / 100;
+                    if (attack != 6 && defence is 2 or 3 && !opponentDone && opponentAt != long.MaxValue)
+                        opponentAt += 3000;
+                    Send(attack == 6 ? new WireMessage("AT03").U8(round).U8(defence).I64(playerEnd) : new WireMessage("AT0" + (attack - 3)).U8(round).U8(defence).U8(3));
+                    defence = 0;
+                }
+                attack = 0;
+                continue;
+            }
             if (!opponentDone && now >= opponentAt)
             {
                 opponentDone = true;
@@ -217,7 +266,7 @@ internal sealed class QuizMatch
                 Send(new WireMessage("ANSW").U8(round).Bool(true).I8((int)((now - start) / 1000)).U16(opponentScore));
                 continue;
             }
-            var next = await NextEventAsync(Math.Min(end, opponentDone ? end : opponentAt) - now);
+            var next = await NextEventAsync(Math.Min(Math.Min(playerDone ? end : playerEnd, opponentDone ? end : opponentAt), attack != 0 ? attackAt : end) - now);
             if (next is not { } e || e.Round != round)
                 continue;
             now = Clock.Now;
@@ -265,6 +314,7 @@ internal sealed class QuizMatch
                         Send(new WireMessage("PU0" + e.Kind).U8(round).U8(0).Bool(true));
                         break;
                     default:
+                        defence = e.Kind - 6;
                         Send(new WireMessage("PU0" + e.Kind).U8(round));
                         break;
                 }

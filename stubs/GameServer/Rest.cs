@@ -20,6 +20,8 @@ public sealed partial class Server
     private readonly Dictionary<long, QuizMatch> matches = new Dictionary<long, QuizMatch>();
     private readonly HashSet<string> receipts = new HashSet<string>();
     private long lastGameId;
+    private int season = 2;
+    private long seasonEnds;
 
     private static Reply Json(object value, int status = 200) => new Reply(status, JsonSerializer.Serialize(value, json));
 
@@ -51,6 +53,7 @@ public sealed partial class Server
 
         lock (Gate)
         {
+            CloseSeason();
             switch (shape.ToString().TrimEnd('/'))
             {
                 case "POST online": return Online(body);
@@ -82,7 +85,7 @@ public sealed partial class Server
                     return Status(200);
                 case "POST game/pvp": return Json(NewGame(p, false));
                 case "POST game/single": return Json(NewGame(p, true));
-                case "POST seasons/last": return Status(409); // no season has ended in this stand-in
+                case "POST seasons/last": return ClaimSeason(p);
                 case "POST tutorial/#":
                     p.TutorialStep = Math.Max(p.TutorialStep, a + 1);
                     return Status(200);
@@ -159,13 +162,15 @@ public sealed partial class Server
         return p;
     }
 
-    private static object StateOf(Player p)
+    private object StateOf(Player p)
     {
         object Specs(int type) => Enumerable.Range(1, 7).Select(league =>
         {
             var s = Catalog.Packs[type];
             return new { cards = s[4], minCoins = s[0], maxCoins = s[1], minGems = s[2], maxGems = s[3], minRares = s[6], minEpics = s[5] };
         }).ToList();
+        // The ended season shows until its reward is claimed; the all-zero ending is the game's "none".
+        var ending = (p.SeasonClaimed ? null : p.LastSeason) ?? SeasonResult.None;
         return new
         {
             unread = 0,
@@ -183,14 +188,53 @@ public sealed partial class Server
             },
             season = new
             {
-                endsOn = Clock.Started + 14 * Clock.Day, seasonName = "Season 2", trophyCap = 4000,
+                endsOn = seasonEnds, seasonName = "Season " + season, trophyCap = Catalog.TrophyCap,
                 seasonEnding = new
                 {
-                    position = 0, trophiesOld = 0, trophiesNew = 0, legendaryTrophiesNew = 0, legendaryTrophiesOld = 0, name = string.Empty,
-                    reward = new { currency = new { coins = 0, gems = 0 }, pack = 0 },
+                    position = ending.Position, trophiesOld = ending.TrophiesOld, trophiesNew = ending.TrophiesNew, legendaryTrophiesNew = ending.LegendaryNew,
+                    legendaryTrophiesOld = ending.LegendaryOld, name = ending.Name, reward = new { currency = new { coins = 0, gems = ending.Gems }, pack = ending.Pack },
                 },
             },
         };
+    }
+
+    /// <summary>
+    /// Once the season's end has passed: keeps each player's result (rank, trophies, reward), turns trophies above the cap
+    /// into legendary ones and starts the next season, which runs for the season's length from now.
+    /// </summary>
+    internal void CloseSeason()
+    {
+        if (Clock.Now < seasonEnds)
+            return;
+        var ranked = Ranking();
+        foreach (var p in players)
+        {
+            var (gems, pack) = Catalog.SeasonReward(p.League);
+            var trophies = Math.Min(p.Trophies, Catalog.TrophyCap);
+            var legendary = p.LegendaryTrophies + p.Trophies - trophies;
+            var position = ranked.FindIndex(r => r.Id == p.Id.ToString()) + 1;
+            p.LastSeason = new SeasonResult(season.ToString(), position, p.Trophies, trophies, p.LegendaryTrophies, legendary, gems, pack);
+            p.SeasonClaimed = false;
+            p.Trophies = trophies;
+            p.LegendaryTrophies = legendary;
+        }
+        season++;
+        seasonEnds = Clock.Now + seasonMs;
+    }
+
+    /// <summary>The last ended season's reward, once: its gems and a pack of its type; 409 when there is none or it was claimed.</summary>
+    private static Reply ClaimSeason(Player p)
+    {
+        if (p.LastSeason == null || p.SeasonClaimed)
+            return Status(409);
+        p.SeasonClaimed = true;
+        p.Gems += p.LastSeason.Gems;
+        var pack = p.OpenPack(p.LastSeason.Pack);
+        return Json(new
+        {
+            currencyReward = new { currency = new { coins = 0, gems = p.LastSeason.Gems }, newCurrency = p.Currency() },
+            packReward = new { currency = new { coins = 0, gems = 0 }, pack, newCurrency = p.Currency() },
+        });
     }
 
     private Reply PlayerInfo(Player p, string id)

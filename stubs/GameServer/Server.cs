@@ -26,6 +26,8 @@ public sealed class QuizSettings
     public int OpponentCorrectPercent { get; set; } = 65;
     /// <summary>How often the opponent gives no answer at all; the rest of the time it answers wrong.</summary>
     public int OpponentSilentPercent { get; set; } = 10;
+    /// <summary>How often the opponent attacks in a round (a freeze, blackout or rush at random, halfway to its answer).</summary>
+    public int OpponentAttackPercent { get; set; } = 20;
     /// <summary>From the end of a round (THEY) to the next PREP; the game gives up after 6 s.</summary>
     public int BetweenRoundsMs { get; set; } = 500;
 
@@ -39,13 +41,17 @@ public sealed partial class Server : IDisposable
     private readonly CancellationTokenSource stopping = new CancellationTokenSource();
     private readonly ConcurrentDictionary<string, int> forcedStatus = new ConcurrentDictionary<string, int>();
     private readonly int tutorialStep;
+    private readonly long seasonMs;
 
     /// <summary>Guards all player and match state; REST calls and match updates take it in turn.</summary>
     internal readonly object Gate = new object();
 
-    private Server(int httpPort, int tcpPort, int tutorialStep)
+    private Server(int httpPort, int tcpPort, int tutorialStep, double seasonMinutes, QuizSettings quiz)
     {
         this.tutorialStep = tutorialStep;
+        seasonMs = (long)(seasonMinutes * 60_000);
+        seasonEnds = Clock.Now + seasonMs;
+        Quiz = quiz ?? new QuizSettings();
         tcp = new TcpListener(IPAddress.Loopback, tcpPort);
         tcp.Start();
         TcpPort = ((IPEndPoint)tcp.LocalEndpoint).Port;
@@ -77,10 +83,14 @@ public sealed partial class Server : IDisposable
     /// <summary>The game's REST base: http://127.0.0.1:{HttpPort}/v1</summary>
     public Uri BaseUri => new Uri($"http://127.0.0.1:{HttpPort}/v1");
 
-    public QuizSettings Quiz { get; } = new QuizSettings();
+    public QuizSettings Quiz { get; }
 
-    /// <summary>Port 0 picks a free loopback port; tutorialStep is where new players start (default 0, the first; 3 = done).</summary>
-    public static Server Start(int httpPort = 0, int tcpPort = 0, int? tutorialStep = null) => new Server(httpPort, tcpPort, tutorialStep ?? 0);
+    /// <summary>
+    /// Port 0 picks a free loopback port; tutorialStep is where new players start (default 0, the first; 3 = done);
+    /// seasonMinutes is each season's length (default 14 days); quiz the match settings (default QuizSettings).
+    /// </summary>
+    public static Server Start(int httpPort = 0, int tcpPort = 0, int? tutorialStep = null, double? seasonMinutes = null, QuizSettings quiz = null) =>
+        new Server(httpPort, tcpPort, tutorialStep ?? 0, seasonMinutes ?? 14 * 24 * 60, quiz);
 
     /// <summary>Every REST path starting with pathPrefix (relative to /v1, e.g. "/online"; "/" = all) answers status with an empty body.</summary>
     public void ForceStatus(string pathPrefix, int status) => forcedStatus[Normalize(pathPrefix)] = status;
