@@ -78,10 +78,16 @@ namespace Game.Tests.ServiceTests
     /// </summary>
     public abstract class ServerTest : ServicesTest
     {
-        protected readonly GameServer.Server Server = GameServer.Server.Start();
+        protected readonly GameServer.Server Server;
 
-        protected ServerTest()
+        protected ServerTest() : this(GameServer.Server.Start())
         {
+        }
+
+        /// <summary>Against a server started with the test's own settings.</summary>
+        protected ServerTest(GameServer.Server server)
+        {
+            Server = server;
             Services.SwitchCommandServer(Server.BaseUri);
             Game.OnGameDataLoaded(Player.Scenes.LoadGameData());
         }
