@@ -1,6 +1,7 @@
 // The game's server stand-in (the real server can't be had): one quiz match over the game's TCP
 // protocol. After AUTH and TIME it answers TIME, sends GAME, then per round PREP, QUIZ, the
-// opponent's attack (AT01..AT03, now and then) and ANSW, TRUE and THEY, and at the end OVER; it plays the opponent itself.
+// opponent's attack (AT01..AT03, now and then) and ANSW, TRUE and THEY, and at the end OVER; it
+// plays the opponent itself.
 using System.Buffers.Binary;
 using System.Net.Sockets;
 using System.Threading.Channels;
