@@ -37,7 +37,7 @@ namespace Player
             },
             // The multi-scene parent and the screens it loads into itself.
             [Scene.ParentHome] = new[] { typeof(MultiSceneManager), typeof(EventSystem) },
-            [Scene.Home] = new[] { typeof(HomeScene), typeof(SlotManager) },
+            [Scene.Home] = new[] { typeof(HomeScene) },
             [Scene.Shop] = new[] { typeof(ShopItemManager) },
             [Scene.Museum] = new[] { typeof(MuseumScript) },
             [Scene.Powerups] = new[] { typeof(PowerupsManager) },
@@ -51,7 +51,15 @@ namespace Player
             [Scene.Mentor] = Standalone(typeof(MentorManager)),
             [Scene.Leagues] = Standalone(typeof(LeagueScript)),
             [Scene.Competitions] = Standalone(typeof(CompetitionsScript)),
-            [Scene.Debug] = Standalone(typeof(DebugSettings)),
+            [Scene.Debug] = Standalone(typeof(DebugSettings), typeof(DebugDevButtons)),
+        };
+
+        /// <summary>The Unity scenes the Debug screen loads by name (no screens of the game's), with their roots.</summary>
+        private static readonly Dictionary<string, Type[]> debugScenes = new Dictionary<string, Type[]>
+        {
+            ["TestScene"] = new[] { typeof(DebugTestScript), typeof(DebugCardSection), typeof(EventSystem) },
+            // Two quizzes side by side, played by DebugPvpGame as two players.
+            ["QuizPvp"] = new[] { typeof(QuizManager), typeof(QuizManager), typeof(DebugPvpGame), typeof(EventSystem) },
         };
 
         /// <summary>The root components of every scene loaded so far (destroyed ones compare equal to null).</summary>
@@ -68,7 +76,7 @@ namespace Player
             Loaded.Clear();
             foreach (var scene in GameServices.Current.SceneManager.Scenes)
             {
-                EngineLoop.RegisterScene(scene.Value.SceneName, roots[scene.Key], component =>
+                Action<Component> configure = component =>
                 {
                     Loaded.Add(component);
                     if (component is InitializationScript initialization)
@@ -104,7 +112,95 @@ namespace Player
                             .Where(other => other.Value.Holder == Scene.ParentHome && other.Key != Scene.ParentHome)
                             .Select(other => other.Key).ToArray();
                     }
-                });
+                    if (component is UnityServices persistent)
+                    {
+                        // The effects' audio sources; the achievements screen, hidden until Home opens it, with its row prefab (a
+                        // medal a level and a plate sprite a skin, GameModel.AchievementSkins); the notification's medal for
+                        // each level reached, none to all three.
+                        persistent.SoundAudioSource = Enumerable.Range(1, 4)
+                            .Select(source => Child<AudioSource>(persistent, "SoundAudioSource" + source)).ToArray();
+                        // Home's screen is in a scene of its own, which this one can't point at: HomeScene stays empty.
+                        var achievementsScreen = new GameObject("AchievementsScreen");
+                        achievementsScreen.transform.SetParent(persistent.transform, false);
+                        achievementsScreen.SetActive(false);
+                        var achievements = achievementsScreen.AddComponent<AchievementsInfoScreen>();
+                        achievements.ScrollContent = new GameObject("ScrollContent").transform;
+                        achievements.ScrollContent.SetParent(achievementsScreen.transform, false);
+                        var achievementRow = Prefab(typeof(AchievementInfo)).GetComponent<AchievementInfo>();
+                        achievementRow.Medals = Enumerable.Range(1, 3).Select(level => Child<Image>(achievementRow.MedalsContainer.transform, "Medal" + level)).ToArray();
+                        achievementRow.MedalImages = Sprites(3);
+                        achievementRow.RewardPlanesSprites = Sprites(3);
+                        achievementRow.TextPlaneSprites = Sprites(3);
+                        achievements.AchievementPrefab = achievementRow.gameObject;
+                        persistent.AchievementsScreen = achievementsScreen;
+                        persistent.AchievementNotification = Child<AchievementNotification>(persistent, "AchievementNotification");
+                        persistent.AchievementNotification.medalImages = Sprites(4);
+                    }
+                    if (component is PowerupsManager powerupsScreen)
+                    {
+                        // Three selection buttons a group, given their powerups in this order by Start.
+                        powerupsScreen.Assists = Enumerable.Range(1, 3).Select(i => Child<PowerupSelectionButton>(powerupsScreen, "Assist" + i)).ToArray();
+                        powerupsScreen.Attacks = Enumerable.Range(1, 3).Select(i => Child<PowerupSelectionButton>(powerupsScreen, "Attack" + i)).ToArray();
+                        powerupsScreen.Defences = Enumerable.Range(1, 3).Select(i => Child<PowerupSelectionButton>(powerupsScreen, "Defence" + i)).ToArray();
+                    }
+                    if (component is ResultsScene resultsScreen)
+                    {
+                        // The level-up popup, hidden until a level-up is continued from, with its unlock row prefabs.
+                        resultsScreen.LevelUpScript = Child<LevelUpScript>(resultsScreen, "LevelUpScript");
+                        resultsScreen.LevelUpScript.gameObject.SetActive(false);
+                        resultsScreen.LevelUpScript.MentorUnlockPrefab = Prefab(typeof(MentorUnlock));
+                        resultsScreen.LevelUpScript.PowerupUnlockPrefab = Prefab(typeof(PowerupUnlock));
+                    }
+                    if (component is HomeScene homeScreen)
+                    {
+                        // The pack slots, inside Home's screen so that they start when it first shows; over it, the
+                        // invisible keypad whose code opens the Debug screen.
+                        Child<SlotManager>(homeScreen, "SlotManager");
+                        Child<DebugPanel>(homeScreen, "DebugPanel").EntryCode = "3179";
+                    }
+                    if (component is MultiSceneManager parentHome)
+                    {
+                        // The footer, with the badges of its screens that the notification manager counts for; a
+                        // badge's count shows on its icon.
+                        parentHome.Footer = Child<Image>(parentHome, "Footer");
+                        foreach (var location in new[] { IngameNotificationLocation.Museum, IngameNotificationLocation.Powerups, IngameNotificationLocation.Shop })
+                        {
+                            var badge = Child<NotificationBadge>(parentHome.Footer, location + "Badge");
+                            badge.NotificationLocation = location.ToString();
+                            badge.badgeText.transform.SetParent(badge.badgeIcon.transform, false);
+                        }
+                    }
+                    if (component is DebugTestScript testScript)
+                    {
+                        // Labelled answer buttons, as the quiz's.
+                        testScript.AnswerButton1 = Child<AnswerButton>(testScript, "AnswerButton1", "Text");
+                        testScript.AnswerButton2 = Child<AnswerButton>(testScript, "AnswerButton2", "Text");
+                        testScript.AnswerButton3 = Child<AnswerButton>(testScript, "AnswerButton3", "Text");
+                        testScript.AnswerButton4 = Child<AnswerButton>(testScript, "AnswerButton4", "Text");
+                    }
+                    if (component is DebugCardSection cardSection)
+                    {
+                        // A card shown big and small, from the game data held by the scene's InitializationScript.
+                        cardSection.CardId = 1101;
+                        cardSection.InitScript = Child<InitializationScript>(cardSection, "InitializationScript");
+                        cardSection.InitScript.GameData = gameData;
+                    }
+                    if (component is DebugPvpGame pvpGame)
+                    {
+                        // The scene's two quizzes, built before it.
+                        var pvpQuizzes = Loaded.OfType<QuizManager>().ToArray();
+                        pvpGame.QuizManager1 = pvpQuizzes[pvpQuizzes.Length - 2];
+                        pvpGame.QuizManager2 = pvpQuizzes[pvpQuizzes.Length - 1];
+                    }
+                };
+                EngineLoop.RegisterScene(scene.Value.SceneName, roots[scene.Key], configure);
+                if (scene.Key == Scene.Debug)
+                {
+                    foreach (var debugScene in debugScenes)
+                    {
+                        EngineLoop.RegisterScene(debugScene.Key, debugScene.Value, configure);
+                    }
+                }
             }
         }
 
@@ -132,6 +228,11 @@ namespace Player
                     new GameObject(label).AddComponent<Text>().transform.SetParent(component.transform, false);
                 }
             });
+        }
+
+        private static Sprite[] Sprites(int count)
+        {
+            return Enumerable.Range(0, count).Select(_ => new Sprite()).ToArray();
         }
 
         private static Type[] Standalone(params Type[] screen)
