@@ -119,7 +119,8 @@ namespace Player
                         // each level reached, none to all three.
                         persistent.SoundAudioSource = Enumerable.Range(1, 4)
                             .Select(source => Child<AudioSource>(persistent, "SoundAudioSource" + source)).ToArray();
-                        // Home's screen is in a scene of its own, which this one can't point at: HomeScene stays empty.
+                        // Home's screen is in a scene of its own, which this one can't point at: HomeScene stays empty. The
+                        // row prefab is kept across loads, as this object is.
                         var achievementsScreen = new GameObject("AchievementsScreen");
                         achievementsScreen.transform.SetParent(persistent.transform, false);
                         achievementsScreen.SetActive(false);
@@ -127,6 +128,7 @@ namespace Player
                         achievements.ScrollContent = new GameObject("ScrollContent").transform;
                         achievements.ScrollContent.SetParent(achievementsScreen.transform, false);
                         var achievementRow = Prefab(typeof(AchievementInfo)).GetComponent<AchievementInfo>();
+                        UnityEngine.Object.DontDestroyOnLoad(achievementRow.transform.parent.gameObject);
                         achievementRow.Medals = Enumerable.Range(1, 3).Select(level => Child<Image>(achievementRow.MedalsContainer.transform, "Medal" + level)).ToArray();
                         achievementRow.MedalImages = Sprites(3);
                         achievementRow.RewardPlanesSprites = Sprites(3);
@@ -142,6 +144,12 @@ namespace Player
                         powerupsScreen.Assists = Enumerable.Range(1, 3).Select(i => Child<PowerupSelectionButton>(powerupsScreen, "Assist" + i)).ToArray();
                         powerupsScreen.Attacks = Enumerable.Range(1, 3).Select(i => Child<PowerupSelectionButton>(powerupsScreen, "Attack" + i)).ToArray();
                         powerupsScreen.Defences = Enumerable.Range(1, 3).Select(i => Child<PowerupSelectionButton>(powerupsScreen, "Defence" + i)).ToArray();
+                        // A button's powerup icon has no quiz to point at here: its QuizManager (a quiz scene's) is empty.
+                        foreach (var button in powerupsScreen.Assists.Concat(powerupsScreen.Attacks).Concat(powerupsScreen.Defences))
+                        {
+                            UnityEngine.Object.DestroyImmediate(button.PowerupButton.QuizManager.gameObject);
+                            button.PowerupButton.QuizManager = null;
+                        }
                     }
                     if (component is ResultsScene resultsScreen)
                     {

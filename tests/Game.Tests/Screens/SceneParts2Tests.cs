@@ -1,0 +1,120 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Game.Model.Client;
+using Game.Model.Shared;
+using Game.Services;
+using Game.Tests.ServiceTests;
+using Scripts;
+using Scripts.PowerupSelection;
+using Scripts.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Screens
+{
+    /// <summary>
+    /// Screens whose parts the player's scenes hold (achievements, powerups, the level-up popup), reached from Home
+    /// as the program joins them, against the game server stand-in.
+    /// </summary>
+    public class ScenePartsMoreTests : ServerTest
+    {
+        /// <summary>
+        /// Logs in as a player past the tutorial, lets prepare change their state on the server, then starts the
+        /// program (which logs in with the kept token; its own UnityServices takes the blank one's place) and runs
+        /// it to Home.
+        /// </summary>
+        private HomeScene StartAtHome(Action prepare = null)
+        {
+            LogIn();
+            Game.TutorialStepCompleted(2);
+            LoadServerData();
+            prepare?.Invoke();
+            // This app run has handed the game data on already (ServerTest).
+            typeof(InitializationScript).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+            UnityEngine.Object.DestroyImmediate(Services.UnityServices.gameObject);
+            Player.Scenes.Start(Server.BaseUri);
+            HomeScene home = null;
+            Assert.True(Frames(() => (home = UnityEngine.Object.FindObjectOfType<HomeScene>()) != null && home.gameObject.activeInHierarchy));
+            return home;
+        }
+
+        [Fact]
+        public void AchievementIsClaimedFromHomesAchievementsScreen()
+        {
+            // A first card upgrade reaches level 1 of "upgrade cards".
+            var home = StartAtHome(() => Assert.NotNull(Await<CardUpgraded>(done =>
+                Game.UpgradeCard(Model.Cards.Get(1106), done, () => done(null), () => done(null), _ => done(null)))));
+            var title = AchievementId.upgradeCardsXTimes.GetTitle().ToUpper();
+            // Home shows the notifications of the achievements moved on, one at a time.
+            var notification = Services.UnityServices.AchievementNotification;
+            Assert.True(Frames(() => notification.achievementName.text != ""));
+
+            home.OnAchievementsButtonPressed();
+            var screen = Services.UnityServices.AchievementsScreen.GetComponent<AchievementsInfoScreen>();
+            Assert.True(Frames(() => screen.ScrollContent.childCount == 11));
+            var upgrades = screen.ScrollContent.GetComponentsInChildren<AchievementInfo>().Single(a => a.TitleText.text == title);
+            Assert.True(upgrades.CollectReward.activeSelf);
+
+            upgrades.ClaimAchievement();
+            Assert.True(Frames(() => Model.Currency.Gems == 105));
+            screen.OnCloseButtonPressed();
+            Assert.True(Frames(() => !screen.gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void PowerupIsPickedOnThePowerupsScreen()
+        {
+            // A rare pack's cards upgraded until level 2, where the freeze attack unlocks.
+            StartAtHome(() =>
+            {
+                Assert.NotNull(Await<RewardPack>(done => Game.BuyPackItem(2, done, () => done(null))));
+                while (Model.Profile.Level < 2)
+                {
+                    var card = Model.Cards.AllCards.First(c => c.Progress != null && !c.Progress.Max && c.Progress.Count >= c.Progress.Required);
+                    Assert.NotNull(Await<CardUpgraded>(done => Game.UpgradeCard(card, done, () => done(null), () => done(null), _ => done(null))));
+                }
+            });
+            Services.SceneManager.ChangeScene(Scene.Powerups, Scene.Home);
+            PowerupsManager screen = null;
+            Assert.True(Frames(() => (screen = UnityEngine.Object.FindObjectOfType<PowerupsManager>())?.gameObject.activeInHierarchy == true));
+            EngineLoop.RunFrame(0.1f);
+            var freeze = screen.Attacks[0];
+            Assert.Equal(PowerupId.AttackFreeze, freeze.PowerupButton.Powerup.Data.Id);
+            // The reflecting defence, of level 6, is still locked.
+            Assert.True(screen.Defences[2].UnlockText.gameObject.activeSelf);
+
+            freeze.OnClick();
+            Assert.True(Frames(() => Model.SelectedPowerups[1]?.Data.Id == PowerupId.AttackFreeze));
+        }
+
+        [Fact]
+        public void LevelUpOnResultsListsTheUnlocksAndContinueGoesHome()
+        {
+            StartAtHome();
+            // A won match that reaches level 2, as the quiz leaves it and then goes to Results.
+            Model.LastPlayedGameResults = JsonUtility.FromJson<PlayedGameResults>(
+                "{\"outcome\":3,\"score\":120,\"coins\":50,\"xpOld\":{\"xp\":40,\"xpNext\":50,\"level\":1}," +
+                "\"xpNew\":{\"xp\":10,\"xpNext\":100,\"level\":2,\"unlocks\":{\"mentors\":[2],\"powerups\":[4,7]}}," +
+                "\"trophiesOld\":{\"trophies\":0,\"league\":1},\"trophiesNew\":{\"trophies\":30,\"league\":1}," +
+                "\"opponent\":{\"name\":\"ROOKIE\",\"avatar\":\"\",\"score\":80}}");
+            Services.SceneManager.ChangeScene(Scene.Results, Scene.Home);
+            ResultsScene results = null;
+            Assert.True(Frames(() => (results = UnityEngine.Object.FindObjectOfType<ResultsScene>())?.XpProgressBar.gameObject.activeInHierarchy == true));
+            // The other screens load behind it before a switch away is taken.
+            Assert.True(Frames(() => UnityEngine.Object.FindObjectOfType<MultiSceneManager>().AreScenesLoaded()));
+
+            results.OnContinueButtonPressed();
+            var popup = results.LevelUpScript;
+            Assert.True(popup.gameObject.activeInHierarchy);
+            Assert.Equal("2", popup.LevelText.text);
+            Assert.Single(popup.UnlocksGrid.GetComponentsInChildren<MentorUnlock>());
+            Assert.Equal(new[] { PowerupId.AttackFreeze, PowerupId.DefenseShield }.Select(id => Model.Powerups.Get(id).Data.Name),
+                popup.UnlocksGrid.GetComponentsInChildren<PowerupUnlock>().Select(p => p.NameText.text));
+
+            popup.OnClose();
+            Assert.True(Frames(() => Services.SceneManager.CurrentScene == Scene.Home && UnityEngine.Object.FindObjectOfType<HomeScene>()?.gameObject.activeInHierarchy == true));
+            Assert.False(popup.gameObject.activeSelf);
+        }
+    }
+}
