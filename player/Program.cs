@@ -66,10 +66,11 @@ namespace Player
         public static readonly List<Component> Loaded = new List<Component>();
 
         /// <summary>
-        /// Registers every Unity scene that SceneManager.Scenes names. Besides the placeholders, a root gets the
-        /// values its scene file would give it: the game data asset, each ParentHome screen's Scene and SceneRoot
-        /// (its own object, so that it is hidden until switched to and OnEnable runs on each show), and the
-        /// manager's back screen and screens to load.
+        /// Registers every Unity scene that SceneManager.Scenes names, and the test scenes the Debug screen loads.
+        /// Besides the placeholders, a root gets the values its scene file would give it: the game data asset, each
+        /// ParentHome screen's Scene and SceneRoot (its own object, so that it is hidden until switched to and
+        /// OnEnable runs on each show), the manager's back screen and screens to load, and the parts (children,
+        /// prefabs) that the screens look up.
         /// </summary>
         public static void Register(GameData gameData)
         {
@@ -114,13 +115,13 @@ namespace Player
                     }
                     if (component is UnityServices persistent)
                     {
-                        // The effects' audio sources; the achievements screen, hidden until Home opens it, with its row prefab (a
-                        // medal a level and a plate sprite a skin, GameModel.AchievementSkins); the notification's medal for
-                        // each level reached, none to all three.
+                        // The effects' audio sources; the achievements screen, hidden until Home opens it, with its row
+                        // prefab (a medal a level and a plate sprite a skin, GameModel.AchievementSkins); the
+                        // notification's medal for each level reached, none to all three.
                         persistent.SoundAudioSource = Enumerable.Range(1, 4)
                             .Select(source => Child<AudioSource>(persistent, "SoundAudioSource" + source)).ToArray();
-                        // Home's screen is in a scene of its own, which this one can't point at: HomeScene stays empty. The
-                        // row prefab is kept across loads, as this object is.
+                        // Home's screen is in a scene of its own, which this one can't point at: HomeScene stays
+                        // empty. The row prefab is kept across loads, as this object is.
                         var achievementsScreen = new GameObject("AchievementsScreen");
                         achievementsScreen.transform.SetParent(persistent.transform, false);
                         achievementsScreen.SetActive(false);
@@ -129,7 +130,8 @@ namespace Player
                         achievements.ScrollContent.SetParent(achievementsScreen.transform, false);
                         var achievementRow = Prefab(typeof(AchievementInfo)).GetComponent<AchievementInfo>();
                         UnityEngine.Object.DontDestroyOnLoad(achievementRow.transform.parent.gameObject);
-                        achievementRow.Medals = Enumerable.Range(1, 3).Select(level => Child<Image>(achievementRow.MedalsContainer.transform, "Medal" + level)).ToArray();
+                        achievementRow.Medals = Enumerable.Range(1, 3)
+                            .Select(level => Child<Image>(achievementRow.MedalsContainer.transform, "Medal" + level)).ToArray();
                         achievementRow.MedalImages = Sprites(3);
                         achievementRow.RewardPlanesSprites = Sprites(3);
                         achievementRow.TextPlaneSprites = Sprites(3);
@@ -238,6 +240,7 @@ namespace Player
             });
         }
 
+        /// <summary>Blank sprites, the art a scene's arrays hold.</summary>
         private static Sprite[] Sprites(int count)
         {
             return Enumerable.Range(0, count).Select(_ => new Sprite()).ToArray();
