@@ -45,7 +45,6 @@ namespace Game.Tests.Screens
             // A first card upgrade reaches level 1 of "upgrade cards".
             var home = StartAtHome(() => Assert.NotNull(Await<CardUpgraded>(done =>
                 Game.UpgradeCard(Model.Cards.Get(1106), done, () => done(null), () => done(null), _ => done(null)))));
-            var title = AchievementId.upgradeCardsXTimes.GetTitle().ToUpper();
             // Home shows the notifications of the achievements moved on, one at a time.
             var notification = Services.UnityServices.AchievementNotification;
             Assert.True(Frames(() => notification.achievementName.text != ""));
@@ -53,7 +52,8 @@ namespace Game.Tests.Screens
             home.OnAchievementsButtonPressed();
             var screen = Services.UnityServices.AchievementsScreen.GetComponent<AchievementsInfoScreen>();
             Assert.True(Frames(() => screen.ScrollContent.childCount == 11));
-            var upgrades = screen.ScrollContent.GetComponentsInChildren<AchievementInfo>().Single(a => a.TitleText.text == title);
+            var upgrades = screen.ScrollContent.GetComponentsInChildren<AchievementInfo>()
+                .Single(a => a.TitleText.text == AchievementId.upgradeCardsXTimes.GetTitle().ToUpper());
             Assert.True(upgrades.CollectReward.activeSelf);
 
             upgrades.ClaimAchievement();
