@@ -40,7 +40,7 @@ namespace Player
             },
             // The multi-scene parent and the screens it loads into itself.
             [Scene.ParentHome] = new[] { typeof(MultiSceneManager), typeof(EventSystem) },
-            [Scene.Home] = new[] { typeof(HomeScene), typeof(SlotManager) },
+            [Scene.Home] = new[] { typeof(HomeScene) },
             [Scene.Shop] = new[] { typeof(ShopItemManager) },
             [Scene.Museum] = new[] { typeof(MuseumScript) },
             [Scene.Powerups] = new[] { typeof(PowerupsManager) },
@@ -54,24 +54,33 @@ namespace Player
             [Scene.Mentor] = Standalone(typeof(MentorManager)),
             [Scene.Leagues] = Standalone(typeof(LeagueScript)),
             [Scene.Competitions] = Standalone(typeof(CompetitionsScript)),
-            [Scene.Debug] = Standalone(typeof(DebugSettings)),
+            [Scene.Debug] = Standalone(typeof(DebugSettings), typeof(DebugDevButtons)),
+        };
+
+        /// <summary>The Unity scenes the Debug screen loads by name (no screens of the game's), with their roots.</summary>
+        private static readonly Dictionary<string, Type[]> debugScenes = new Dictionary<string, Type[]>
+        {
+            ["TestScene"] = new[] { typeof(DebugTestScript), typeof(DebugCardSection), typeof(EventSystem) },
+            // Two quizzes side by side, played by DebugPvpGame as two players.
+            ["QuizPvp"] = new[] { typeof(QuizManager), typeof(QuizManager), typeof(DebugPvpGame), typeof(EventSystem) },
         };
 
         /// <summary>The root components of every scene loaded so far (destroyed ones compare equal to null).</summary>
         public static readonly List<Component> Loaded = new List<Component>();
 
         /// <summary>
-        /// Registers every Unity scene that SceneManager.Scenes names. Besides the placeholders, a root gets the
-        /// values its scene file would give it: the game data asset, each ParentHome screen's Scene and SceneRoot
-        /// (its own object, so that it is hidden until switched to and OnEnable runs on each show), and the
-        /// manager's back screen and screens to load.
+        /// Registers every Unity scene that SceneManager.Scenes names, and the test scenes the Debug screen loads.
+        /// Besides the placeholders, a root gets the values its scene file would give it: the game data asset, each
+        /// ParentHome screen's Scene and SceneRoot (its own object, so that it is hidden until switched to and
+        /// OnEnable runs on each show), the manager's back screen and screens to load, and the parts (children,
+        /// prefabs) that the screens look up.
         /// </summary>
         public static void Register(GameData gameData)
         {
             Loaded.Clear();
             foreach (var scene in GameServices.Current.SceneManager.Scenes)
             {
-                EngineLoop.RegisterScene(scene.Value.SceneName, roots[scene.Key], component =>
+                Action<Component> configure = component =>
                 {
                     Loaded.Add(component);
                     if (component is InitializationScript initialization)
@@ -88,6 +97,10 @@ namespace Player
                         // The banners Home's start copies: prefabs, which a blank placeholder can't be.
                         home.CompetitionNotificationPrefab = Prefab(typeof(CompetitionNotification));
                         home.SpecialOfferButtonPrefab = Prefab(typeof(SpecialOfferButton));
+                        // The pack slots, inside Home's screen so that they start when it first shows; over it, the
+                        // invisible keypad whose code opens the Debug screen.
+                        Child<SlotManager>(home, "SlotManager");
+                        Child<DebugPanel>(home, "DebugPanel").EntryCode = "3179";
                     }
                     if (component is QuizManager quiz)
                     {
@@ -107,6 +120,30 @@ namespace Player
                         services.SpinnerScreen.AddComponent<Animator>();
                         typeof(UnityServices).GetField("header", BindingFlags.NonPublic | BindingFlags.Instance)
                             .SetValue(services, Part<HeaderScript>(services, "Header", Header));
+                        // The effects' audio sources; the achievements screen, hidden until Home opens it, with its row
+                        // prefab (a medal a level and a plate sprite a skin, GameModel.AchievementSkins); the
+                        // notification's medal for each level reached, none to all three.
+                        services.SoundAudioSource = Enumerable.Range(1, 4)
+                            .Select(source => Child<AudioSource>(services, "SoundAudioSource" + source)).ToArray();
+                        // Home's screen is in a scene of its own, which this one can't point at: HomeScene stays
+                        // empty. The row prefab is kept across loads, as this object is.
+                        var achievementsScreen = new GameObject("AchievementsScreen");
+                        achievementsScreen.transform.SetParent(services.transform, false);
+                        achievementsScreen.SetActive(false);
+                        var achievements = achievementsScreen.AddComponent<AchievementsInfoScreen>();
+                        achievements.ScrollContent = new GameObject("ScrollContent").transform;
+                        achievements.ScrollContent.SetParent(achievementsScreen.transform, false);
+                        var achievementRow = Prefab(typeof(AchievementInfo)).GetComponent<AchievementInfo>();
+                        UnityEngine.Object.DontDestroyOnLoad(achievementRow.transform.parent.gameObject);
+                        achievementRow.Medals = Enumerable.Range(1, 3)
+                            .Select(level => Child<Image>(achievementRow.MedalsContainer.transform, "Medal" + level)).ToArray();
+                        achievementRow.MedalImages = Sprites(3);
+                        achievementRow.RewardPlanesSprites = Sprites(3);
+                        achievementRow.TextPlaneSprites = Sprites(3);
+                        achievements.AchievementPrefab = achievementRow.gameObject;
+                        services.AchievementsScreen = achievementsScreen;
+                        services.AchievementNotification = Child<AchievementNotification>(services, "AchievementNotification");
+                        services.AchievementNotification.medalImages = Sprites(4);
                     }
                     if (component is SettingScene settings)
                     {
@@ -179,8 +216,68 @@ namespace Player
                         manager.RequiredScenes = GameServices.Current.SceneManager.Scenes
                             .Where(other => other.Value.Holder == Scene.ParentHome && other.Key != Scene.ParentHome)
                             .Select(other => other.Key).ToArray();
+                        // The footer, with the badges of its screens that the notification manager counts for; a
+                        // badge's count shows on its icon.
+                        manager.Footer = Child<Image>(manager, "Footer");
+                        foreach (var location in new[] { IngameNotificationLocation.Museum, IngameNotificationLocation.Powerups, IngameNotificationLocation.Shop })
+                        {
+                            var badge = Child<NotificationBadge>(manager.Footer, location + "Badge");
+                            badge.NotificationLocation = location.ToString();
+                            badge.badgeText.transform.SetParent(badge.badgeIcon.transform, false);
+                        }
                     }
-                });
+                    if (component is PowerupsManager powerups)
+                    {
+                        // Three selection buttons a group, given their powerups in this order by Start.
+                        powerups.Assists = Enumerable.Range(1, 3).Select(i => Child<PowerupSelectionButton>(powerups, "Assist" + i)).ToArray();
+                        powerups.Attacks = Enumerable.Range(1, 3).Select(i => Child<PowerupSelectionButton>(powerups, "Attack" + i)).ToArray();
+                        powerups.Defences = Enumerable.Range(1, 3).Select(i => Child<PowerupSelectionButton>(powerups, "Defence" + i)).ToArray();
+                        // A button's powerup icon has no quiz to point at here: its QuizManager (a quiz scene's) is empty.
+                        foreach (var button in powerups.Assists.Concat(powerups.Attacks).Concat(powerups.Defences))
+                        {
+                            UnityEngine.Object.DestroyImmediate(button.PowerupButton.QuizManager.gameObject);
+                            button.PowerupButton.QuizManager = null;
+                        }
+                    }
+                    if (component is ResultsScene results)
+                    {
+                        // The level-up popup, hidden until a level-up is continued from, with its unlock row prefabs.
+                        results.LevelUpScript = Child<LevelUpScript>(results, "LevelUpScript");
+                        results.LevelUpScript.gameObject.SetActive(false);
+                        results.LevelUpScript.MentorUnlockPrefab = Prefab(typeof(MentorUnlock));
+                        results.LevelUpScript.PowerupUnlockPrefab = Prefab(typeof(PowerupUnlock));
+                    }
+                    if (component is DebugTestScript testScript)
+                    {
+                        // Labelled answer buttons, as the quiz's.
+                        testScript.AnswerButton1 = Child<AnswerButton>(testScript, "AnswerButton1", "Text");
+                        testScript.AnswerButton2 = Child<AnswerButton>(testScript, "AnswerButton2", "Text");
+                        testScript.AnswerButton3 = Child<AnswerButton>(testScript, "AnswerButton3", "Text");
+                        testScript.AnswerButton4 = Child<AnswerButton>(testScript, "AnswerButton4", "Text");
+                    }
+                    if (component is DebugCardSection cardSection)
+                    {
+                        // A card shown big and small, from the game data held by the scene's InitializationScript.
+                        cardSection.CardId = 1101;
+                        cardSection.InitScript = Child<InitializationScript>(cardSection, "InitializationScript");
+                        cardSection.InitScript.GameData = gameData;
+                    }
+                    if (component is DebugPvpGame pvpGame)
+                    {
+                        // The scene's two quizzes, built before it.
+                        var pvpQuizzes = Loaded.OfType<QuizManager>().ToArray();
+                        pvpGame.QuizManager1 = pvpQuizzes[pvpQuizzes.Length - 2];
+                        pvpGame.QuizManager2 = pvpQuizzes[pvpQuizzes.Length - 1];
+                    }
+                };
+                EngineLoop.RegisterScene(scene.Value.SceneName, roots[scene.Key], configure);
+                if (scene.Key == Scene.Debug)
+                {
+                    foreach (var debugScene in debugScenes)
+                    {
+                        EngineLoop.RegisterScene(debugScene.Key, debugScene.Value, configure);
+                    }
+                }
             }
         }
 
@@ -285,6 +382,12 @@ namespace Player
             });
             header.PlayerProfileScreen = Prefab<PlayerInfoPanel>(header, "PlayerProfileScreen").gameObject;
             header.PlayerProfileScreen.AddComponent<Animator>();
+        }
+
+        /// <summary>Blank sprites, the art a scene's arrays hold.</summary>
+        private static Sprite[] Sprites(int count)
+        {
+            return Enumerable.Range(0, count).Select(_ => new Sprite()).ToArray();
         }
 
         private static Type[] Standalone(params Type[] screen)

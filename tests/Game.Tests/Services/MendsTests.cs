@@ -73,6 +73,7 @@ namespace Game.Tests.ServiceTests
         {
             // Slot 1 holds a locked three-hour pack; 6 gems an hour.
             var slots = Object.FindObjectOfType<SlotManager>();
+            Assert.True(Frames(() => slots.Slot1.AmountText.text.Length > 0));
             var shown = int.Parse(slots.Slot1.AmountText.text);
             var gems = Model.Currency.Gems;
 
