@@ -9,7 +9,6 @@ using Game.Services;
 using Game.Tests.ServiceTests;
 using Scripts;
 using Scripts.Debugging;
-using Scripts.PowerupSelection;
 using Scripts.Quiz;
 using Scripts.UI;
 using UnityEngine;
@@ -116,35 +115,6 @@ namespace Game.Tests.Screens
             Assert.True(results.VictoryMessageLayout.activeSelf || results.DefeatMessageLayout.activeSelf);
             Assert.Equal(Model.Profile.Name, results.PlayerName.text);
             Assert.False(string.IsNullOrEmpty(results.OpponentName.text));
-        }
-
-        [Fact]
-        public void PowerupIsSelectedAndRestocked()
-        {
-            LogIn();
-            LoadServerData();
-            PowerupSelectionButton[] Buttons() => Enumerable.Range(0, 3).Select(_ => Make<PowerupSelectionButton>()).ToArray();
-            var assists = Buttons();
-            Model.SelectedPowerups[0] = null;
-            Make<PowerupsManager>(m =>
-            {
-                m.Assists = assists;
-                m.Attacks = Buttons();
-                m.Defences = Buttons();
-            });
-            EngineLoop.RunFrame(0.1f);
-            var removeOne = Model.Powerups.Get(PowerupId.AssistRemoveOne);
-            int amount = removeOne.Amount, coins = Model.Currency.Coins;
-
-            assists[0].OnClick();
-            Assert.True(Frames(() => Model.SelectedPowerups[0] == removeOne));
-            Assert.Equal(assists[0].PlateImage.sprite, assists[0].GetType().GetField("SelectedSprite", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(assists[0]));
-
-            assists[0].OnBuyClick();
-            Services.UnityServices.MessagePopup.OnConfirmPressed();
-            Assert.True(Frames(() => removeOne.Amount > amount));
-            Assert.Equal(amount + removeOne.RestockAmount, removeOne.Amount);
-            Assert.Equal(coins - removeOne.RestockPrice.Coins, Model.Currency.Coins);
         }
 
         [Fact]

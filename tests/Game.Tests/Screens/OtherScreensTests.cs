@@ -17,26 +17,12 @@ using Xunit;
 namespace Game.Tests.Screens
 {
     /// <summary>
-    /// The other screens (shop, museum, leaderboards, competitions, achievements, mentors, pack
+    /// The other screens (shop, museum, leaderboards, competitions, mentors, pack
     /// opening) through their scripts, created as a scene load creates them, on the frame loop,
     /// against the game server stand-in.
     /// </summary>
     public class OtherScreensTests : ServerTest
     {
-        /// <summary>
-        /// A prefab: made as a scene object is, under an inactive holder, so it stays inert.
-        /// </summary>
-        private static T Prefab<T>(Action<T> configure = null) where T : Component
-        {
-            var holder = new GameObject("Prefabs");
-            holder.SetActive(false);
-            return Make<T>(c =>
-            {
-                c.transform.SetParent(holder.transform, false);
-                configure?.Invoke(c);
-            });
-        }
-
         /// <summary>
         /// A screen's root as the player's scene holds it.
         /// </summary>
@@ -51,8 +37,6 @@ namespace Game.Tests.Screens
             EngineLoop.RunFrame(0.1f);
             return shop;
         }
-
-        private static T[] Rows<T>(Func<T> row) => new[] { row(), row(), row() };
 
         private static string[] Names(LeaderboardsScrollView view) =>
             view.GetComponentsInChildren<BoardRankScript>().Select(r => r.PlayerNameText.text).ToArray();
@@ -202,41 +186,6 @@ namespace Game.Tests.Screens
         }
 
         [Fact]
-        public void AchievementIsClaimedForItsGems()
-        {
-            LogIn();
-            LoadServerData();
-            // A first card upgrade reaches level 1 of "upgrade cards".
-            var card = Model.Cards.Get(1106);
-            Assert.NotNull(Await<CardUpgraded>(done => Game.UpgradeCard(card, done, () => done(null), () => done(null), _ => done(null))));
-            var prefab = Prefab<AchievementInfo>(a =>
-            {
-                a.Medals = Rows(() => new GameObject("Medal").AddComponent<Image>());
-                a.MedalImages = a.RewardPlanesSprites = a.TextPlaneSprites = Rows(() => new Sprite());
-            });
-            var screen = Make<AchievementsInfoScreen>(s =>
-            {
-                s.AchievementPrefab = prefab.gameObject;
-                s.HomeScene = Prefab<HomeScene>();
-            });
-            Assert.True(Frames(() => screen.ScrollContent.childCount == 11));
-            var upgrades = screen.ScrollContent.GetComponentsInChildren<AchievementInfo>()
-                .Single(a => a.TitleText.text == AchievementId.upgradeCardsXTimes.GetTitle().ToUpper());
-            Assert.True(upgrades.CollectReward.activeSelf);
-            Assert.Equal("5", upgrades.GemsText.text);
-
-            upgrades.ClaimAchievement();
-            Assert.True(Frames(() => Model.Currency.Gems == 105));
-            // The animation's event then shows the next level's reward.
-            upgrades.ShowNewSkin();
-            Assert.False(upgrades.CollectReward.activeSelf);
-            Assert.Equal("10", upgrades.GemsText.text);
-
-            screen.OnCloseButtonPressed();
-            Assert.True(Frames(() => !screen.gameObject.activeSelf));
-        }
-
-        [Fact]
         public void MentorIsBoughtAndChanged()
         {
             LogIn();
@@ -377,27 +326,6 @@ namespace Game.Tests.Screens
             }, 1);
             Assert.Equal(0.15f, emitter.barScript.Bar.fillAmount);
             Assert.InRange(most, 0.01f, 0.15f);
-        }
-
-        [Fact]
-        public void LevelUpListsTheUnlockedMentorAndPowerups()
-        {
-            LogIn();
-            LoadServerData();
-            var popup = Make<LevelUpScript>(l =>
-            {
-                l.MentorUnlockPrefab = Prefab<MentorUnlock>().gameObject;
-                l.PowerupUnlockPrefab = Prefab<PowerupUnlock>().gameObject;
-            });
-            var level2 = JsonUtility.FromJson<XpState>("{\"xp\":0,\"xpNext\":100,\"level\":2,\"unlocks\":{\"mentors\":[2],\"powerups\":[4,7]}}");
-
-            popup.Show(null, level2, () => { });
-
-            var powerups = popup.UnlocksGrid.GetComponentsInChildren<PowerupUnlock>();
-            Assert.Single(popup.UnlocksGrid.GetComponentsInChildren<MentorUnlock>());
-            Assert.Equal(new[] { PowerupId.AttackFreeze, PowerupId.DefenseShield }.Select(id => Model.Powerups.Get(id).Data.Name), powerups.Select(p => p.NameText.text));
-            Assert.Equal(PowerupId.AttackFreeze.ToLocalizedTypeString().Get(), powerups[0].TitleText.text);
-            Assert.True(Model.Powerups.Get(PowerupId.AttackFreeze).Unlocked);
         }
     }
 }

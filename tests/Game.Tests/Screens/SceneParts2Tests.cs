@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Game.Localization;
 using Game.Model.Client;
 using Game.Model.Shared;
 using Game.Services;
@@ -56,36 +57,42 @@ namespace Game.Tests.Screens
                 .Single(a => a.TitleText.text == AchievementId.upgradeCardsXTimes.GetTitle().ToUpper());
             Assert.True(upgrades.CollectReward.activeSelf);
 
+            Assert.Equal("5", upgrades.GemsText.text);
+
             upgrades.ClaimAchievement();
             Assert.True(Frames(() => Model.Currency.Gems == 105));
+            // The animation's event then shows the next level's reward.
+            upgrades.ShowNewSkin();
+            Assert.False(upgrades.CollectReward.activeSelf);
+            Assert.Equal("10", upgrades.GemsText.text);
             screen.OnCloseButtonPressed();
             Assert.True(Frames(() => !screen.gameObject.activeSelf));
         }
 
         [Fact]
-        public void PowerupIsPickedOnThePowerupsScreen()
+        public void PowerupIsPickedAndRestockedOnThePowerupsScreen()
         {
-            // A rare pack's cards upgraded until level 2, where the freeze attack unlocks.
-            StartAtHome(() =>
-            {
-                Assert.NotNull(Await<RewardPack>(done => Game.BuyPackItem(2, done, () => done(null))));
-                while (Model.Profile.Level < 2)
-                {
-                    var card = Model.Cards.AllCards.First(c => c.Progress != null && !c.Progress.Max && c.Progress.Count >= c.Progress.Required);
-                    Assert.NotNull(Await<CardUpgraded>(done => Game.UpgradeCard(card, done, () => done(null), () => done(null), _ => done(null))));
-                }
-            });
+            StartAtHome();
+            Model.SelectedPowerups[0] = null;
             Services.SceneManager.ChangeScene(Scene.Powerups, Scene.Home);
             PowerupsManager screen = null;
             Assert.True(Frames(() => (screen = UnityEngine.Object.FindObjectOfType<PowerupsManager>())?.gameObject.activeInHierarchy == true));
             EngineLoop.RunFrame(0.1f);
-            var freeze = screen.Attacks[0];
-            Assert.Equal(PowerupId.AttackFreeze, freeze.PowerupButton.Powerup.Data.Id);
+            var removeOne = Model.Powerups.Get(PowerupId.AssistRemoveOne);
+            int amount = removeOne.Amount, coins = Model.Currency.Coins;
+            var assist = screen.Assists[0];
             // The reflecting defence, of level 6, is still locked.
             Assert.True(screen.Defences[2].UnlockText.gameObject.activeSelf);
 
-            freeze.OnClick();
-            Assert.True(Frames(() => Model.SelectedPowerups[1]?.Data.Id == PowerupId.AttackFreeze));
+            assist.OnClick();
+            Assert.True(Frames(() => Model.SelectedPowerups[0] == removeOne));
+            Assert.Equal(assist.PlateImage.sprite, assist.GetType().GetField("SelectedSprite", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(assist));
+
+            assist.OnBuyClick();
+            Services.UnityServices.MessagePopup.OnConfirmPressed();
+            Assert.True(Frames(() => removeOne.Amount > amount));
+            Assert.Equal(amount + removeOne.RestockAmount, removeOne.Amount);
+            Assert.Equal(coins - removeOne.RestockPrice.Coins, Model.Currency.Coins);
         }
 
         [Fact]
@@ -109,8 +116,10 @@ namespace Game.Tests.Screens
             Assert.True(popup.gameObject.activeInHierarchy);
             Assert.Equal("2", popup.LevelText.text);
             Assert.Single(popup.UnlocksGrid.GetComponentsInChildren<MentorUnlock>());
-            Assert.Equal(new[] { PowerupId.AttackFreeze, PowerupId.DefenseShield }.Select(id => Model.Powerups.Get(id).Data.Name),
-                popup.UnlocksGrid.GetComponentsInChildren<PowerupUnlock>().Select(p => p.NameText.text));
+            var powerups = popup.UnlocksGrid.GetComponentsInChildren<PowerupUnlock>();
+            Assert.Equal(new[] { PowerupId.AttackFreeze, PowerupId.DefenseShield }.Select(id => Model.Powerups.Get(id).Data.Name), powerups.Select(p => p.NameText.text));
+            Assert.Equal(PowerupId.AttackFreeze.ToLocalizedTypeString().Get(), powerups[0].TitleText.text);
+            Assert.True(Model.Powerups.Get(PowerupId.AttackFreeze).Unlocked);
 
             popup.OnClose();
             Assert.True(Frames(() => Services.SceneManager.CurrentScene == Scene.Home && UnityEngine.Object.FindObjectOfType<HomeScene>()?.gameObject.activeInHierarchy == true));
