@@ -149,7 +149,7 @@ namespace Game.Tests.ServiceTests
             Server.Quiz.Rounds = 1;
             Server.Quiz.IntermissionMs = 200;
             Server.Quiz.OpponentMinMs = Server.Quiz.OpponentMaxMs = 100;
-            Server.Quiz.OpponentSilentPercent = 0;
+            Server.Quiz.OpponentSilentPercent = Server.Quiz.OpponentAttackPercent = 0;
             LogIn();
             var game = Await<ActiveGame>(done => Game.StartNewMultiPlayerGame(done));
             var protocol = new GameProtocolManager();

@@ -14,11 +14,11 @@ using Xunit;
 namespace Game.Tests.ServiceTests
 {
     /// <summary>
-    /// Jobs the server stand-in opens: a season that ends (3 s long here) and an opponent that attacks.
+    /// Jobs the server stand-in opens: a season that ends (6 s long here) and an opponent that attacks.
     /// </summary>
     public class StandInJobsTests : ServerTest
     {
-        public StandInJobsTests() : base(GameServer.Server.Start(tutorialStep: 3, seasonMinutes: 0.05))
+        public StandInJobsTests() : base(GameServer.Server.Start(tutorialStep: 3, seasonMinutes: 0.1))
         {
         }
 
@@ -59,7 +59,6 @@ namespace Game.Tests.ServiceTests
 
             // Home, as Loading leaves for it (with the store listener it made), shows the popup.
             Make<PurchaseManager>();
-            Player.Scenes.Register(Player.Scenes.LoadGameData());
             Services.SceneManager.ChangeSceneNoBack(Scene.Home);
             var popup = Services.UnityServices.NewSeasonPopup;
             Assert.True(Frames(() => popup.gameObject.activeSelf && popup.SeasonCompletedText.text.Length > 0));
@@ -90,7 +89,6 @@ namespace Game.Tests.ServiceTests
             Assert.True(Await<bool>(done => Game.SelectPowerup(PowerupId.DefenseShield, () => done(true))));
             var settings = Server.Quiz;
             (settings.Rounds, settings.RoundSeconds, settings.OpponentMinMs, settings.OpponentMaxMs, settings.OpponentAttackPercent) = (2, 3, 2000, 2000, 100);
-            Player.Scenes.Register(Player.Scenes.LoadGameData());
             Game.StartNewMultiPlayerGame(game => Services.SceneManager.ChangeScene(Scene.Quiz, Scene.Home));
 
             // Round 1: the attack lands halfway to the opponent's answer and shows on the player.
