@@ -118,6 +118,9 @@ namespace Game.Tests.Screens
             Assert.True(Frames(() => view.UpgradeToLearnMore.GetComponent<Shadow>().enabled));
             Assert.Equal(2, view.CardStory.transform.childCount);
             Assert.Equal("Made-up story of card 1106, chapter 2. ", view.LastAddedTextSection.Content.text);
+            // The header's bar counts up to the new XP.
+            Assert.True(Frames(() => Services.UnityServices.Header.XpBar.ValueText.text == Model.Profile.Xp + "/" + Model.Profile.XpLvlUp));
+            Assert.NotEqual(0, Model.Profile.Xp);
         }
 
         [Fact]
@@ -133,6 +136,11 @@ namespace Game.Tests.Screens
             Assert.True(Frames(() => Names(boards.GlobalLeaderboards).Length == 11));
             Assert.Equal("QUIZ WIZARD", Names(boards.GlobalLeaderboards)[0]);
             Assert.Equal(Model.Profile.Name, Names(boards.GlobalLeaderboards)[10]);
+            // A row opens that player's profile.
+            boards.GlobalLeaderboards.GetComponentsInChildren<BoardRankScript>()[0].GetComponent<Button>().onClick.Invoke();
+            PlayerInfoPanel profile = null;
+            Assert.True(Frames(() => (profile = UnityEngine.Object.FindObjectOfType<PlayerInfoPanel>())?.Content.activeSelf == true));
+            Assert.Equal(("QUIZ WIZARD", "30"), (profile.PlayerName.text, profile.PlayerLevel.text));
             Assert.Equal(LocalizedString.GLOBAL.Get(), boards.LeaderboardsTitle.text);
             boards.OnNextButtonPressed();
             Assert.Equal("UNITED KINGDOM", boards.LeaderboardsTitle.text);
@@ -174,7 +182,8 @@ namespace Game.Tests.Screens
             // The previous one ranked the player 4th: 100 coins and 5 gems to claim, once.
             screen.OnNextButtonPressed();
             Assert.Equal(LocalizedString.PREVIOUS_COMPETITION.Get(), screen.LeaderboardsTitle.text);
-            Assert.True(screen.ClaimRewardButton.interactable);
+            Assert.Contains(screen.RewardSlots, slot => slot.gameObject.activeSelf && slot.Text.text != "");
+            Assert.True(screen.ClaimRewardButton.gameObject.activeSelf && screen.ClaimRewardButton.interactable);
             screen.OnClaimRewardsPressed();
             Assert.True(Frames(() => Model.Currency.Coins == 2100));
             // The balance the server answers, the entry fee taken.
