@@ -27,32 +27,6 @@ namespace Game.Tests.Screens
     /// </summary>
     public class CoreScreensTests : ServerTest
     {
-        /// <summary>
-        /// Scene content a placeholder can't give: made in the parent's configure, under it.
-        /// </summary>
-        private static T Child<T>(Component parent, Action<T> configure = null) where T : Component =>
-            Make<T>(c =>
-            {
-                c.transform.SetParent(parent.transform);
-                configure?.Invoke(c);
-            });
-
-        /// <summary>
-        /// What the quiz scene holds beyond blank references: labelled answer buttons and round
-        /// indicators.
-        /// </summary>
-        private static void QuizContent(Component c)
-        {
-            var quiz = (QuizManager)c;
-            AnswerButton Answer() => Child<AnswerButton>(quiz, b => new GameObject("Text").AddComponent<Text>().transform.SetParent(b.transform));
-            quiz.AnswerButton0 = Answer();
-            quiz.AnswerButton1 = Answer();
-            quiz.AnswerButton2 = Answer();
-            quiz.AnswerButton3 = Answer();
-            quiz.QuizProgressBar = Child<QuizProgressBar>(quiz, bar =>
-                bar.ProgressIndicators = Enumerable.Range(0, 7).Select(_ => (Graphic)new GameObject("Round").AddComponent<Image>()).ToArray());
-        }
-
         private static AnswerButton[] Answers(QuizManager quiz) =>
             new[] { quiz.AnswerButton0, quiz.AnswerButton1, quiz.AnswerButton2, quiz.AnswerButton3 };
 
@@ -62,7 +36,6 @@ namespace Game.Tests.Screens
         public void TutorialQuizAgainstTheBotIsWonOrLost(bool win)
         {
             PlayerPrefs.SetInt("TutorialStep", 2);
-            EngineLoop.RegisterScene("Quiz", new[] { typeof(QuizManager) }, QuizContent);
             Services.UnityServices.TutorialScriptInstance.Activate();
             QuizManager quiz = null;
             Assert.True(Frames(() => (quiz = UnityEngine.Object.FindObjectOfType<QuizManager>()) != null && quiz.TutorialGame != null && quiz.AnswersLayout.activeSelf));
@@ -94,7 +67,6 @@ namespace Game.Tests.Screens
             Server.Quiz.IntermissionMs = 300;
             LogIn();
             LoadServerData();
-            EngineLoop.RegisterScene("Quiz", new[] { typeof(QuizManager) }, QuizContent);
             EngineLoop.RegisterScene("ParentHome", new[] { typeof(MultiSceneManager) });
             EngineLoop.RegisterScene("Results", new[] { typeof(ResultsScene) }, c => ((ResultsScene)c).Scene = Scene.Results);
             Game.StartNewMultiPlayerGame(r => Services.SceneManager.ChangeScene(Scene.Quiz, Scene.Home));
