@@ -82,6 +82,23 @@ namespace Game.Tests
             Assert.Equal(stream.Length, stream.Position);
         }
 
+        /// <summary>A network stream may hand over fewer bytes than asked: here one a read.</summary>
+        private sealed class Trickle : MemoryStream
+        {
+            public Trickle(byte[] bytes) : base(bytes) { }
+
+            public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 1));
+        }
+
+        [Fact]
+        public void InboundTypeIsReadWholeFromShortReadsAndTheStreamsEndEndsReading()
+        {
+            var reader = new ServerMessageReader(new BigEndianBinaryReader(new Trickle(Encoding.ASCII.GetBytes("OVER")), Encoding.UTF8));
+
+            Assert.Equal("Type=OVER", Dump(reader.ReadNext(TimeSpan.Zero)));
+            Assert.Throws<EndOfStreamException>(() => reader.ReadNext(TimeSpan.Zero));
+        }
+
         /// <summary>
         /// "Name=value" for every public instance field, then property, in declaration order.
         /// </summary>

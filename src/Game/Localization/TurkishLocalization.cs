@@ -133,8 +133,8 @@ namespace Game.Localization
             Strings.Add(LocalizedString.DRAW, "BERABERLİK");
             Strings.Add(LocalizedString.YOU_LOST, "KAYBETTİN");
             Strings.Add(LocalizedString.BETTER_LUCK_NEXT_TIME, "BİR DAHAKİ SEFERE ARTIK");
-            // The point count is fixed in the text, with no format placeholder for the real value.
-            Strings.Add(LocalizedString.X_MORE_POINTS_TO_LEVEL_UP, "KADEMENİ YÜKSELTMEK İÇİN 2200 PUAN DAHA LAZIM");
+            // {0} is the number of points still needed, as in English.
+            Strings.Add(LocalizedString.X_MORE_POINTS_TO_LEVEL_UP, "KADEMENİ YÜKSELTMEK İÇİN {0} PUAN DAHA LAZIM");
             
             // lobby
             Strings.Add(LocalizedString.NO_INTERNET, "İnternet bağlantını kontrol et");

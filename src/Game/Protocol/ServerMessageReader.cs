@@ -57,9 +57,15 @@ namespace Game.Protocol
         /// </summary>
         public IInboundMessage ReadNext(TimeSpan serverTimeOffset)
         {
-            // The return value is ignored, so a short read at end of stream leaves stale bytes
-            // from the previous type in the buffer.
-            reader.Read(typeBytes, 0, 4);
+            // A read may return fewer bytes than asked, so it is repeated until all four are in;
+            // the end of the stream before them throws, as a short message body does.
+            for (int count = 0, read; count < 4; count += read)
+            {
+                if ((read = reader.Read(typeBytes, count, 4 - count)) == 0)
+                {
+                    throw new EndOfStreamException();
+                }
+            }
 
             // Assembled most-significant byte first, so bytes 0x47 0x41 0x4D 0x45 give 0x47414D45
             // and match ID_GAME.

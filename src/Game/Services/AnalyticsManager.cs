@@ -117,9 +117,12 @@ namespace Game.Services
 
             firebaseInitialized = true;
 
-            // Flushes straight to Google Analytics even if it isn't initialized yet, because this
-            // path does not check IsReady.
-            SendPendingExceptions();
+            // Flushes only once Google Analytics is ready; until then GoogleAnalyticsInitialized
+            // flushes the queue.
+            if (IsReady)
+            {
+                SendPendingExceptions();
+            }
 
             ClearNotificationBadge();
         }
@@ -238,17 +241,23 @@ namespace Game.Services
             }
             else
             {
-                exceptionQueue.Enqueue(new ExceptionMessage(message, isFatal));
+                lock (exceptionQueue)
+                {
+                    exceptionQueue.Enqueue(new ExceptionMessage(message, isFatal));
+                }
             }
         }
 
         private void SendPendingExceptions()
         {
-            while (exceptionQueue.Count > 0)
+            lock (exceptionQueue)
             {
-                var exception = exceptionQueue.Dequeue();
+                while (exceptionQueue.Count > 0)
+                {
+                    var exception = exceptionQueue.Dequeue();
 
-                GoogleAnalyticsV4.getInstance().LogException(exception.message, exception.isFatal);
+                    GoogleAnalyticsV4.getInstance().LogException(exception.message, exception.isFatal);
+                }
             }
         }
 

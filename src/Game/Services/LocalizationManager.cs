@@ -24,6 +24,7 @@ namespace Game.Services
 			this.formatProvider = new CultureInfo("en-GB");
 
 			this.currentDictionary = EnglishLocalization.Strings;
+			this.ordinalNumberFormatter = EnglishLocalization.FormatAsOrdinalNumber;
 			this.DisplayLanguage = DisplayLanguage.English;
 		}
 
@@ -75,8 +76,7 @@ namespace Game.Services
 
 		public string FormatAsOrdinalNumber(int number)
 		{
-			// Set only by LoadLanguage, so calling this before a language is loaded throws
-			// NullReferenceException.
+			// English until LoadLanguage picks a language, as the constructor sets it.
 			return this.ordinalNumberFormatter(number);
 		}
 

@@ -125,5 +125,19 @@ namespace Game.Tests.Screens
             Assert.True(Frames(() => Services.SceneManager.CurrentScene == Scene.Home && UnityEngine.Object.FindObjectOfType<HomeScene>()?.gameObject.activeInHierarchy == true));
             Assert.False(popup.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void TurkishResultsShowThePointsStillNeededToLevelUp()
+        {
+            // Turkish, as chosen on an earlier start.
+            StartAtHome(() => PlayerPrefs.SetInt("DisplayLanguage", 2));
+            Model.LastPlayedGameResults = JsonUtility.FromJson<PlayedGameResults>(
+                "{\"outcome\":1,\"xpOld\":{\"xp\":10,\"xpNext\":50,\"level\":1},\"xpNew\":{\"xp\":20,\"xpNext\":50,\"level\":1}," +
+                "\"trophiesOld\":{\"league\":1},\"trophiesNew\":{\"league\":1},\"opponent\":{\"name\":\"ROOKIE\"}}");
+            Services.SceneManager.ChangeScene(Scene.Results, Scene.Home);
+            ResultsScene results = null;
+            Assert.True(Frames(() => (results = UnityEngine.Object.FindObjectOfType<ResultsScene>())?.XpProgressBar.gameObject.activeInHierarchy == true));
+            Assert.Equal("KADEMENİ YÜKSELTMEK İÇİN 30 PUAN DAHA LAZIM", results.LevelUpMessage.text);
+        }
     }
 }

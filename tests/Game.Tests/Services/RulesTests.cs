@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Game.Localization;
 using Game.Services;
 using Scripts;
 using UnityEngine;
@@ -8,7 +9,7 @@ using Xunit;
 namespace Game.Tests.ServiceTests
 {
     /// <summary>
-    /// The rules the services rest on: back navigation, notification keys, sound switches.
+    /// The rules the services rest on: back navigation, notification keys, sound switches, ordinals.
     /// </summary>
     public class RulesTests : ServicesTest
     {
@@ -110,6 +111,12 @@ namespace Game.Tests.ServiceTests
             sound.PlaySFX(null);
             sound.PlaySFX(clip, 0.4f, -1);
             Assert.Same(clip, sfx[0].clip);
+        }
+
+        [Fact]
+        public void OrdinalIsEnglishBeforeALanguageIsLoaded()
+        {
+            Assert.Equal("3rd", 3.FormatAsOrdinalNumber());
         }
     }
 
