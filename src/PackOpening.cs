@@ -107,6 +107,10 @@ public class PackOpening : MonoBehaviour
     /// </summary>
     private System.Action updateProgress;
     /// <summary>
+    /// The card prefab shown for the last card slot, destroyed when the next card slot shows.
+    /// </summary>
+    private CardPrefab cardPrefab;
+    /// <summary>
     /// Guards against calling GoBack twice when Next is pressed again after the last slot while the
     /// scene is still unloading.
     /// </summary>
@@ -291,8 +295,13 @@ public class PackOpening : MonoBehaviour
         {
             var cardSlot = (CardSlot)slot;
             var card = gameModel.Cards.Get(cardSlot.Id);
-            // A new card prefab is instantiated under CardTransform for each card slot.
-            var cardPrefab = Instantiate(card.Prefab, CardTransform, false);
+            // A new card prefab is instantiated under CardTransform for each card slot, in place
+            // of the previous one.
+            if (cardPrefab != null)
+            {
+                Destroy(cardPrefab.gameObject);
+            }
+            cardPrefab = Instantiate(card.Prefab, CardTransform, false);
             FrontImage.enabled = false;
             PowerupFront.SetActive(false);
             PowerupBack.SetActive(false);

@@ -20,8 +20,11 @@ namespace Velvofen
 
 		internal void Start ()
 		{
-			// Replaces any inspector-assigned event system with the first one found in the scene.
-			eventSystem = FindObjectOfType<EventSystem>();
+			// Keeps an inspector-assigned event system; else takes the first one found in the scene.
+			if (eventSystem == null)
+			{
+				eventSystem = FindObjectOfType<EventSystem>();
+			}
 			if (runOnStart)
 			{
 				UpdatePixelDrag(GetPixelDragThreshold());

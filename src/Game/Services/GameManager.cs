@@ -1569,6 +1569,7 @@ namespace Game.Services
                         catch ( Exception exception )
                         {
                             Debug.LogError ( "ERROR: " + exception.ToString () );
+                            error ( exception.Message );
                         }
                         break;
 
