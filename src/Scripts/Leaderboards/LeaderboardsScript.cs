@@ -360,17 +360,17 @@ namespace Scripts.Leaderboards
 		}
 
 		/// <summary>
-		/// With no board given, the latest archived season from allLeaderboards is shown, and its
-		/// name is taken from the first entry of PastSeasons.
+		/// With no board given, the latest archived season from allLeaderboards is shown (no
+		/// rows when there is none), and its name is taken from the first entry of PastSeasons.
 		/// </summary>
 		public void InitPreviousLeaderboards(Leaderboard leaderboard = null, string seasonName = "")
 		{
 			if (leaderboard == null)
 			{
 				Init(PreviousSeasonLeaderboards, 
-					allLeaderboards.PreviousSeason.Rank, 
-					allLeaderboards.PreviousSeason.Top, 
-					allLeaderboards.PreviousSeason.Neighbours, 
+					allLeaderboards.PreviousSeason?.Rank ?? 0, 
+					allLeaderboards.PreviousSeason?.Top ?? new List<PlayerRank>(), 
+					allLeaderboards.PreviousSeason?.Neighbours, 
 					LeaderboardsDefaultRows,
 					rowPrefabTopOffset: ArchiveTopRow.GetComponent<RectTransform>().rect.height
 				);
@@ -387,9 +387,9 @@ namespace Scripts.Leaderboards
 			}
 			ArchiveTopRowScript row = Instantiate(ArchiveTopRow, PreviousSeasonLeaderboards.ScrollRect.content, false);
 			row.transform.SetSiblingIndex(0);
-			// An empty name means the caller wants the first past season's name, which requires at
-			// least one entry in PastSeasons.Seasons.
-			if (seasonName == string.Empty)
+			// An empty name means the caller wants the first past season's name; with no past
+			// season yet it stays empty.
+			if (seasonName == string.Empty && allLeaderboards.PastSeasons.Seasons.Count > 0)
 			{
 				seasonName = allLeaderboards.PastSeasons.Seasons[0].Name;
 			}

@@ -216,7 +216,7 @@ namespace Scripts.Leaderboards
 				pinned = true;
 
 				pinnedRow.pivot = new Vector2 (y, 1f);
-				pinnedRow.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0, pinnedRow.rect.height);
+				pinnedRow.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, PinnedInset, pinnedRow.rect.height);
 				// Reparenting with worldPositionStays false applies the top anchoring inside the
 				// viewport.
 				pinnedRow.SetParent(scrollRect.viewport, false);
@@ -230,7 +230,7 @@ namespace Scripts.Leaderboards
 				pinned = true;
 
 				pinnedRow.pivot = new Vector2 (y, 0.0f);
-				pinnedRow.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, 0, pinnedRow.rect.height);
+				pinnedRow.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, PinnedInset, pinnedRow.rect.height);
 				pinnedRow.SetParent(scrollRect.viewport, false);
 			}
 			else
@@ -239,9 +239,9 @@ namespace Scripts.Leaderboards
 				{
 					pinned = false;
 					pinnedRow.pivot = new Vector2 (y, 1f);
-					pinnedRow.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, PinnedInset, pinnedRow.rect.height);
-					// Returned to its wrapper at PinnedInset, so it sits in the list again at its
-					// own place.
+					pinnedRow.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0, pinnedRow.rect.height);
+					// Returned to the top of its wrapper, so it sits in the list again at its own
+					// place.
 					pinnedRow.SetParent(pinnedRowWrapper, false);
 				}
 

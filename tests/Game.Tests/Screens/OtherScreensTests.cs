@@ -136,6 +136,14 @@ namespace Game.Tests.Screens
             Assert.True(Frames(() => Names(boards.GlobalLeaderboards).Length == 11));
             Assert.Equal("QUIZ WIZARD", Names(boards.GlobalLeaderboards)[0]);
             Assert.Equal(Model.Profile.Name, Names(boards.GlobalLeaderboards)[10]);
+            // The player's row unpins to the top of its place in the list and pins at the board's inset.
+            var global = boards.GlobalLeaderboards;
+            var own = global.GetComponentsInChildren<BoardRankScript>()[10].GetComponent<RectTransform>();
+            (global.PinnedInset, global.ScrollRect.content.sizeDelta, global.ScrollRect.viewport.sizeDelta) = (5, new Vector2(100, 3000), new Vector2(100, 500));
+            global.OnScrollChanged(new Vector2(0, 0.6f));
+            Assert.Equal(0f, own.anchoredPosition.y);
+            global.OnScrollChanged(Vector2.zero);
+            Assert.Equal((global.ScrollRect.viewport, -5f), (own.parent, own.anchoredPosition.y));
             // A row opens that player's profile.
             boards.GlobalLeaderboards.GetComponentsInChildren<BoardRankScript>()[0].GetComponent<Button>().onClick.Invoke();
             PlayerInfoPanel profile = null;
@@ -163,6 +171,22 @@ namespace Game.Tests.Screens
             Assert.True(Frames(() => !select.gameObject.activeSelf));
             Assert.Equal(10, Names(boards.PreviousSeasonLeaderboards).Length);
             Assert.Equal("Season 1", boards.PreviousSeasonLeaderboards.ScrollRect.content.GetComponentInChildren<ArchiveTopRowScript>().SeasonText.text);
+        }
+
+        [Fact]
+        public void LeaderboardsWithNoPastSeasonYetShowTheSeasonRow()
+        {
+            LogIn();
+            LoadServerData();
+            Make<FacebookAPI>();
+            // Boards as the game reads them before a first season has ended; the server then answers not modified.
+            Assert.NotNull(Await<AllLeaderboards>(done => Game.GetLeaderboards(done, done, _ => done(null))));
+            JsonUtility.FromJsonOverwrite("{\"previousSeason\":null,\"pastSeasons\":null}", Model.Leaderboards.Data);
+            var boards = Screen<LeaderboardsScript>("Leaderboards");
+
+            Assert.True(Frames(() => Names(boards.GlobalLeaderboards).Length == 11));
+            Assert.NotNull(boards.GlobalLeaderboards.ScrollRect.content.GetComponentInChildren<SeasonEndTimer>(true));
+            Assert.Empty(Names(boards.PreviousSeasonLeaderboards));
         }
 
         [Fact]
