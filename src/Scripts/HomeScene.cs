@@ -37,6 +37,7 @@ namespace Scripts
         private GameObject specialOfferButton;
 
         private CompetitionNotification competitionNotification;
+        private System.DateTime competitionEndTime;
 
         // Scene Bindings
         [Header("Scene Bindings")]
@@ -376,22 +377,23 @@ namespace Scripts
                 }
                 else
                 {
+                    competitionEndTime = endTime;
                     if (competitionNotification == null)
                     {
                         competitionNotification = Instantiate(CompetitionNotificationPrefab, ScreenTransform)
                             .GetComponent<CompetitionNotification>();
                         competitionNotification.SceneAspectManager = SceneAspectManager;
                         competitionNotification.AdjustTextToRatio();
-                        // endTime is captured at creation, so later refreshes keep this callback's
-                        // original end time. More than 60 s left re-arms the countdown to the end,
+                        // The end time is read from the field, so a later refresh for another
+                        // competition moves it. More than 60 s left re-arms the countdown to the end,
                         // which also covers the switch from "starts in" to "ends in".
                         competitionNotification.Timer.OnElapsed = () =>
                         {
-                            if (Services.Current.GameManager.ServerTimeNow.AddSeconds(60.0d) < endTime)
+                            if (Services.Current.GameManager.ServerTimeNow.AddSeconds(60.0d) < competitionEndTime)
                             {
                                 competitionNotification.GetComponent<Animator>().SetTrigger("flash");
                                 competitionNotification.TimerText.text = LocalizedString.ENDS_IN.Get() + " ";
-                                competitionNotification.UpdateData(endTime);
+                                competitionNotification.UpdateData(competitionEndTime);
                             }
                             else
                             {

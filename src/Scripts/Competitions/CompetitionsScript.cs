@@ -243,7 +243,7 @@ namespace Scripts.Competitions {
 					ShowNotEnoughFundsPopup();
 					OnCompetitionsChanged( competitions );
 				},
-				reason => {} );
+				reason => Services.Current.UnityServices.ShowConnectionErrorPopup() );
 			} else {
 				ShowCurrentCompetition();
 			}
@@ -298,7 +298,7 @@ namespace Scripts.Competitions {
 						OnCompetitionsChanged( competitions );
 					}
 
-				}, reason => {} );
+				}, reason => Services.Current.UnityServices.ShowConnectionErrorPopup() );
 			} else {
 				ShowCurrentCompetition();
 			}
@@ -976,8 +976,8 @@ namespace Scripts.Competitions {
 
 			foreach ( PlayerCompetitionRank rank in closeRanks ) {
 				// Neighbours at or above the last top rank are already listed among the top rows.
-				// This check keeps them from appearing twice.
-				if ( rank.Rank > lastTop.Rank ) {
+				// This check keeps them from appearing twice; with no top rows all are listed.
+				if ( lastTop == null || rank.Rank > lastTop.Rank ) {
 					CompetitionBoardRankScript row;
 					string name = rank.Name;
 

@@ -63,6 +63,13 @@ namespace Scripts.Leaderboards
                 DoubledReward.SetActive(data.DoubleGems);
                 TeamIcon.gameObject.SetActive(true);
             }
+            else
+            {
+                // A reused row drops the team visuals of its earlier data.
+                TeamInitialText.text = string.Empty;
+                DoubledReward.SetActive(false);
+                TeamIcon.gameObject.SetActive(false);
+            }
             
             var plates = new[] { Reward1Plate, Reward2Plate };
             var icons = new[] { Reward1Icon, Reward2Icon };
