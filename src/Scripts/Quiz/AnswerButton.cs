@@ -70,9 +70,9 @@ namespace Scripts.Quiz {
             // Only a Normal button freezes. Answered, hinted or blacked-out buttons keep their
             // look.
             if (this.state == State.Normal) {
+                this.ChangeState(State.Frozen);
                 DOTween.Kill(this.overlayImage);
                 this.overlayImage.DOFade(1f, duration).SetEase(ease).SetDelay(delay);
-                this.ChangeState(State.Frozen);
             }
         }
         public void OnBlackout() {
@@ -84,10 +84,10 @@ namespace Scripts.Quiz {
         }
         public void OnEndFreeze(float duration, Ease ease) {
             if (this.state == State.Frozen) {
-                DOTween.Kill(this.overlayImage);
-                this.overlayImage.DOFade(0f, duration).SetEase(ease);
                 // This restores HintWrong if the hint arrived while the button was frozen.
                 ChangeState(this.preEffectState);
+                DOTween.Kill(this.overlayImage);
+                this.overlayImage.DOFade(0f, duration).SetEase(ease);
             }
         }
         public void OnEndBlackout(bool isFrozen) {
@@ -128,6 +128,7 @@ namespace Scripts.Quiz {
                 if (oldState == State.Frozen || oldState == State.Blackout) {
                     this.image.sprite = DefaultSprite;
                     this.image.color = DefaultColor;
+                    this.answerText.enabled = true;
                 }
                 this.button.interactable = false;
                 return;

@@ -90,6 +90,34 @@ namespace Game.Tests.Screens
         }
 
         [Fact]
+        public void FrozenAnswersFadeOutOverTheDurationAndInAfterTheirDelay()
+        {
+            var test = (DebugTestScript)EngineLoop.CreateSceneObject("TestScene", typeof(DebugTestScript));
+            float Overlay(AnswerButton button) => button.transform.Find("overlayImage").GetComponent<Image>().color.a;
+            EngineLoop.RunFrame(0.1f);
+            test.Freeze();
+            EngineLoop.RunFrame(1f);
+            test.EndFreeze();
+            EngineLoop.RunFrame(0.1f);
+            Assert.InRange(Overlay(test.AnswerButton1), 0.1f, 0.9f);
+
+            EngineLoop.RunFrame(1f);
+            test.Freeze();
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(0f, Overlay(test.AnswerButton4));
+        }
+
+        [Fact]
+        public void BlackedOutAnswerShowsItsTextWhenDisabled()
+        {
+            var answer = ((DebugTestScript)EngineLoop.CreateSceneObject("TestScene", typeof(DebugTestScript))).AnswerButton1;
+            answer.ChangeState(AnswerButton.State.Normal);
+            answer.OnBlackout();
+            answer.ChangeState(AnswerButton.State.Disabled);
+            Assert.True(answer.GetComponentInChildren<Text>().enabled);
+        }
+
+        [Fact]
         public void NicknameTakenIsRefusedAndAFreeOneIsAppliedAndShownInTheHeader()
         {
             LogIn();
