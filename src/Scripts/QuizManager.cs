@@ -822,8 +822,8 @@ namespace Scripts {
                         // running until the round ends.
                         if(playerAnswered && opponentAnswered) {
                             Timer.Pause();
-                            if(opponentAnswered) answerButtons[theyMessage.OpponentAnswer].ShowOpponentMark();
                         }
+                        if(opponentAnswered) answerButtons[theyMessage.OpponentAnswer].ShowOpponentMark();
 
                         foreach (var powerupButton in powerupButtons) powerupButton.ChangeState(PowerupButton.State.Disabled);
 
@@ -1119,11 +1119,13 @@ namespace Scripts {
 
         private void EndFreeze() {
             freezeEndTime = 0;
-            PlayerDebuff.gameObject.SetActive(false);
             FreezeEffectOverlay.StopFreeze();
             foreach (var answerButton in answerButtons) answerButton.OnEndFreeze(FreezeFadeDuration, FreezeFadeEase);
 
-            if (rushEndTime > 0) PlayerDebuff.sprite = this.gameModel.Powerups.Get(PowerupId.AttackTimewarp).Data.Sprite;
+            if (rushEndTime > 0) {
+                PlayerDebuff.color = RushIconColor;
+                PlayerDebuff.sprite = this.gameModel.Powerups.Get(PowerupId.AttackTimewarp).Data.Sprite;
+            }
             else PlayerDebuff.gameObject.SetActive(false);
         }
 

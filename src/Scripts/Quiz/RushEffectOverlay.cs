@@ -50,10 +50,10 @@ namespace Scripts.Quiz {
         }
 
         public void StopRush() {
-            // Complete and pause the running tweens so the looping pulse cannot fight the fade to
+            // Complete and kill the running tweens so the looping pulse cannot fight the fade to
             // 0.
             image.DOComplete();
-            image.DOPause();
+            image.DOKill();
 
             image
                 .DOFade(0, FadeOutDuration)
