@@ -176,7 +176,7 @@ namespace Scripts.UI
                 (int)this.achievement.Id,
                 achievementRewardClaim =>
                 {
-                    // Runs only on success; the error path leaves the button disabled.
+                    // Runs only on success; the error path enables the button again for a retry.
                     levelClaimed++;
                     if (levelClaimed >= level)
                     {
@@ -221,6 +221,7 @@ namespace Scripts.UI
                 error =>
                 {
                     Debug.LogError("ERROR: " + error);
+                    this.CollectRewardCollider.interactable = true;
                 });
         }
 

@@ -20,8 +20,8 @@ namespace Scripts.UI
         public Animator animator;
         public Sprite[] medalImages;
         /// <summary>
-        /// The first queued item is shown while still in the queue, so the first
-        /// ShowNextNotification must drop it before taking the next.
+        /// The shown item is kept in the queue while it is shown, so ShowNextNotification must
+        /// drop it before taking the next, and a new item waits until then.
         /// </summary>
         bool firstInQueue = true;
         private GameModel gameModel;
@@ -89,7 +89,8 @@ namespace Scripts.UI
 
             if (notificationQueue.Count > 0)
             {
-                this.Init(notificationQueue.Dequeue());
+                this.firstInQueue = true;
+                this.Init(notificationQueue.Peek());
             }
         }
 

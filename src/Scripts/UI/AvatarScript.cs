@@ -40,6 +40,10 @@ namespace Scripts.UI
             // Is the avatarUri null?
             if (avatarUri == null) return;
 
+            // A new avatar cancels an earlier download still running or waiting for OnEnable.
+            this.StopAllCoroutines();
+            this.externalDownloadNeeded = false;
+
             // Is the avatar bundled first?
             var avatarSprite = Services.Current.GameModel.Avatars.Get(avatarUri);
             if (avatarSprite != null)
@@ -116,6 +120,7 @@ namespace Scripts.UI
 
             // Cleared on success and on failure so OnEnable does not retry.
             this.externalDownloadNeeded = false;
+            request.Dispose();
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Scripts.UI
 				countryChosenCallback = callback;
 				Services.Current.GameManager.GetLocalPlayerInfo(playerProfileFull =>
 				{
-					bool hasCountry = playerProfileFull.Country != null && !string.IsNullOrEmpty(playerProfileFull.Country.Code);
+					bool hasCountry = playerProfileFull != null && playerProfileFull.Country != null && !string.IsNullOrEmpty(playerProfileFull.Country.Code);
 					if (hasCountry)
 					{
 						selectedCountry = playerProfileFull.Country;
@@ -39,13 +39,14 @@ namespace Scripts.UI
 					}
 					else
 					{
-						// With no saved country, the detected one becomes the first selection.
+						// With no saved country, the detected one becomes the first selection; if
+						// detection fails, the rows are built with none selected.
 						Services.Current.GameManager.DetectCountry(detectedCountry =>
 							{
 								selectedCountry = detectedCountry;
 								CreateCountryRows();
 							},
-							(errorMsg) => { Debug.LogError(errorMsg); });
+							(errorMsg) => { Debug.LogError(errorMsg); CreateCountryRows(); });
 					}
 				});
 			}
@@ -64,7 +65,7 @@ namespace Scripts.UI
 						var localReference = i;
 						// The row matching the selected country gets the highlight while rows are
 						// still being built.
-						if (countries.Countries[i].Code.Equals(selectedCountry.Code))
+						if (selectedCountry != null && countries.Countries[i].Code.Equals(selectedCountry.Code))
 						{
 							OnCountryClicked(selectedCountry, countryRow);
 						}

@@ -65,7 +65,7 @@ namespace Scripts.UI {
                 startPositionIsLocal = false;
             }
             SetEmittingLevelBehaviour(emittingLevel);
-            StartCoroutine(StartEmittingItems(animator, endPositionModifier));
+            StartCoroutine(StartEmittingItems(animator, endPositionModifier, showHeaderEffect, onComplete));
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Scripts.UI {
             }
         }
 
-        protected IEnumerator StartEmittingItems(Animator animator, Vector3 endPositionModifier)
+        protected IEnumerator StartEmittingItems(Animator animator, Vector3 endPositionModifier, bool showHeaderEffect, Action onComplete)
         {
             float timeStart = Time.time;
             float timer = 0;
@@ -145,7 +145,7 @@ namespace Scripts.UI {
                 {
                     // Converts the start point into the end object's space, so both points share
                     // one coordinate space for the coin.
-                    var startPosWorld = startPositionObject.TransformPoint(startPositionObject.localPosition);
+                    var startPosWorld = startPositionObject.position;
                     startPositionDelocalized = endPositionObject.InverseTransformPoint(startPosWorld) + startOffset;
                 }
 
@@ -156,6 +156,13 @@ namespace Scripts.UI {
                 // The timer uses real elapsed time, so slow frames emit fewer coins rather than
                 // stretching the emission.
                 timer = Time.time - timeStart;
+            }
+            // A header effect ends the emission itself; without one, the emitter is disabled
+            // once the last coin has landed.
+            if (!showHeaderEffect)
+            {
+                yield return new WaitForSeconds(timeSpawnAnimation + timeFly);
+                StartCoroutine(DisableEmitterWithDelay(onComplete));
             }
             yield return null;
         }

@@ -82,10 +82,9 @@ namespace Scripts.UI
             var level = oldXp.Level;
             var oldLevel = oldXp.Level;
             
-            // The loop duration is timeFly + timeSpawnAnimation while progress is timer /
-            // timeEmitting, so the bar reaches its target only if those times agree; the final
+            // The loop runs for timeEmitting, as progress is timer / timeEmitting; the final
             // SetRange after the loop sets the exact value.
-            while (timer < timeFly + timeSpawnAnimation)
+            while (timer < timeEmitting)
             {
                    // Each pass pulses the bar: popped scale and default colour for one short
                    // frame, then default scale with the popping colour.

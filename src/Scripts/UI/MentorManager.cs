@@ -91,7 +91,7 @@ namespace Scripts.UI
             {
                 foreach (var mentorItem in mentorItems)
                 {
-                    Destroy(mentorItem);
+                    Destroy(mentorItem.gameObject);
                 }
                 mentorItems.Clear();
 

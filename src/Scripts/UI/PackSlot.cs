@@ -135,6 +135,7 @@ namespace Scripts.UI
             // and 3601 s it is ceil(60 × ceil(60.02) / 60) = 61.
             int CurrentSecondsTemp = (int)Math.Ceiling(gameModel.UnlockCostPerHour * Math.Ceiling(packSlot.TotalUnlockSeconds / 60.0) / 60);
             AmountText.text = CurrentSecondsTemp.ToString();
+            price = CurrentSecondsTemp;
 
             switch (packSlot.CurrentState)
             {

@@ -29,6 +29,7 @@ namespace Scripts.UI
 		public Text FormattedPrice;
 
 		protected ShopItemManager manager;
+		private GameObject itemCopy;
 
 		protected readonly Game.Model.GameModel gameModel = Game.Services.Services.Current.GameModel;
 		protected readonly Game.Services.GameManager gameManager = Game.Services.Services.Current.GameManager;
@@ -58,9 +59,9 @@ namespace Scripts.UI
 			// A prefab and a sprite can both be set; the sprite then re-enables the image over the
 			// hidden prefab slot.
 			if (data.ItemPrefab != null) {
-				// Each Init call instantiates another copy under Item, so calling Init twice
-				// stacks prefabs.
-				Instantiate(data.ItemPrefab, Item.transform, false);
+				// Each Init call replaces the copy under Item that the previous call made.
+				if (itemCopy != null) Destroy(itemCopy);
+				itemCopy = Instantiate(data.ItemPrefab, Item.transform, false);
 				Item.enabled = false;
 			}
 

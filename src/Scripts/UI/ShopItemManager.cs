@@ -299,8 +299,7 @@ namespace Scripts.UI
                     data.Gems.Gems1, data.Gems.Gems2, data.Gems.Gems3,
                     data.Gems.Gems4, data.Gems.Gems5, data.Gems.Gems6
                 };
-                // If Gems exists but all six entries are null, GemsLayout keeps its previous
-                // active state.
+                // If Gems exists but all six entries are null, the gems row is hidden.
                 if (gemsArray.Any(item => item != null))
 				{
                     GemsLayout.SetActive(true);
@@ -310,6 +309,10 @@ namespace Scripts.UI
 				    UpdateGemsData(Gems4, data.Gems.Gems4);
 				    UpdateGemsData(Gems5, data.Gems.Gems5);
 				    UpdateGemsData(Gems6, data.Gems.Gems6);
+                }
+                else
+                {
+                    GemsLayout.SetActive(false);
                 }
 
 

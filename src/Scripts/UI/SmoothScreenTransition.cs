@@ -65,6 +65,7 @@ namespace Scripts.UI
 		{
 			// Stopping here means a fade interrupted by disabling never calls its callback.
 			StopAllCoroutines();
+			sceneManager.OnSceneChanged -= OnSceneChanged;
 		}
 
 		void OnEnable() 

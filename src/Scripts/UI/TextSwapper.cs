@@ -64,7 +64,7 @@ namespace Scripts.UI
 
                 if (FadeTimeSeconds > 0f)
                 {
-                    textComponent.CrossFadeAlpha(1f, FadeTimeSeconds, false);
+                    textComponent.CrossFadeAlpha(1f, FadeTimeSeconds, true);
                 }
             }
             else if (!fadingOut && time - lastSwapTime > SwapDelaySeconds - FadeTimeSeconds)
@@ -76,7 +76,7 @@ namespace Scripts.UI
 
                 if (FadeTimeSeconds > 0f)
                 {
-                    textComponent.CrossFadeAlpha(0f, FadeTimeSeconds, false);
+                    textComponent.CrossFadeAlpha(0f, FadeTimeSeconds, true);
                 }
             }
 

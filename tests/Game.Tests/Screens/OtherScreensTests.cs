@@ -68,6 +68,16 @@ namespace Game.Tests.Screens
         }
 
         [Fact]
+        public void ShopTileKeepsOneItemCopyWhenShownAgain()
+        {
+            var shop = OpenShop();
+            shop.gameObject.SetActive(false);
+            shop.gameObject.SetActive(true);
+            EngineLoop.RunFrame(0.1f);
+            Assert.Equal(1, shop.Coins1.Item.transform.childCount);
+        }
+
+        [Fact]
         public void GemsBoughtInTheStoreAnswerUnpaid()
         {
             var shop = OpenShop();
@@ -314,6 +324,27 @@ namespace Game.Tests.Screens
 
             Assert.True(Frames(() => done, 2));
             Assert.Equal("Goal! ", fade.m_text.text);
+        }
+
+        [Fact]
+        public void CoinsFlyFromTheirStartObject()
+        {
+            var emitter = Services.UnityServices.Header.CurrencyEmitterCoins;
+            var start = new GameObject("Start").transform;
+            start.localPosition = new Vector3(300, 0, 0);
+
+            Services.UnityServices.Header.StartEmittingCoins(10, start, Vector3.zero, null, 1);
+            EngineLoop.RunFrame(0.1f);
+            var coin = emitter.emittedItemsContainer.GetComponentInChildren<EmittedItem>();
+            Assert.Equal(emitter.endPositionObject.InverseTransformPoint(start.position).x, coin.transform.localPosition.x);
+        }
+
+        [Fact]
+        public void EmissionWithoutTheHeaderEffectCallsBackWhenDone()
+        {
+            bool done = false;
+            Services.UnityServices.Header.CurrencyEmitterGems.StartEmitting(100, 5, new GameObject().transform, Vector3.zero, 10, null, false, () => done = true);
+            Assert.True(Frames(() => done, 5));
         }
 
         [Fact]

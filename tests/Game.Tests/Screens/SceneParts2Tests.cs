@@ -70,6 +70,22 @@ namespace Game.Tests.Screens
         }
 
         [Fact]
+        public void AchievementNotificationQueuedWhileAnotherShowsWaitsItsTurn()
+        {
+            LogIn();
+            var all = Await<AchievementCollection>(done => Game.GetAchievements(done, _ => done(null))).Achievements;
+            var notification = Services.UnityServices.AchievementNotification;
+            notification.EnqueueNotification(all[0]);
+            notification.EnqueueNotification(all[1]);
+            // The slide-out's animation event shows the next one.
+            notification.ShowNextNotification();
+            notification.EnqueueNotification(all[2]);
+            Assert.Equal(all[1].Id.GetTitle().ToUpper(), notification.achievementName.text);
+            notification.ShowNextNotification();
+            Assert.Equal(all[2].Id.GetTitle().ToUpper(), notification.achievementName.text);
+        }
+
+        [Fact]
         public void PowerupIsPickedAndRestockedOnThePowerupsScreen()
         {
             StartAtHome();

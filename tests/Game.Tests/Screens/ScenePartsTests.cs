@@ -39,5 +39,14 @@ namespace Game.Tests.Screens
             Assert.False(popup.gameObject.activeSelf);
             Assert.Equal("DE", Await<string>(done => Game.GetLocalPlayerInfo(info => done(info.Country.Code))));
         }
+
+        [Fact]
+        public void CountryPopupLetsGoOfTheSpinnerWhenTheServerIsGone()
+        {
+            var settings = Open<SettingScene>(Scene.Settings);
+            Services.SwitchCommandServer(new System.Uri("http://127.0.0.1:1/v1"));
+            settings.ShowCountriesPopup();
+            Assert.True(Frames(() => !Services.UnityServices.SpinnerScreen.activeSelf, 10));
+        }
     }
 }
