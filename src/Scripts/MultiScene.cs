@@ -60,7 +60,7 @@ namespace Scripts
                 {
                     // The root stays active until the slide-out finishes, and the callback then
                     // hides it. Disabling it before the tween ends would cut the animation off.
-                    SceneRoot.GetComponent<SmoothScreenTransition>().StartTransition(moveToTheRight: true, showBackground: false, delegate
+                    SceneRoot.GetComponent<SmoothScreenTransition>().StartTransition(moveToTheRight: false, showBackground: false, delegate
                     {
                         SceneRoot.SetActive(false);
                     });

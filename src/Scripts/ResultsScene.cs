@@ -140,6 +140,7 @@ namespace Scripts {
             AllFullMessageText.text = LocalizedString.PACK_SLOTS_ARE_FULL.Get();
             ShareButtonText.text = LocalizedString.SHARE.Get();
             ContinueButtonText.text = LocalizedString.CONTINUE.Get();
+            leveledUp = leagueChanged = false;
             gameManager.GetLastPlayedGameResults(results => { StartCoroutine(LoadResults(results)); });
         }
 

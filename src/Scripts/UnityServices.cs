@@ -159,6 +159,12 @@ namespace Scripts
 		
 		public void ShowOverlay(Transform content, Action onOverlayTapped)
 		{
+            if (delayHideOverlay != null)
+            {
+                StopCoroutine(delayHideOverlay);
+                delayHideOverlay = null;
+            }
+
             this.OnOverlayPressedHandler = onOverlayTapped;
 
 			content.SetParent(Overlay.transform, true);
@@ -429,9 +435,14 @@ namespace Scripts
                 if (nextScheduledAction != null)
                 {
                     // Negative if the time has already passed. In that case WaitForNextAction does
-                    // not yield and runs the action immediately inside StartCoroutine.
+                    // not yield and runs the action immediately inside StartCoroutine, whose own
+                    // ScheduleNext may already have started the next wait: that one is kept.
                     float delay = nextScheduledAction.Time - Time.realtimeSinceStartup;
-                    nextCoroutine = StartCoroutine(WaitForNextAction(delay));
+                    Coroutine started = StartCoroutine(WaitForNextAction(delay));
+                    if (nextScheduledAction == scheduled)
+                    {
+                        nextCoroutine = started;
+                    }
                 }
             }
         }

@@ -124,6 +124,13 @@ namespace Game.Tests.Screens
             popup.OnClose();
             Assert.True(Frames(() => Services.SceneManager.CurrentScene == Scene.Home && UnityEngine.Object.FindObjectOfType<HomeScene>()?.gameObject.activeInHierarchy == true));
             Assert.False(popup.gameObject.activeSelf);
+
+            // Shown again with its results deleted: continue goes home with no level-up.
+            UnityEngine.Object.FindObjectOfType<MultiSceneManager>().RequestSwitch(Scene.Results);
+            Frames(() => false, 0.5);
+            results.OnContinueButtonPressed();
+            Assert.False(popup.gameObject.activeSelf);
+            Assert.Equal(Scene.Home, Services.SceneManager.CurrentScene);
         }
     }
 }

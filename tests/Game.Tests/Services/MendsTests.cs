@@ -84,5 +84,18 @@ namespace Game.Tests.ServiceTests
             Assert.True(Frames(() => Model.Currency.Gems != gems));
             Assert.Equal(shown, gems - Model.Currency.Gems);
         }
+
+        [Fact]
+        public void SlotPopupOpenedFromAMessagePopupsConfirmKeepsItsOverlay()
+        {
+            var slots = Object.FindObjectOfType<SlotManager>();
+            var services = Services.UnityServices;
+            Assert.True(Frames(() => slots.Slot1.AmountText.text.Length > 0));
+            services.ShowMessagePopup("", "", "", false, () => slots.RequestUnlock(slots.Slot1), () => { });
+            services.MessagePopup.OnConfirmPressed();
+            EngineLoop.RunFrame(0.1f);
+            EngineLoop.RunFrame(0.1f);
+            Assert.True(services.Overlay.activeSelf && slots.PackSlotPopup.gameObject.activeSelf);
+        }
     }
 }

@@ -84,6 +84,18 @@ namespace Game.Tests.ServiceTests
         }
 
         [Fact]
+        public void RescheduledActionWaitsForItsTimeAfterAnOverdueOneRan()
+        {
+            var services = Services.UnityServices;
+            var ran = false;
+            var first = services.ScheduleActionWithDelay(0.2f, () => { });
+            services.ScheduleActionAtTime(0f, () => { });
+            services.CancelScheduledAction(first);
+            services.ScheduleActionWithDelay(10f, () => ran = true);
+            Assert.False(Frames(() => ran, 1));
+        }
+
+        [Fact]
         public void SoundSwitchesAreSavedAndSilenceTheirSources()
         {
             var sound = Services.SoundManager;
