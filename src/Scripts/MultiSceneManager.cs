@@ -200,7 +200,10 @@ namespace Scripts
 
         public void HideFooter()
         {
-            Footer.gameObject.SetActive(false);
+            if (Footer != null)
+            {
+                Footer.gameObject.SetActive(false);
+            }
         }
 
         public bool CanGoBack()

@@ -118,7 +118,12 @@ namespace Scripts {
             else {
                 timer = StartCoroutine(ExecuteWithDelay(CHECK_NICKNAME_DELAY,
                     () => {
-                        gameManager.CheckNickname(nicknameCandidate, HandleResponse);
+                        gameManager.CheckNickname(nicknameCandidate, r => {
+                            // An answer for a name edited since is dropped.
+                            if (NicknameInputField.text.Trim().ToUpperInvariant() == nicknameCandidate) {
+                                HandleResponse(r);
+                            }
+                        });
                     }));
             }
         }

@@ -34,9 +34,14 @@ namespace Scripts.Debugging
             try {
                 while ( true ) {
                     semaphore.WaitOne ();
-                    messageQueue.Enqueue (
-                        TestMessage.Create (type: 2, (long) DateTime.UtcNow.TimeOfDay.TotalMilliseconds));
-                    semaphore.Release ();
+                    // Released in finally, so an abort while the lock is held does not keep it taken.
+                    try {
+                        messageQueue.Enqueue (
+                            TestMessage.Create (type: 2, (long) DateTime.UtcNow.TimeOfDay.TotalMilliseconds));
+                    }
+                    finally {
+                        semaphore.Release ();
+                    }
                     // Sleeps outside the lock so the coroutine can take it in the meantime.
                     Thread.Sleep (1000);
                 }

@@ -45,7 +45,8 @@ namespace Scripts.Debugging
                 content,
                 r =>
                 {
-                    if (r.IsSuccessStatusCode)
+                    // A reply that comes after OnDisable ended the protocols starts nothing.
+                    if (r.IsSuccessStatusCode && this.isActiveAndEnabled)
                     {
                         var game = JsonUtility.FromJson<ActiveGame>(r.Data);
                         // The callback variable shadows the game field; this.game is the protocol
@@ -59,7 +60,7 @@ namespace Scripts.Debugging
                 content,
                 r =>
                 {
-                    if (r.IsSuccessStatusCode)
+                    if (r.IsSuccessStatusCode && this.isActiveAndEnabled)
                     {
                         var game = JsonUtility.FromJson<ActiveGame>(r.Data);
                         this.game2.StartProtocol(game.EndpointUri.Host, game.EndpointUri.Port, game.GameId, game.PlayerId);

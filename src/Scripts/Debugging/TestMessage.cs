@@ -1,7 +1,7 @@
 namespace Scripts.Debugging
 {
     /// <summary>
-    /// Debug message with a process-wide increasing id, shared across all threads without locking.
+    /// Debug message with a process-wide increasing id, shared across all threads under a lock.
     /// </summary>
     public struct TestMessage
     {
@@ -10,6 +10,7 @@ namespace Scripts.Debugging
         public readonly object Data;
 
         private static int nextId = 1;
+        private static readonly object idLock = new object();
 
         private TestMessage(int id, int type, object data)
         {
@@ -20,12 +21,16 @@ namespace Scripts.Debugging
 
         public static TestMessage Create(int type, object data)
         {
-            var id = nextId++;
-            // When the counter overflows to negative, ids restart at 1 so Create never hands out
-            // zero or a negative id.
-            if (nextId < 0)
+            int id;
+            lock (idLock)
             {
-                nextId = 1;
+                id = nextId++;
+                // When the counter overflows to negative, ids restart at 1 so Create never hands out
+                // zero or a negative id.
+                if (nextId < 0)
+                {
+                    nextId = 1;
+                }
             }
             return new TestMessage(id, type, data);
         }

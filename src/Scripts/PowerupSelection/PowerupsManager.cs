@@ -144,7 +144,11 @@ namespace Scripts.PowerupSelection {
                 string.Format(LocalizedString.X0_X1_POWERUP.Get(), powerup.RestockAmount, powerup.Data.Name),
                 powerup.RestockPrice.FormattedPrice, 
                 false, () => {
-                    gameManager.RestockPowerup(powerupId, onPurchased, () => {
+                    gameManager.RestockPowerup(powerupId, () => {
+                        // Logged only once the restock has gone through.
+                        GameServices.Current.AnalyticsManager.LogEvent($"Powerup_{(int)powerupId}", "Purchase");
+                        onPurchased();
+                    }, () => {
                         unityServices.ShowGetMorePopup(
                             LocalizedString.YOU_DO_NOT_HAVE_ENOUGH_COINS.Get(),
                             LocalizedString.GET_MORE.Get(),
@@ -154,9 +158,6 @@ namespace Scripts.PowerupSelection {
                             });
                     }, _ => {
                     });
-                    // This is logged as soon as the restock request is issued, not inside its
-                    // success callback.
-                    GameServices.Current.AnalyticsManager.LogEvent($"Powerup_{(int)powerupId}", "Purchase");
                 }, () => {
                 }
             );

@@ -173,7 +173,9 @@ namespace Scripts.Tutorial
 		{
 			if (bot != null)
 			{
-				// Timeout: the player is reported with answer -1.
+				// Timeout: the player is reported with answer -1, and the round ends so a late
+				// answer is dropped.
+				roundEnded = true;
 				var message = new TrueMessage(round, CorrectAnswerIdx, -1, playerScore);
 				Enqueue(message);
 				unityServices.CallWithDelay(IsBotGame ? 3 : 2, NextRound);
