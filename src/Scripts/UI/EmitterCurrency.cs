@@ -13,8 +13,8 @@ namespace Scripts.UI {
         {
             base.StartEmitting(currencyStartAmount, currencyReceivedAmount, startPositionObject, endPositionModifier, emittingLevel, animator, showHeaderEffect, onComplete);
 
-            // Without the header effect, onComplete is never called and the emitter is not
-            // disabled here.
+            // Without the header effect, the base emission calls onComplete and disables the
+            // emitter once the last coin has landed.
             if (showHeaderEffect)
                 StartCoroutine(StartCurrencyReceivedEffects(currencyStartAmount, currencyReceivedAmount, onComplete));
         }
