@@ -304,8 +304,7 @@ namespace Scripts {
             });
         }
 
-        private void StartNewGame(object activeGameParameter) {
-            var activeGame = (ActiveGame) activeGameParameter;
+        private void StartNewGame(ActiveGame activeGame) {
             singlePlayer = activeGame.SinglePlayer;
 
             if (singlePlayer) {
@@ -710,7 +709,7 @@ namespace Scripts {
                         // dropped as stale.
                         if (round != quizMessage.Round) break;
 
-                        quiz = (QuizMessage) message;
+                        quiz = quizMessage;
                         state = State.QuizReceived;
 
                         // The tutorial skips the intermission countdown and goes straight to
@@ -1063,7 +1062,7 @@ namespace Scripts {
 
             Question.gameObject.SetActive(false);
 
-            foreach (var answerButton1 in answerButtons) answerButton1.OnBlackout();
+            foreach (var answerButton in answerButtons) answerButton.OnBlackout();
         }
 
         private void OnTimewarpAttack(TimewarpAttackMessage message) {
@@ -1233,7 +1232,7 @@ namespace Scripts {
             // handled.
             this.game.EndProtocol();
 
-            var gameAnalytics1 = new Dictionary<string, long> {
+            var properties = new Dictionary<string, long> {
                 {"Score", gameAnalytics.Score},
                 {"Correct", gameAnalytics.CorrectAnswers},
                 {"Wrong", gameAnalytics.WrongAnswers},
@@ -1242,11 +1241,11 @@ namespace Scripts {
             };
 
             if (!singlePlayer) {
-                gameAnalytics1.Add("Won", gameAnalytics.Score > gameAnalytics.OpponentScore ? 1 : 0);
-                gameAnalytics1.Add("OpponentScore", gameAnalytics.OpponentScore);
+                properties.Add("Won", gameAnalytics.Score > gameAnalytics.OpponentScore ? 1 : 0);
+                properties.Add("OpponentScore", gameAnalytics.OpponentScore);
             }
 
-            this.analyticsManager.LogEvent("Quiz", singlePlayer ? "EndSingle" : "End", gameAnalytics1);
+            this.analyticsManager.LogEvent("Quiz", singlePlayer ? "EndSingle" : "End", properties);
             GetGameResults(0);
         }
 
@@ -1263,22 +1262,22 @@ namespace Scripts {
                 if (gameAnalytics.Score == gameAnalytics.OpponentScore) outcome = GameOutcome.Draw;
                 else if(gameAnalytics.Score < gameAnalytics.OpponentScore) outcome = GameOutcome.Lost;
 
-                var state = tutorial.GetGameResults(); 
+                var tutorialResults = tutorial.GetGameResults(); 
                 PlayedGameResults_Opponent opponent = null;
 
                 if(this.isBotGame) opponent = new PlayedGameResults_Opponent(TutorialGame.BotName, TutorialGame.BotAvatarUrl, gameAnalytics.OpponentScore);
 
                 // In the tutorial only a win applies the new XP and trophies. Any other outcome
                 // copies the old values forward.
-                var newXp = outcome == GameOutcome.Won ? state.XpNew : new XpState(state.XpOld.Xp, state.XpOld.XpNext, state.XpOld.Level, state.XpOld.Unlocks);
-                var newTrophies = outcome == GameOutcome.Won ? state.TrophiesNew : new TrophiesState(state.TrophiesOld.Trophies, state.TrophiesOld.League, state.TrophiesOld.Unlocks);
-                var results = new PlayedGameResults(outcome, gameAnalytics.Score, 0, gameModel.Currency, state.XpOld, newXp, state.TrophiesOld, newTrophies, state.Pack, state.Slot, opponent);
+                var newXp = outcome == GameOutcome.Won ? tutorialResults.XpNew : new XpState(tutorialResults.XpOld.Xp, tutorialResults.XpOld.XpNext, tutorialResults.XpOld.Level, tutorialResults.XpOld.Unlocks);
+                var newTrophies = outcome == GameOutcome.Won ? tutorialResults.TrophiesNew : new TrophiesState(tutorialResults.TrophiesOld.Trophies, tutorialResults.TrophiesOld.League, tutorialResults.TrophiesOld.Unlocks);
+                var results = new PlayedGameResults(outcome, gameAnalytics.Score, 0, gameModel.Currency, tutorialResults.XpOld, newXp, tutorialResults.TrophiesOld, newTrophies, tutorialResults.Pack, tutorialResults.Slot, opponent);
 
-                var Profile = gameModel.Profile;
-                var Profile_Base = new PlayerProfile_Base(Profile.Name, Profile.Avatar, newXp.Level, newXp.Xp, newXp.XpNext, Profile.CardsFound, Profile.CardsTotal, 
+                var profile = gameModel.Profile;
+                var profileBase = new PlayerProfile_Base(profile.Name, profile.Avatar, newXp.Level, newXp.Xp, newXp.XpNext, profile.CardsFound, profile.CardsTotal, 
                     newTrophies.League, newTrophies.League, newTrophies.Trophies);
 
-                gameModel.Profile.Update(Profile_Base);
+                gameModel.Profile.Update(profileBase);
                 gameModel.LastPlayedGameResults = results;
                 tutorial.OnGameCompleted(results);
                 NavigateToResultsScene();
