@@ -158,11 +158,11 @@ namespace Scripts
 							if (slot.GetState() == PackSlot.State.Unlocking)
 							{
 								// analytics
-								var analyticsPart1 = packType.ToAnalyticsString();
+								var packLabel = packType.ToAnalyticsString();
 								// 24-hour local hour, e.g. 14:05 gives "14".
-								var analyticsPart2 = DateTime.Now.ToString("HH");
-								analyticsManager.LogEvent("Pack", "StartUnlocking", "Pack_" + analyticsPart1, 1);
-								analyticsManager.LogEvent("Pack", "StartUnlocking", "HourOfDay_" + analyticsPart2, 1);
+								var hourOfDay = DateTime.Now.ToString("HH");
+								analyticsManager.LogEvent("Pack", "StartUnlocking", "Pack_" + packLabel, 1);
+								analyticsManager.LogEvent("Pack", "StartUnlocking", "HourOfDay_" + hourOfDay, 1);
 							}
 
 							UpdateShowTapTounlock(true);
@@ -179,10 +179,10 @@ namespace Scripts
 						{
 							slot.SetPack(packSlot, false);
 							// analytics
-							var analyticsPart1 = packType.ToAnalyticsString();
-							var analyticsPart2 = DateTime.Now.ToString("HH");
-							analyticsManager.LogEvent("Pack", "Open", "Pack_" + analyticsPart1, 1);
-							analyticsManager.LogEvent("Pack", "Open", "HourOfDay_" + analyticsPart2, 1);
+							var packLabel = packType.ToAnalyticsString();
+							var hourOfDay = DateTime.Now.ToString("HH");
+							analyticsManager.LogEvent("Pack", "Open", "Pack_" + packLabel, 1);
+							analyticsManager.LogEvent("Pack", "Open", "HourOfDay_" + hourOfDay, 1);
 							Services.Current.SceneManager.ChangeScene(Scene.PackOpening, Scene.Home, reload: false);
 						});
 					break;
@@ -247,10 +247,10 @@ namespace Scripts
 						if (slot.GetState() == PackSlot.State.Unlocked)
 						{
 							// analytics
-							var analyticsPart1 = packType.ToAnalyticsString();
-							var analyticsPart2 = DateTime.Now.ToString("HH");
-							analyticsManager.LogEvent("Pack", "SpeedUp", "Pack_" + analyticsPart1, 1);
-							analyticsManager.LogEvent("Pack", "SpeedUp", "HourOfDay_" + analyticsPart2, 1);
+							var packLabel = packType.ToAnalyticsString();
+							var hourOfDay = DateTime.Now.ToString("HH");
+							analyticsManager.LogEvent("Pack", "SpeedUp", "Pack_" + packLabel, 1);
+							analyticsManager.LogEvent("Pack", "SpeedUp", "HourOfDay_" + hourOfDay, 1);
 							analyticsManager.LogEvent("Pack", "SpeedUp", "HC_Amount", hcAmount);
 						}
 
@@ -284,11 +284,11 @@ namespace Scripts
 		/// </summary>
 		private void UpdateShowTapTounlock(bool animate)
 		{
-			// hide tap to unlock text
-			var hideAll = slots.All(s => s.GetState() != PackSlot.State.Unlocking);
+			// show or hide tap to unlock text
+			var noneUnlocking = slots.All(s => s.GetState() != PackSlot.State.Unlocking);
 			foreach (var packSlot in slots)
 			{
-				packSlot.ShowTapToUnlock(hideAll, animate);
+				packSlot.ShowTapToUnlock(noneUnlocking, animate);
 			}
 		}
 	}
