@@ -461,14 +461,14 @@ namespace Scripts
 
             if (nextScheduledAction != null)
             {
-                ScheduledAction temp = nextScheduledAction;
+                ScheduledAction dueAction = nextScheduledAction;
 
                 // Cleared and removed before invoking, so an action that reschedules or cancels
                 // itself sees a queue without it.
                 nextScheduledAction = null;
-                scheduledActions.Remove(temp);
+                scheduledActions.Remove(dueAction);
 
-                temp.Action();
+                dueAction.Action();
             }
 
             ScheduleNext();
