@@ -264,7 +264,6 @@ public class PackOpening : MonoBehaviour
         }
         else if (slot is CharmSlot)
         {
-            var unregisteredCharmSlot = (CharmSlot)slot;
             PowerupFront.SetActive(false);
         }
         else if (slot is PowerupSlot)
