@@ -25,8 +25,7 @@ namespace Commons
         static public IPAddress[] ResolveIPs(this System.Uri uri)
         {
             // DnsSafeHost strips IPv6 brackets so the lookup accepts the host.
-            var list = Dns.GetHostEntry(uri.DnsSafeHost).AddressList;
-            return list;
+            return Dns.GetHostEntry(uri.DnsSafeHost).AddressList;
         }
     }
 }
