@@ -86,13 +86,11 @@ public class PackOpening : MonoBehaviour
     private int rarityFontSize;
     private int upgradeFontSize;
 
-    // Scene manager já existente:
     private readonly GameModel gameModel = Services.Current.GameModel;
     private readonly SceneManager sceneManager = Services.Current.SceneManager;
     private GameSounds gameSounds;
     private SoundManager soundManager;
 
-    // Pacote aberto + resgates:
     private Currency currency;
     private RewardPack rewardPack;
     /// <summary>
