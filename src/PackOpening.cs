@@ -86,13 +86,11 @@ public class PackOpening : MonoBehaviour
     private int rarityFontSize;
     private int upgradeFontSize;
 
-    // Scene manager já existente:
     private readonly GameModel gameModel = Services.Current.GameModel;
     private readonly SceneManager sceneManager = Services.Current.SceneManager;
     private GameSounds gameSounds;
     private SoundManager soundManager;
 
-    // Pacote aberto + resgates:
     private Currency currency;
     private RewardPack rewardPack;
     /// <summary>
@@ -264,7 +262,6 @@ public class PackOpening : MonoBehaviour
         }
         else if (slot is CharmSlot)
         {
-            var unregisteredCharmSlot = (CharmSlot)slot;
             PowerupFront.SetActive(false);
         }
         else if (slot is PowerupSlot)
