@@ -58,8 +58,8 @@ namespace Game.Model
 		public TimedCache<AvailableOffers> ShopSpec = new TimedCache<AvailableOffers>(10);
 		public TimedCache<IList<OfferSpec>> Offers = new TimedCache<IList<OfferSpec>>(10);
 
-		public IList<Model.Shared.LeagueSpec> LeaguesCollection;
-		public Model.Shared.MentorCollection MentorsCollection;
+		public IList<LeagueSpec> LeaguesCollection;
+		public MentorCollection MentorsCollection;
 
 		public bool SpecialOfferSlideIn = true;
 		public bool CompetitionNotificationSlideIn = true;
@@ -171,10 +171,10 @@ namespace Game.Model
 			{
 				// The JSON is read twice: first only for Index to pick the slot, then to overwrite
 				// that slot.
-				var encoded = JsonUtility.FromJson<IndexValue>(jsonData);
+				var indexValue = JsonUtility.FromJson<IndexValue>(jsonData);
 
 				// Index must be 1 to 4. Anything else throws IndexOutOfRangeException.
-				var slot = gameModel.PackSlots[encoded.Index - 1];
+				var slot = gameModel.PackSlots[indexValue.Index - 1];
 
 				JsonUtility.FromJsonOverwrite(jsonData, slot);
 			}
