@@ -126,7 +126,7 @@ namespace Game.Model.Client
             }
         }
 
-        public void UpdateProgress(Shared.CardProgress progress)
+        public void UpdateProgress(CardProgress progress)
         {
             this.progress = progress;
         }

@@ -94,7 +94,7 @@ namespace Game.Model.Shared
 			get { return claimed; }
 		}
 
-		public global::Game.Model.Shared.CompetitionTeam[] Teams
+		public CompetitionTeam[] Teams
 		{
 			get { return teams; }
 		}
