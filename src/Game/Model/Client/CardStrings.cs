@@ -65,10 +65,10 @@ namespace Game.Model.Client
         public void Set(DisplayLanguage language, int cardId, List<string> strings)
         {
             // List index 0 holds level 1.
-            for (int level = 0; level < strings.Count; level++)
+            for (int index = 0; index < strings.Count; index++)
             {
-                int actualLevel = level + 1;
-                Set(language, cardId, actualLevel, strings[level]);
+                int level = index + 1;
+                Set(language, cardId, level, strings[index]);
             }
         }
 
