@@ -133,9 +133,9 @@ namespace Scripts.UI
             packSprite = packSlot.PackType.GetSprite();
             // Cost rounds both the minutes and the final amount up. For example, at 60 per hour
             // and 3601 s it is ceil(60 × ceil(60.02) / 60) = 61.
-            int CurrentSecondsTemp = (int)Math.Ceiling(gameModel.UnlockCostPerHour * Math.Ceiling(packSlot.TotalUnlockSeconds / 60.0) / 60);
-            AmountText.text = CurrentSecondsTemp.ToString();
-            price = CurrentSecondsTemp;
+            int unlockPrice = (int)Math.Ceiling(gameModel.UnlockCostPerHour * Math.Ceiling(packSlot.TotalUnlockSeconds / 60.0) / 60);
+            AmountText.text = unlockPrice.ToString();
+            price = unlockPrice;
 
             switch (packSlot.CurrentState)
             {
@@ -282,15 +282,15 @@ namespace Scripts.UI
                 secondsLeft = newSecondsLeft;
                 var newTimerText = FormatTimerText(secondsLeft);
                 TimerText.text = newTimerText;
-                var currentSecondsTemp = (int)Math.Ceiling(gameModel.UnlockCostPerHour * Math.Ceiling(secondsLeft / 60.0) / 60);
-                if (currentSecondsTemp != price)
+                var newPrice = (int)Math.Ceiling(gameModel.UnlockCostPerHour * Math.Ceiling(secondsLeft / 60.0) / 60);
+                if (newPrice != price)
                 {
-                    price = currentSecondsTemp;
-                    var currentSecondsTempString = currentSecondsTemp.ToString();
-                    AmountText.text = currentSecondsTempString;
+                    price = newPrice;
+                    var priceText = newPrice.ToString();
+                    AmountText.text = priceText;
                     if (OnTimerUpdated != null)
                     {
-                        OnTimerUpdated.Invoke(newSecondsLeft, newTimerText, currentSecondsTempString);
+                        OnTimerUpdated.Invoke(newSecondsLeft, newTimerText, priceText);
                     }
                 }
                 else if(OnTimerUpdated != null)
