@@ -54,15 +54,15 @@ namespace Scripts.UI
 			}
 			if (current >= 0)
 			{
-				foreach (ISwitchable item in dict[current])
+				foreach (ISwitchable switchable in dict[current])
 				{
-					item.OnSwitchedFrom();
+					switchable.OnSwitchedFrom();
 				}
 			}
 			current = index;
-			foreach (ISwitchable item2 in dict[index])
+			foreach (ISwitchable switchable in dict[index])
 			{
-				item2.OnSwitchedTo();
+				switchable.OnSwitchedTo();
 			}
 		}
 	}
