@@ -97,8 +97,8 @@ namespace Scripts.UI
 
                 foreach (var mentor in mentors)
                 {
-                    var mentorItemGameObject = Instantiate(MentorItemPrefab, ContentTransform, false);
-                    mentorItems.Add(mentorItemGameObject);
+                    var mentorItem = Instantiate(MentorItemPrefab, ContentTransform, false);
+                    mentorItems.Add(mentorItem);
                 }
             }
             
