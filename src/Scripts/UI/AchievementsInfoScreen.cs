@@ -16,9 +16,9 @@ namespace Scripts.UI
         /// </summary>
         private void OnEnable()
         {
-            foreach (Transform transform in this.ScrollContent)
+            foreach (Transform child in this.ScrollContent)
             {
-                Destroy(transform.gameObject);
+                Destroy(child.gameObject);
             }
 
             var gameManager = Services.Current.GameManager;
