@@ -26,7 +26,7 @@ namespace Scripts.UI
         protected float moveLowerAmount;
 
         /// <summary>
-        /// Never set in the shown code, so the default-device amounts are used.
+        /// Never set, so the default-device amounts are used.
         /// </summary>
         protected bool deviceIsIphoneX;
 
