@@ -18,7 +18,7 @@ namespace Scripts.Quiz
 
         private bool initialized;
 
-        [SerializeField] private PowerupButton.State state;
+        [SerializeField] private State state;
 
         [SerializeField] private Powerup powerup;
 
