@@ -174,10 +174,10 @@ namespace Scripts.UI
 
         private void UpdateTimer()
         {
-            var secondsLeft = (float)(UnlockTime - gameManager.ServerTimeNow).TotalSeconds;
+            var timeLeftInSeconds = (float)(UnlockTime - gameManager.ServerTimeNow).TotalSeconds;
             // Rounds up and clamps at zero. For example, 0.2 s left shows 1 and a past time shows
             // 0.
-            var timeLeft = (int)System.Math.Max(0, System.Math.Ceiling(secondsLeft));
+            var timeLeft = (int)System.Math.Max(0, System.Math.Ceiling(timeLeftInSeconds));
             if (timeLeft != this.secondsLeft)
             {
                 this.secondsLeft = timeLeft;
