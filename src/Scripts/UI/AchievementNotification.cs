@@ -51,7 +51,7 @@ namespace Scripts.UI
         public void Init(AchievementProgress achievement)
         {
             int level = achievement.LastSeenProgress.GetLevel(achievement.ProgressLevels);
-            int value = achievement.LastSeenProgress.GetNextLevelValue(achievement);
+            int nextLevelValue = achievement.LastSeenProgress.GetNextLevelValue(achievement);
             int progress = achievement.LastSeenProgress;
             // Bar starts at the previous level's threshold, or 0 below the first level.
             int from = level > 0 ? achievement.ProgressLevels[level - 1] : 0;
@@ -60,7 +60,7 @@ namespace Scripts.UI
             this.medalImage.sprite = this.medalImages[Mathf.Clamp(level, 0, this.medalImages.Length - 1)];
             this.achievementName.text = achievement.Id.GetTitle().ToUpper();
 
-            this.progressBar.SetRange(from, value, progress, this.gameModel.XpTextFormatter);
+            this.progressBar.SetRange(from, nextLevelValue, progress, this.gameModel.XpTextFormatter);
 
             this.StartCoroutine(AchievementCycle(achievement));
         }
