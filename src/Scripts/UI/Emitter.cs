@@ -145,8 +145,7 @@ namespace Scripts.UI {
                 {
                     // Converts the start point into the end object's space, so both points share
                     // one coordinate space for the coin.
-                    var startPosWorld = startPositionObject.position;
-                    startPositionDelocalized = endPositionObject.InverseTransformPoint(startPosWorld) + startOffset;
+                    startPositionDelocalized = endPositionObject.InverseTransformPoint(startPositionObject.position) + startOffset;
                 }
 
                 GameObject currencyItem = Instantiate(currencyPrefab);
