@@ -54,9 +54,9 @@ namespace Scripts.Leaderboards
 
             // Team visuals appear only for exactly two teams, and data.Team indexes into Teams as
             // 0 or 1.
-            var isCompetitionTeal = competitionData != null &&
+            var isTeamCompetition = competitionData != null &&
                 (competitionData.Teams != null && competitionData.Teams.Length == 2);
-            if (isCompetitionTeal)
+            if (isTeamCompetition)
             {
                 TeamIcon.sprite = data.Team == 0 ? TeamLeftSprite : TeamRightSprite;
                 TeamInitialText.text = competitionData.Teams[data.Team].Abbreviation;

@@ -201,7 +201,7 @@ namespace Scripts.Leaderboards
 				scrollContentHeight = 0f;
 				pinBottomOffset = 0f;
 			}
-			const float y = .5f;
+			const float pivotX = .5f;
 			// ScrollRect reports y = 1 at the top, so this turns it into pixels scrolled down from
 			// the top.
 			var scrollOffset = (1f - scrollDelta.y) * scrollContentHeight;
@@ -215,7 +215,7 @@ namespace Scripts.Leaderboards
 				}
 				pinned = true;
 
-				pinnedRow.pivot = new Vector2 (y, 1f);
+				pinnedRow.pivot = new Vector2 (pivotX, 1f);
 				pinnedRow.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, PinnedInset, pinnedRow.rect.height);
 				// Reparenting with worldPositionStays false applies the top anchoring inside the
 				// viewport.
@@ -229,7 +229,7 @@ namespace Scripts.Leaderboards
 				}
 				pinned = true;
 
-				pinnedRow.pivot = new Vector2 (y, 0.0f);
+				pinnedRow.pivot = new Vector2 (pivotX, 0.0f);
 				pinnedRow.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, PinnedInset, pinnedRow.rect.height);
 				pinnedRow.SetParent(scrollRect.viewport, false);
 			}
@@ -238,7 +238,7 @@ namespace Scripts.Leaderboards
 				if (pinned)
 				{
 					pinned = false;
-					pinnedRow.pivot = new Vector2 (y, 1f);
+					pinnedRow.pivot = new Vector2 (pivotX, 1f);
 					pinnedRow.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0, pinnedRow.rect.height);
 					// Returned to the top of its wrapper, so it sits in the list again at its own
 					// place.
