@@ -425,7 +425,7 @@ namespace Scripts.Competitions {
 			Timer.SetSpecialCharactersSize(50);
 			var separator = "    ";
 
-			string part1;
+			string timerLabel;
 			DateTime targetDate;
 			Stage stage;
 			// Stages follow server time against three ordered timestamps: before start it is
@@ -433,19 +433,19 @@ namespace Scripts.Competitions {
 			// rely on start <= end <= claim.
 			if ( now < startDate ) {
 				stage = Stage.Announced;
-				part1 = LocalizedString.STARTS_IN.Get() + ":" + separator;
+				timerLabel = LocalizedString.STARTS_IN.Get() + ":" + separator;
 				targetDate = startDate;
 			} else if ( now < endDate ) {
 				stage = Stage.Started;
-				part1 = LocalizedString.ENDS_IN.Get() + ":" + separator;
+				timerLabel = LocalizedString.ENDS_IN.Get() + ":" + separator;
 				targetDate = endDate;
 			} else if ( now < claimDate ) {
 				stage = Stage.Claim;
-				part1 = LocalizedString.AVAILABLE_FOR.Get() + ":" + separator;
+				timerLabel = LocalizedString.AVAILABLE_FOR.Get() + ":" + separator;
 				targetDate = claimDate;
 			} else {
 				stage = Stage.Ended;
-				part1 = String.Empty;
+				timerLabel = String.Empty;
 				// Ended has no countdown target. MaxValue keeps targetDate assigned for the shared
 				// timer code.
 				targetDate = DateTime.MaxValue;
@@ -461,7 +461,7 @@ namespace Scripts.Competitions {
 			// own rank entry. It later decides whether claiming opens a confirmation popup.
 			hasPhysicalReward = playerCompetition != null && playerCompetition.Reward.ExternalReward.Type != ExternalRewardType.None
 			|| playerCompetition != null && !string.IsNullOrEmpty(playerCompetition.Reward.TeamLeaderReward);
-			bool refreshCountdown = true;
+			bool buildLeaderboard = true;
 
 			JoinButtonsTeams.SetActive(false);
 			PickTeamContainer.SetActive(false);
@@ -653,12 +653,12 @@ namespace Scripts.Competitions {
 			}
 
 			// Before the player can play (announced, or started but not entered), the countdown
-			// runs and the leaderboard is not built, because refreshCountdown becomes false.
+			// runs and the leaderboard is not built, because buildLeaderboard becomes false.
 			if ( stage == Stage.Announced || (stage == Stage.Started && !competition.Entered) ) {
-				refreshCountdown = false;
+				buildLeaderboard = false;
 				Timer.enabled = true;
-				Timer.PrefixText = part1;
-				Timer.TimerText.text = part1;
+				Timer.PrefixText = timerLabel;
+				Timer.TimerText.text = timerLabel;
 				Timer.IsRunning = true;
 				Timer.SetTimer( targetDate );
 
@@ -703,9 +703,9 @@ namespace Scripts.Competitions {
 
 				} else {
 					
-					bool enableButton = false;
+					bool runCountdown = false;
 					if ( stage == Stage.Started ) {
-						enableButton = true;
+						runCountdown = true;
 						Rewards.SetActive(true);
 						PlayButton.interactable = true;
 						PlayButton.gameObject.SetActive(true);
@@ -713,9 +713,9 @@ namespace Scripts.Competitions {
 						if ( this.activeCompetitionBoardRank != null ) {
 							this.ShowPersonalRewardsInfo( playerCompetition );
 						}
-						// part1 is reused as static text. With enableButton false, the timer shows
+						// timerLabel is reused as static text. With runCountdown false, the timer shows
 						// this text instead of a countdown.
-						part1 = LocalizedString.NO_REWARDS.Get();
+						timerLabel = LocalizedString.NO_REWARDS.Get();
 						ClaimRewardButton.interactable = false;
 						ClaimRewardButton.gameObject.SetActive(true);
 						ClaimRewardButton.image.overrideSprite = ClaimButtonDisabledSprite;
@@ -725,17 +725,17 @@ namespace Scripts.Competitions {
 							this.ShowPersonalRewardsInfo( playerCompetition );
 						}
 						if ( !competition.Claimed ) {
-							enableButton = true;
+							runCountdown = true;
 							ClaimRewardButton.interactable = true;
 							ClaimRewardButton.image.overrideSprite = null;
 							ClaimRewardButtonText.color = Color.white;
 						} else if ( hasPhysicalReward ) {
-							part1 = LocalizedString.PHYSICAL_REWARDS_AVAILABLE.Get();
+							timerLabel = LocalizedString.PHYSICAL_REWARDS_AVAILABLE.Get();
 							ClaimRewardButton.interactable = true;
 							ClaimRewardButton.image.overrideSprite = null;
 							ClaimRewardButtonText.color = Color.white;
 						} else {
-							part1 = LocalizedString.ALREADY_CLAIMED.Get();
+							timerLabel = LocalizedString.ALREADY_CLAIMED.Get();
 							ClaimRewardButton.interactable = false;
 							ClaimRewardButton.image.overrideSprite = ClaimButtonDisabledSprite;
 							ClaimRewardButtonText.color = Color.gray;
@@ -745,24 +745,24 @@ namespace Scripts.Competitions {
 
 					// Only the Started stage or an unclaimed reward runs a live countdown, towards
 					// the end date or the claim date respectively.
-					if ( enableButton ) {
+					if ( runCountdown ) {
 						Timer.enabled = true;
-						Timer.PrefixText = part1;
-						Timer.TimerText.text = part1;
+						Timer.PrefixText = timerLabel;
+						Timer.TimerText.text = timerLabel;
 						Timer.IsRunning = true;
 						Timer.SetTimer( targetDate );
 					} else {
 						Timer.enabled = false;
 						Timer.IsRunning = false;
 						Timer.PrefixText = String.Empty;
-						Timer.TimerText.text = part1;
+						Timer.TimerText.text = timerLabel;
 					}
 				}
 				
 			}
 			//Refresh the rewards
 			int actualRewardSlots = 0;
-			bool teamGems = false;
+			bool teamRewardShown = false;
 			foreach ( ExternalRewardAmount reward in competition.RewardPool.ExternalRewards ) {
 				// Slots are filled in order and capped at RewardSlots.Length. Rewards beyond the
 				// available slots are dropped.
@@ -770,16 +770,16 @@ namespace Scripts.Competitions {
 					break;
 				}
 				// Team competitions show only the first external reward, using the multi-reward
-				// sprite. teamGems skips every later one.
+				// sprite. teamRewardShown skips every later one.
 				if ( competition.Teams != null && competition.Teams.Length == 2) {
-					if (teamGems) {
+					if (teamRewardShown) {
 						continue;
 					}
 					RewardSlots[actualRewardSlots].Icon.sprite = reward.Type.Type.GetMultiRewardSprite();
 					RewardSlots[actualRewardSlots].Text.text = reward.Amount.FormatAsLargeNumber();
 					RewardSlots[actualRewardSlots].gameObject.SetActive( true );
 					actualRewardSlots++;
-					teamGems = true;
+					teamRewardShown = true;
 					continue;
 				}
 
@@ -823,16 +823,16 @@ namespace Scripts.Competitions {
 			if ( actualRewardSlots < RewardSlots.Length && competition.RewardPool.Packs != null ) {
 				// All packs are combined into one slot. For example, packs with amounts 2 and 3
 				// show 5. The slot is not shown when the total is 0.
-				var num = competition.RewardPool.Packs.Sum( it => it.Amount );
-				if ( num > 0 ) {
+				var packCount = competition.RewardPool.Packs.Sum( it => it.Amount );
+				if ( packCount > 0 ) {
 					RewardSlots[actualRewardSlots].Icon.sprite = PackRewardAllRarities;
-					RewardSlots[actualRewardSlots].Text.text = num.FormatAsLargeNumber();
+					RewardSlots[actualRewardSlots].Text.text = packCount.FormatAsLargeNumber();
 					RewardSlots[actualRewardSlots].Caption.SetActive( false );
 					RewardSlots[actualRewardSlots].gameObject.SetActive( true );
 				}
 			}
 
-			if ( refreshCountdown ) {
+			if ( buildLeaderboard ) {
 				this.StartCoroutine( this.InitalizeLeaderboards( competition ) );
 			}
 
