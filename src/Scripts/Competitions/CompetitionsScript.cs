@@ -311,7 +311,7 @@ namespace Scripts.Competitions {
 		}
 		#endregion
 
-		private Scripts.Leaderboards.CompetitionBoardRankScript activeCompetitionBoardRank;
+		private CompetitionBoardRankScript activeCompetitionBoardRank;
 		private int? joinedTeamId = null;
 
 		#region Unity Methods
@@ -789,15 +789,15 @@ namespace Scripts.Competitions {
 					switch ( reward.Type.Type ) {
 						case ExternalRewardType.SignedBall:
 							RewardSlots[actualRewardSlots].Caption.SetActive( true ); 
-                            RewardSlots[actualRewardSlots].CaptionText.text = LocalizedStringExtensions.Get(LocalizedString.SIGNED_BALL); 
+                            RewardSlots[actualRewardSlots].CaptionText.text = LocalizedString.SIGNED_BALL.Get(); 
                             break;                        
 						case ExternalRewardType.SignedShirt:
                             RewardSlots[actualRewardSlots].Caption.SetActive(true);
-                            RewardSlots[actualRewardSlots].CaptionText.text = LocalizedStringExtensions.Get(LocalizedString.SIGNED_SHIRT);
+                            RewardSlots[actualRewardSlots].CaptionText.text = LocalizedString.SIGNED_SHIRT.Get();
                             break;
 						case ExternalRewardType.AnfieldStone:
                             RewardSlots[actualRewardSlots].Caption.SetActive(true);
-                            RewardSlots[actualRewardSlots].CaptionText.text = LocalizedStringExtensions.Get(LocalizedString.FOREVER_ANFIELD_STONE);
+                            RewardSlots[actualRewardSlots].CaptionText.text = LocalizedString.FOREVER_ANFIELD_STONE.Get();
                             break;
 						default:
 							RewardSlots[actualRewardSlots].Caption.SetActive( false );
