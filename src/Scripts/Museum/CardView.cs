@@ -320,10 +320,9 @@ namespace Scripts.Museum
                 //Hide Text. Wait for Upgrade Effect to fade in once its finished the text fades in.
                 textSectionObject.SetActive(false);
 
-                var textUI = textSection;
-                textUI.TitleShadow.enabled = false;
-                textUI.Title.DOFade(0, 0);
-                textUI.Content.DOFade(0, 0);
+                textSection.TitleShadow.enabled = false;
+                textSection.Title.DOFade(0, 0);
+                textSection.Content.DOFade(0, 0);
                 Dots.DOFade(0, 0);
                 UpgradeToLearnMore.DOFade(0, 0);
                 UpgradeToLearnMore.GetComponent<Shadow>().enabled = false;

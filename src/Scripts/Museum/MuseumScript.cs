@@ -92,7 +92,7 @@ namespace Scripts.Museum {
 			Game.Services.Services.Current.AnalyticsManager.LogEvent(
 				"Card_" + card.Id,
 				"Upgrade",
-				"CardLevel_" + (int) card.Progress.Level,
+				"CardLevel_" + card.Progress.Level,
 				1L);
 		}
 
