@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Scripts.Museum;
 using Scripts.PowerupSelection;
-using Scripts.Tutorial;
 using UnityEngine;
 using Commons.Unity;
 using Commons.Unity.Logging;

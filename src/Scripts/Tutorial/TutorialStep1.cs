@@ -25,9 +25,8 @@ namespace Scripts.Tutorial {
         private readonly LocalizationManager lm = Services.Current.LocalizationManager;
 
         /// <summary>
-        /// Used both as the pack's unlock duration and to compute its end time. The delayed switch
-        /// to Unlocked uses a literal 5, so changing this alone makes the countdown and the real
-        /// unlock disagree.
+        /// Used as the pack's unlock duration, to compute its end time and to delay the switch to
+        /// Unlocked.
         /// </summary>
         protected const int UNLOCK_SECONDS = 5;
 
@@ -46,8 +45,7 @@ namespace Scripts.Tutorial {
         protected const int TEXT_TUTORIAL_COMPLETE = 15;
 
         /// <summary>
-        /// The values are stored and compared as plain ints. Elsewhere 1000, 3000 and 6000 appear
-        /// as literals, so these numbers must not change.
+        /// The values are stored and compared as plain ints, so these numbers must not change.
         /// </summary>
         protected enum State {
             PlayGame = 0,
@@ -124,7 +122,7 @@ namespace Scripts.Tutorial {
                         break;
                     }
                 case (int)State.OpenPack: {
-                        gameModel.PackSlots[0] = new PackSlot(1, PackType.Common, 0, 5, PackSlot.State.Locked, LeagueId.TutorialLeague);
+                        gameModel.PackSlots[0] = new PackSlot(1, PackType.Common, 0, UNLOCK_SECONDS, PackSlot.State.Locked, LeagueId.TutorialLeague);
                         break;
                     }
                 case (int)State.SelectPowerup: {
@@ -204,7 +202,7 @@ namespace Scripts.Tutorial {
                     // This delay fires the Unlocked callback after the first callback below has
                     // already reported Unlocking. The hand is re-shown only if the player is still
                     // on this state's scene.
-                    unityServices.CallWithDelay(5, () => {
+                    unityServices.CallWithDelay(UNLOCK_SECONDS, () => {
                         PackSlot unlocked = new PackSlot(1, PackType.Common, 0, UNLOCK_SECONDS, PackSlot.State.Unlocked, LeagueId.TutorialLeague);
                         gameModel.PackSlots[0] = unlocked;
                         callback(unlocked);
@@ -231,10 +229,9 @@ namespace Scripts.Tutorial {
         protected override void OnGoalCompleted(Scene scene, int state) {
             switch (state) {
                 case (int)State.PlayGame: {
-                        // Equals State.OpenPack. The states OnActivated can resume (OpenPack,
-                        // UpgradeCard, GoHome) are saved, so a restart resumes there instead of
-                        // replaying the step.
-                        tutorial.UpdateState(1000, persist: true);
+                        // The states OnActivated can resume (OpenPack, UpgradeCard, GoHome) are
+                        // saved, so a restart resumes there instead of replaying the step.
+                        tutorial.UpdateState((int)State.OpenPack, persist: true);
                         break;
                     }
                 case (int)State.OpenPack: {
@@ -267,7 +264,7 @@ namespace Scripts.Tutorial {
         }
 
         public override void OnCardViewEnter(Scene scene, int state, Card card) {
-            if (state == (int)State.UpgradeCard && card.Id == 1106) {
+            if (state == (int)State.UpgradeCard && card.Id == TutorialScript.TARGET_CARD) {
                 if (textIdx == TEXT_CARD_UPGRADE) {
                     ShowCardPreUpgradeText();
                 }
@@ -276,7 +273,7 @@ namespace Scripts.Tutorial {
         }
 
         public override void OnCardViewExit(Scene scene, int state, Card card) {
-            if (state == (int)State.UpgradeCard && card.Id == 1106) {
+            if (state == (int)State.UpgradeCard && card.Id == TutorialScript.TARGET_CARD) {
                 tutorial.MuseumManager.TutorialHand.PointAt(tutorial.MuseumManager.TargetCardTransform);
             } else if (state == (int)State.GoHome) {
                 showHandAfterUpgrade.Stop();
@@ -288,7 +285,7 @@ namespace Scripts.Tutorial {
         public override void OnCardUpgraded(Scene scene, int state, Card card) {
             // Fakes the upgrade locally: it charges 1000 coins and sets fixed progress values. The
             // goal advances to GoHome before that, so the hand logic afterwards runs under GoHome.
-            if (!animationStarted && state == (int)State.UpgradeCard && card.Id == 1106) {
+            if (!animationStarted && state == (int)State.UpgradeCard && card.Id == TutorialScript.TARGET_CARD) {
                 animationStarted = true;
 
                 tutorial.MuseumManager.TutorialHand.Visible = false;
@@ -380,7 +377,7 @@ namespace Scripts.Tutorial {
                         // The overlay blocks the bottom navigation except while the tutorial is
                         // waiting on that scene, which is state 3000 (SelectPowerup) or 6000
                         // (GoHome).
-                        if (tutorial.Step == 0 || (tutorial.Step == 1 && state != 3000 && state != 6000)) {
+                        if (tutorial.Step == 0 || (tutorial.Step == 1 && state != (int)State.SelectPowerup && state != (int)State.GoHome)) {
                             tutorial.ShowBottomOverlay();
                         } else {
                             tutorial.HideBottomOverlay();
@@ -388,7 +385,7 @@ namespace Scripts.Tutorial {
                         break;
                     }
                 case Scene.Museum: {
-                        if (tutorial.Step == 0 && state != (int)State.UpgradeCard && state != 6000) {
+                        if (tutorial.Step == 0 && state != (int)State.UpgradeCard && state != (int)State.GoHome) {
                             tutorial.ShowBottomOverlay();
                         } else {
                             tutorial.HideBottomOverlay();

@@ -24,9 +24,9 @@ namespace Scripts.Tutorial {
         public override void OnActivated(int state) {
             base.OnActivated(state);
             // Progress is 1 only when resuming at the first quiz.
-            tutorial.CurrentProgress = state == 0 ? 1 : 2;
+            tutorial.CurrentProgress = state == (int)State.PlayGame ? 1 : 2;
             switch (state) {
-                case 3000: {
+                case (int)State.SelectPowerup: {
                         textIdx = TEXT_POWERUP_FOUND;
                         break;
                     }
@@ -39,7 +39,7 @@ namespace Scripts.Tutorial {
         public override void OnPowerupSelected(Scene scene, int state, PowerupId powerupId) {
             // Only AssistRemoveOne advances, and only during SelectPowerup (3000). Other picks are
             // ignored.
-            if (state == 3000 && powerupId == PowerupId.AssistRemoveOne) {
+            if (state == (int)State.SelectPowerup && powerupId == PowerupId.AssistRemoveOne) {
                 OnGoalCompleted(scene, state);
             }
         }
@@ -48,7 +48,7 @@ namespace Scripts.Tutorial {
             switch (state) {
                 case (int)State.PlayGame: {
                         tutorial.CurrentProgress = 2;
-                        tutorial.UpdateState(1000, persist: true);
+                        tutorial.UpdateState((int)State.OpenPack, persist: true);
                         break;
                     }
                 case (int)State.OpenPack: {
