@@ -101,28 +101,28 @@ namespace Scripts.Debugging
             bw.BaseStream.Seek(0, SeekOrigin.Begin);
             bw.Write(s);
             br.BaseStream.Seek(0, SeekOrigin.Begin);
-            int l = br.ReadByte();
-            if (l > 127)
+            int length = br.ReadByte();
+            if (length > 127)
             {
-                var h = br.ReadByte();
-                l = (h << 7) + (l & 127);
+                var highByte = br.ReadByte();
+                length = (highByte << 7) + (length & 127);
             }
-            sb.Append("l: " + l);
-            var r = new StringBuilder();
+            sb.Append("l: " + length);
+            var readChars = new StringBuilder();
             // ReadChar reads one UTF-8 char at a time; the test strings are ASCII, so one byte per
             // char.
-            while (l-- > 0)
+            while (length-- > 0)
             {
-                r.Append(br.ReadChar());
+                readChars.Append(br.ReadChar());
             }
-            var rs = r.ToString();
-            sb.Append(rs == s ? " OK " : " BAD ");
+            var readString = readChars.ToString();
+            sb.Append(readString == s ? " OK " : " BAD ");
             sb.Append("s: ");
             // Shows only the first and last four characters, so strings shorter than 4 chars would
             // throw here.
-            sb.Append(rs.Substring(0, 4));
+            sb.Append(readString.Substring(0, 4));
             sb.Append("...");
-            sb.Append(rs.Substring(rs.Length - 4, 4));
+            sb.Append(readString.Substring(readString.Length - 4, 4));
             sb.AppendLine();
         }
 

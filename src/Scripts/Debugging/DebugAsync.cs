@@ -26,7 +26,7 @@ namespace Scripts.Debugging
         private readonly UnityDebugLogger Log = Game.Services.Services.Current.UnityDebugLogger;
         private readonly Queue<TestMessage> messageQueue = new Queue<TestMessage> ();
         private Text text;
-        private Thread bcg;
+        private Thread backgroundThread;
         private Coroutine updateStateCoroutine;
 
         private void Run ()
@@ -64,9 +64,9 @@ namespace Scripts.Debugging
             text.text += "Resuming...\n";
             // The thread is started only once and keeps queuing while the component is disabled.
             // Only OnDestroy ends it, and the backlog is flushed after the next enable.
-            if ( bcg == null ) {
-                bcg = new Thread (Run) { IsBackground = true };
-                bcg.Start ();
+            if ( backgroundThread == null ) {
+                backgroundThread = new Thread (Run) { IsBackground = true };
+                backgroundThread.Start ();
             }
             updateStateCoroutine = StartCoroutine (UpdateState ());
         }
@@ -87,9 +87,9 @@ namespace Scripts.Debugging
 
         internal void OnDestroy ()
         {
-            if ( bcg != null ) {
-                bcg.Abort ();
-                bcg = null;
+            if ( backgroundThread != null ) {
+                backgroundThread.Abort ();
+                backgroundThread = null;
             }
         }
 

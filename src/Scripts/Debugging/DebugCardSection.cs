@@ -40,14 +40,14 @@ namespace Scripts.Debugging
             // Only fills an empty layout, so re-enabling the object does not add duplicate cards.
             if (BigLayout.childCount == 0)
             {
-                var card = Instantiate(cardModel.Prefab, BigLayout, false);
-                card.SetCard(cardModel, true, CardPrefab.LookAndFeelMode.UseCardState);
+                var bigCard = Instantiate(cardModel.Prefab, BigLayout, false);
+                bigCard.SetCard(cardModel, true, CardPrefab.LookAndFeelMode.UseCardState);
             }
 
             if (SmallLayout.childCount == 0)
             {
-                var card2 = Instantiate(cardModel.Prefab, SmallLayout, false);
-                card2.SetCard(cardModel, false, CardPrefab.LookAndFeelMode.UseCardState);
+                var smallCard = Instantiate(cardModel.Prefab, SmallLayout, false);
+                smallCard.SetCard(cardModel, false, CardPrefab.LookAndFeelMode.UseCardState);
             }
         }
     }

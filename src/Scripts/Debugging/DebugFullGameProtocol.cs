@@ -48,10 +48,8 @@ namespace Scripts.Debugging
                     // A reply that comes after OnDisable ended the protocols starts nothing.
                     if (r.IsSuccessStatusCode && this.isActiveAndEnabled)
                     {
-                        var game = JsonUtility.FromJson<ActiveGame>(r.Data);
-                        // The callback variable shadows the game field; this.game is the protocol
-                        // manager, game the server's reply.
-                        this.game.StartProtocol(game.EndpointUri.Host, game.EndpointUri.Port, game.GameId, game.PlayerId);
+                        var activeGame = JsonUtility.FromJson<ActiveGame>(r.Data);
+                        this.game.StartProtocol(activeGame.EndpointUri.Host, activeGame.EndpointUri.Port, activeGame.GameId, activeGame.PlayerId);
                     }
                 });
 
@@ -62,8 +60,8 @@ namespace Scripts.Debugging
                 {
                     if (r.IsSuccessStatusCode && this.isActiveAndEnabled)
                     {
-                        var game = JsonUtility.FromJson<ActiveGame>(r.Data);
-                        this.game2.StartProtocol(game.EndpointUri.Host, game.EndpointUri.Port, game.GameId, game.PlayerId);
+                        var activeGame = JsonUtility.FromJson<ActiveGame>(r.Data);
+                        this.game2.StartProtocol(activeGame.EndpointUri.Host, activeGame.EndpointUri.Port, activeGame.GameId, activeGame.PlayerId);
                     }
                 });
         }
