@@ -33,15 +33,15 @@ namespace Scripts.Museum
         {
             var cardsAmount = cards.Count;
             var ownedCardsAmount = cards.Count(card => card.Card.State == CardState.Owned);
-            var row = 0;
+            var rows = 0;
             // Rows round up over three columns. For 7 cards, 1 + 6/3 = 3 rows, giving a height of
             // 200 + 3*550 = 1850. No cards gives 0 rows and a height of just the padding.
             if (cardsAmount > 0)
             {
-                row = 1 + (cardsAmount - 1) / 3;
+                rows = 1 + (cardsAmount - 1) / 3;
             }
 
-            RectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, TotalPaddingHeight + row * HeightPerRow);
+            RectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, TotalPaddingHeight + rows * HeightPerRow);
 
             AmountText.text = ownedCardsAmount + "/" + cardsAmount;
 

@@ -41,9 +41,9 @@ namespace Scripts.Museum
                 leagueSection.gameObject.SetActive(false);
                 return leagueSection;
             });
-            pool.OnRecycle(cardSection => 
+            pool.OnRecycle(leagueSection => 
             {
-                cardSection.gameObject.SetActive(false);
+                leagueSection.gameObject.SetActive(false);
             });
             // Six sections are created ahead of time so that the first build mostly reuses pooled
             // objects.
