@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Game.Protocol.Outbound;
 
 namespace Game.Protocol.Outbound
 {
