@@ -218,7 +218,7 @@ namespace Game.Services
 		private void Init(string hostname, int port, long gameId, long playerId) {
 			this.state = GameState.Starting;
 			this.gotoMessage = null;
-			this.authMessage = new AuthMessage(gameId, playerId, 3);
+			this.authMessage = new AuthMessage(gameId, playerId, AppConfig.GameProtocolVersion);
 
 			this.hostname = hostname;
 			this.port = port;
