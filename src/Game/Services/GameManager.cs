@@ -138,9 +138,9 @@ namespace Game.Services
             version = $"Android {version}";
             // Add is used rather than AddOrUpdate, so this method is expected to run once per
             // client; a second call would try to add the same headers again.
-            this.rest.Client.CustomHeaders.Add ( "X-App-Id", "com.example.app" );
-            this.rest.Client.CustomHeaders.Add ( "X-App-Version", version );
-            this.rest.Client.CustomHeaders.Add ( "Accept-Language", "en" );
+            this.rest.Client.CustomHeaders.Add ( HttpHeaders.X_APP_ID, "com.example.app" );
+            this.rest.Client.CustomHeaders.Add ( HttpHeaders.X_APP_VERSION, version );
+            this.rest.Client.CustomHeaders.Add ( HttpHeaders.ACCEPT_LANGUAGE, "en" );
             // Caps rendering at 60 frames per second once local data is ready.
             Application.targetFrameRate = 60;
 
@@ -347,7 +347,7 @@ namespace Game.Services
                     var online = JsonUtility.FromJson<Online> ( r.Data );
                     // The token is sent on every later request as X-Authenticate and persisted so
                     // it survives a restart.
-                    this.rest.Client.CustomHeaders.AddOrUpdate ( "X-Authenticate", online.AppToken );
+                    this.rest.Client.CustomHeaders.AddOrUpdate ( HttpHeaders.X_AUTHENTICATE, online.AppToken );
                     PlayerPrefs.SetString ( AppTokenLookupKey, online.AppToken );
                     this.gameModel.LeaguesCollection = online.Leagues;
                     success ( online );
@@ -1410,11 +1410,11 @@ namespace Game.Services
                 // An ETag from the last full fetch makes the server answer 304 when nothing
                 // changed; the header is removed in the callback so other requests do not carry
                 // it.
-                this.rest.Client.CustomHeaders.AddOrUpdate ( "If-None-Match", this.gameModel.Competitions.Version );
+                this.rest.Client.CustomHeaders.AddOrUpdate ( HttpHeaders.IF_NONE_MATCH, this.gameModel.Competitions.Version );
             }
             this.rest.Get ( "/competitions", r =>
             {
-                this.rest.Client.CustomHeaders.Remove ( "If-None-Match" );
+                this.rest.Client.CustomHeaders.Remove ( HttpHeaders.IF_NONE_MATCH );
                 switch ( (int)r.StatusCode )
                 {
                     case 304: // not modified
@@ -1427,7 +1427,7 @@ namespace Game.Services
                             var data = JsonUtility.FromJson<LastCompetitions> ( r.Data );
                             // The server's ETag is stored as the version for the next conditional
                             // request.
-                            this.gameModel.Competitions = new VersionedData<string, LastCompetitions> ( r.OriginalResponse.GetResponseHeader ( "ETAG" ), data );
+                            this.gameModel.Competitions = new VersionedData<string, LastCompetitions> ( r.OriginalResponse.GetResponseHeader ( HttpHeaders.ETAG ), data );
                             success ( this.gameModel.Competitions.Data );
                         }
                         else
@@ -1504,11 +1504,11 @@ namespace Game.Services
         {
             if ( gameModel.Leaderboards.Version != null )
             {
-                this.rest.Client.CustomHeaders.AddOrUpdate ( "If-None-Match", this.gameModel.Leaderboards.Version );
+                this.rest.Client.CustomHeaders.AddOrUpdate ( HttpHeaders.IF_NONE_MATCH, this.gameModel.Leaderboards.Version );
             }
             this.rest.Get ( "/boards/all", r =>
             {
-                this.rest.Client.CustomHeaders.Remove ( "If-None-Match" );
+                this.rest.Client.CustomHeaders.Remove ( HttpHeaders.IF_NONE_MATCH );
                 switch ( (int)r.StatusCode )
                 {
                     case 304: // not modified
@@ -1519,7 +1519,7 @@ namespace Game.Services
                         if ( r.IsSuccessStatusCode == true )
                         {
                             var data = JsonUtility.FromJson<AllLeaderboards> ( r.Data );
-                            this.gameModel.Leaderboards = new VersionedData<string, AllLeaderboards> ( r.OriginalResponse.GetResponseHeader ( "ETAG" ), data );
+                            this.gameModel.Leaderboards = new VersionedData<string, AllLeaderboards> ( r.OriginalResponse.GetResponseHeader ( HttpHeaders.ETAG ), data );
                             success ( this.gameModel.Leaderboards.Data );
                         }
                         else

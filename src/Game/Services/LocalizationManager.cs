@@ -125,7 +125,7 @@ namespace Game.Services
 
 			// The REST client sends the language choice with every request, so server text matches
 			// the UI.
-			Services.Current.RESTManager.Client.CustomHeaders["Accept-Language"] = "en";
+			Services.Current.RESTManager.Client.CustomHeaders[HttpHeaders.ACCEPT_LANGUAGE] = "en";
 			// Saved as 1 for English and 2 for Turkish; the code that reads this setting back must
 			// use the same numbers.
 			PlayerPrefs.SetInt("DisplayLanguage", 1);
@@ -140,7 +140,7 @@ namespace Game.Services
 			this.ordinalNumberFormatter = TurkishLocalization.FormatAsOrdinalNumber;
 			this.DisplayLanguage = DisplayLanguage.Turkish;
 
-			Services.Current.RESTManager.Client.CustomHeaders["Accept-Language"] = "tr";
+			Services.Current.RESTManager.Client.CustomHeaders[HttpHeaders.ACCEPT_LANGUAGE] = "tr";
 			PlayerPrefs.SetInt("DisplayLanguage", 2);
 			PlayerPrefs.Save();
 		}
