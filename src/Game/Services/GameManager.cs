@@ -21,6 +21,7 @@ using static Scripts.UnityServices;
 
 using Game.Mocks;
 using Game.Localization;
+using Game.Settings;
 
 namespace Game.Services
 {
@@ -117,7 +118,7 @@ namespace Game.Services
 
         public string AppTokenLookupKey
         {
-            get { return "AppToken"; }
+            get { return PlayerPreferences.AppToken; }
         }
 
         private ScheduledAction getShopFromServerAction = null;
@@ -485,7 +486,7 @@ namespace Game.Services
 
                         // Any scheduled pack-available notice is cancelled on each state refresh;
                         // slot notifications are rebuilt just after.
-                        this.notificationManager.CancelLocalNotification ( "N_PackAvailable" );
+                        this.notificationManager.CancelLocalNotification ( PlayerPreferences.NotificationPackAvailable );
                         this.UpdatePackSlotNotifications ();
                         this.gameModel.MentorsCollection = state.Mentors;
 
@@ -1722,10 +1723,10 @@ namespace Game.Services
         
         private readonly string[] notificationKeys = 
         {
-            "N_PackSlot1",
-            "N_PackSlot2",
-            "N_PackSlot3",
-            "N_PackSlot4"
+            PlayerPreferences.NotificationPackSlot1,
+            PlayerPreferences.NotificationPackSlot2,
+            PlayerPreferences.NotificationPackSlot3,
+            PlayerPreferences.NotificationPackSlot4
         };
 
         private void UpdatePackSlotNotifications ()

@@ -4,6 +4,7 @@ using System.Globalization;
 using Commons.Logging;
 using Game.Localization;
 using Game.Model.Client;
+using Game.Settings;
 using UnityEngine;
 
 namespace Game.Services
@@ -128,7 +129,7 @@ namespace Game.Services
 			Services.Current.RESTManager.Client.CustomHeaders[HttpHeaders.ACCEPT_LANGUAGE] = "en";
 			// Saved as 1 for English and 2 for Turkish; the code that reads this setting back must
 			// use the same numbers.
-			PlayerPrefs.SetInt("DisplayLanguage", 1);
+			PlayerPrefs.SetInt(PlayerPreferences.DisplayLanguage, 1);
 			PlayerPrefs.Save();
 		}
 
@@ -141,7 +142,7 @@ namespace Game.Services
 			this.DisplayLanguage = DisplayLanguage.Turkish;
 
 			Services.Current.RESTManager.Client.CustomHeaders[HttpHeaders.ACCEPT_LANGUAGE] = "tr";
-			PlayerPrefs.SetInt("DisplayLanguage", 2);
+			PlayerPrefs.SetInt(PlayerPreferences.DisplayLanguage, 2);
 			PlayerPrefs.Save();
 		}
 
