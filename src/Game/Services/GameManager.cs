@@ -143,7 +143,7 @@ namespace Game.Services
             this.rest.Client.CustomHeaders.Add ( HttpHeaders.X_APP_VERSION, version );
             this.rest.Client.CustomHeaders.Add ( HttpHeaders.ACCEPT_LANGUAGE, "en" );
             // Caps rendering at 60 frames per second once local data is ready.
-            Application.targetFrameRate = 60;
+            Application.targetFrameRate = AppConfig.TargetFps;
 
             this.LocalDataLoaded = true;
         }
