@@ -278,18 +278,18 @@ namespace Game.Services
                     // includes the body preview.
                     message = "OK2 - " + uri;
                 }
-                this.sb2.AppendLine ( message );
-                // checkedUris and sb2 are never cleared, so after the first full round the count
+                this.wwwReport.AppendLine ( message );
+                // checkedUris and wwwReport are never cleared, so after the first full round the count
                 // check no longer matches exactly and later rounds add to the same report.
                 checkedUris.Add ( uri );
                 if ( this.checkedUris.Count == count )
                 {
-                    this.analyticsManager.LogHandledException ( this.sb2.ToString (), null );
+                    this.analyticsManager.LogHandledException ( this.wwwReport.ToString (), null );
                 }
             }
         }
 
-        private StringBuilder sb2 = new StringBuilder ();
+        private StringBuilder wwwReport = new StringBuilder ();
 
         private List<Uri> checkedUris = new List<Uri> ();
 
@@ -891,10 +891,10 @@ namespace Game.Services
 
                     case 200: // 200 Ok
                               // Process unlocked and next pack on the slot
-                        var slot2 = JsonUtility.FromJson<PackSlot> ( r.Data );
-                        this.gameModel.PackSlots[slot2.Index - 1] = slot2;
+                        var unlockedSlot = JsonUtility.FromJson<PackSlot> ( r.Data );
+                        this.gameModel.PackSlots[unlockedSlot.Index - 1] = unlockedSlot;
                         this.UpdatePackSlotNotifications ();
-                        newState ( slot2 );
+                        newState ( unlockedSlot );
                         break;
 
                     case 404: // 404 Not found
@@ -1071,8 +1071,8 @@ namespace Game.Services
                               // Process
                         try
                         {
-                            var cp_coll = JsonUtility.FromJson<CardProgressCollection> ( r.Data );
-                            foreach ( var cardProgress in cp_coll.Cards )
+                            var progressCollection = JsonUtility.FromJson<CardProgressCollection> ( r.Data );
+                            foreach ( var cardProgress in progressCollection.Cards )
                             {
                                 Debug.Log ( "Updating progress for " + cardProgress.Id );
                                 this.gameModel.Cards.Get ( cardProgress.Id ).UpdateProgress ( cardProgress );
