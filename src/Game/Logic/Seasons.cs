@@ -32,7 +32,7 @@ namespace Game.Logic
                 
                 // NEW_SEASON_TITLE is used as a format string, and {0} receives the name of the
                 // ending season.
-                string seasonTitle = string.Format(LocalizedStringExtensions.Get(Localization.LocalizedString.NEW_SEASON_TITLE), seasonState.SeasonEnding.Name);
+                string seasonTitle = string.Format(LocalizedString.NEW_SEASON_TITLE.Get(), seasonState.SeasonEnding.Name);
                 
                 int positionReceived = seasonState.SeasonEnding.Position;
                 int trophiesBefore = seasonState.SeasonEnding.TrophiesOld;

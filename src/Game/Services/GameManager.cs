@@ -1756,8 +1756,8 @@ namespace Game.Services
                 var remaining = datetime - this.ServerTimeNow;
                 this.notificationManager.ScheduleCancelableLocalNotification (
                     this.notificationKeys [unlockingSlot.Index - 1],
-                    LocalizedStringExtensions.Get ( LocalizedString.APP_NAME ),
-                    LocalizedStringExtensions.Get ( LocalizedString.NOTIFICATIONS_MESSAGE_PACKSLOT_OPEN ),
+                    LocalizedString.APP_NAME.Get (),
+                    LocalizedString.NOTIFICATIONS_MESSAGE_PACKSLOT_OPEN.Get (),
                     DateTime.Now.Add ( remaining ),
                     eNotificationRepeatInterval.NONE );
             }
