@@ -157,8 +157,8 @@ namespace Game.Mocks
                         // This holds the finish time of the unlock in Unix milliseconds: now plus
                         // TotalUnlockSeconds. Seconds are truncated to whole seconds before the
                         // multiply by 1000.
-                        long unixNow = (long)(DateTime.UtcNow.AddSeconds(currentSlot.TotalUnlockSeconds) - Commons.UnixEpoch.Zero).TotalSeconds * 1000L;
-                        PackSlot nextSlot = new PackSlot(currentSlot.Index, currentSlot.PackType, unixNow, currentSlot.TotalUnlockSeconds, PackSlot.State.Unlocking, defaultLeague);
+                        long unlockTime = (long)(DateTime.UtcNow.AddSeconds(currentSlot.TotalUnlockSeconds) - Commons.UnixEpoch.Zero).TotalSeconds * 1000L;
+                        PackSlot nextSlot = new PackSlot(currentSlot.Index, currentSlot.PackType, unlockTime, currentSlot.TotalUnlockSeconds, PackSlot.State.Unlocking, defaultLeague);
                         // PackSlot is replaced rather than mutated, so the new instance is written
                         // back into the array.
                         serverGameModel.PackSlots[nextSlot.Index - 1] = nextSlot;
