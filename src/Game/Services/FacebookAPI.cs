@@ -52,7 +52,7 @@ namespace Game.Services
             }
         }
 
-        public void Login(FacebookDelegate<ILoginResult> result)
+        public void Login(FacebookDelegate<ILoginResult> callback)
         {
             // Asks for profile, email and friends read permissions.
             FB.LogInWithReadPermissions(new List<string>() { "public_profile", "email", "user_friends" }, r =>
@@ -60,7 +60,7 @@ namespace Game.Services
                 // Internal status is updated before the caller's callback, and analytics after
                 // both.
                 OnLoginComplete(r);
-                result(r);
+                callback(r);
 
                 // Only a null error counts as none; an empty error string still logs as an error
                 // here, while HandleResult treats it as no error.
