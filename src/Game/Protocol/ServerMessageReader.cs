@@ -41,8 +41,7 @@ namespace Game.Protocol
         private const uint ID_AT03 = 0x41543033;
 
         /// <summary>
-        /// Reused on every call, so an UnknownMessage built from it shares this buffer rather than
-        /// a snapshot.
+        /// Reused on every call; an UnknownMessage built from it takes a copy of its four bytes.
         /// </summary>
         private readonly byte[] typeBytes = new byte[4];
 
@@ -122,7 +121,7 @@ namespace Game.Protocol
                 // An unrecognised type reads no body, so any payload it carries stays in the
                 // stream for the next call.
                 default:
-                    // WAIT and GOTO-like IDs not listed in the switch, such as ID_WAIT, also end
+                    // IDs declared above but not listed in the switch, such as ID_WAIT, also end
                     // up here.
                     return new UnknownMessage(typeBytes);
             }
