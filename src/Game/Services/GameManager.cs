@@ -21,6 +21,7 @@ using static Scripts.UnityServices;
 
 using Game.Mocks;
 using Game.Localization;
+using Game.Settings;
 
 namespace Game.Services
 {
@@ -117,7 +118,7 @@ namespace Game.Services
 
         public string AppTokenLookupKey
         {
-            get { return "AppToken"; }
+            get { return PlayerPreferences.AppToken; }
         }
 
         private ScheduledAction getShopFromServerAction = null;
@@ -138,11 +139,11 @@ namespace Game.Services
             version = $"Android {version}";
             // Add is used rather than AddOrUpdate, so this method is expected to run once per
             // client; a second call would try to add the same headers again.
-            this.rest.Client.CustomHeaders.Add ( "X-App-Id", "com.example.app" );
-            this.rest.Client.CustomHeaders.Add ( "X-App-Version", version );
-            this.rest.Client.CustomHeaders.Add ( "Accept-Language", "en" );
+            this.rest.Client.CustomHeaders.Add ( HttpHeaders.X_APP_ID, "com.example.app" );
+            this.rest.Client.CustomHeaders.Add ( HttpHeaders.X_APP_VERSION, version );
+            this.rest.Client.CustomHeaders.Add ( HttpHeaders.ACCEPT_LANGUAGE, "en" );
             // Caps rendering at 60 frames per second once local data is ready.
-            Application.targetFrameRate = 60;
+            Application.targetFrameRate = AppConfig.TargetFps;
 
             this.LocalDataLoaded = true;
         }
@@ -277,18 +278,18 @@ namespace Game.Services
                     // includes the body preview.
                     message = "OK2 - " + uri;
                 }
-                this.sb2.AppendLine ( message );
-                // checkedUris and sb2 are never cleared, so after the first full round the count
+                this.wwwReport.AppendLine ( message );
+                // checkedUris and wwwReport are never cleared, so after the first full round the count
                 // check no longer matches exactly and later rounds add to the same report.
                 checkedUris.Add ( uri );
                 if ( this.checkedUris.Count == count )
                 {
-                    this.analyticsManager.LogHandledException ( this.sb2.ToString (), null );
+                    this.analyticsManager.LogHandledException ( this.wwwReport.ToString (), null );
                 }
             }
         }
 
-        private StringBuilder sb2 = new StringBuilder ();
+        private StringBuilder wwwReport = new StringBuilder ();
 
         private List<Uri> checkedUris = new List<Uri> ();
 
@@ -347,7 +348,7 @@ namespace Game.Services
                     var online = JsonUtility.FromJson<Online> ( r.Data );
                     // The token is sent on every later request as X-Authenticate and persisted so
                     // it survives a restart.
-                    this.rest.Client.CustomHeaders.AddOrUpdate ( "X-Authenticate", online.AppToken );
+                    this.rest.Client.CustomHeaders.AddOrUpdate ( HttpHeaders.X_AUTHENTICATE, online.AppToken );
                     PlayerPrefs.SetString ( AppTokenLookupKey, online.AppToken );
                     this.gameModel.LeaguesCollection = online.Leagues;
                     success ( online );
@@ -485,7 +486,7 @@ namespace Game.Services
 
                         // Any scheduled pack-available notice is cancelled on each state refresh;
                         // slot notifications are rebuilt just after.
-                        this.notificationManager.CancelLocalNotification ( "N_PackAvailable" );
+                        this.notificationManager.CancelLocalNotification ( PlayerPreferences.NotificationPackAvailable );
                         this.UpdatePackSlotNotifications ();
                         this.gameModel.MentorsCollection = state.Mentors;
 
@@ -890,10 +891,10 @@ namespace Game.Services
 
                     case 200: // 200 Ok
                               // Process unlocked and next pack on the slot
-                        var slot2 = JsonUtility.FromJson<PackSlot> ( r.Data );
-                        this.gameModel.PackSlots[slot2.Index - 1] = slot2;
+                        var unlockedSlot = JsonUtility.FromJson<PackSlot> ( r.Data );
+                        this.gameModel.PackSlots[unlockedSlot.Index - 1] = unlockedSlot;
                         this.UpdatePackSlotNotifications ();
-                        newState ( slot2 );
+                        newState ( unlockedSlot );
                         break;
 
                     case 404: // 404 Not found
@@ -1070,8 +1071,8 @@ namespace Game.Services
                               // Process
                         try
                         {
-                            var cp_coll = JsonUtility.FromJson<CardProgressCollection> ( r.Data );
-                            foreach ( var cardProgress in cp_coll.Cards )
+                            var progressCollection = JsonUtility.FromJson<CardProgressCollection> ( r.Data );
+                            foreach ( var cardProgress in progressCollection.Cards )
                             {
                                 Debug.Log ( "Updating progress for " + cardProgress.Id );
                                 this.gameModel.Cards.Get ( cardProgress.Id ).UpdateProgress ( cardProgress );
@@ -1410,11 +1411,11 @@ namespace Game.Services
                 // An ETag from the last full fetch makes the server answer 304 when nothing
                 // changed; the header is removed in the callback so other requests do not carry
                 // it.
-                this.rest.Client.CustomHeaders.AddOrUpdate ( "If-None-Match", this.gameModel.Competitions.Version );
+                this.rest.Client.CustomHeaders.AddOrUpdate ( HttpHeaders.IF_NONE_MATCH, this.gameModel.Competitions.Version );
             }
             this.rest.Get ( "/competitions", r =>
             {
-                this.rest.Client.CustomHeaders.Remove ( "If-None-Match" );
+                this.rest.Client.CustomHeaders.Remove ( HttpHeaders.IF_NONE_MATCH );
                 switch ( (int)r.StatusCode )
                 {
                     case 304: // not modified
@@ -1427,7 +1428,7 @@ namespace Game.Services
                             var data = JsonUtility.FromJson<LastCompetitions> ( r.Data );
                             // The server's ETag is stored as the version for the next conditional
                             // request.
-                            this.gameModel.Competitions = new VersionedData<string, LastCompetitions> ( r.OriginalResponse.GetResponseHeader ( "ETAG" ), data );
+                            this.gameModel.Competitions = new VersionedData<string, LastCompetitions> ( r.OriginalResponse.GetResponseHeader ( HttpHeaders.ETAG ), data );
                             success ( this.gameModel.Competitions.Data );
                         }
                         else
@@ -1504,11 +1505,11 @@ namespace Game.Services
         {
             if ( gameModel.Leaderboards.Version != null )
             {
-                this.rest.Client.CustomHeaders.AddOrUpdate ( "If-None-Match", this.gameModel.Leaderboards.Version );
+                this.rest.Client.CustomHeaders.AddOrUpdate ( HttpHeaders.IF_NONE_MATCH, this.gameModel.Leaderboards.Version );
             }
             this.rest.Get ( "/boards/all", r =>
             {
-                this.rest.Client.CustomHeaders.Remove ( "If-None-Match" );
+                this.rest.Client.CustomHeaders.Remove ( HttpHeaders.IF_NONE_MATCH );
                 switch ( (int)r.StatusCode )
                 {
                     case 304: // not modified
@@ -1519,7 +1520,7 @@ namespace Game.Services
                         if ( r.IsSuccessStatusCode == true )
                         {
                             var data = JsonUtility.FromJson<AllLeaderboards> ( r.Data );
-                            this.gameModel.Leaderboards = new VersionedData<string, AllLeaderboards> ( r.OriginalResponse.GetResponseHeader ( "ETAG" ), data );
+                            this.gameModel.Leaderboards = new VersionedData<string, AllLeaderboards> ( r.OriginalResponse.GetResponseHeader ( HttpHeaders.ETAG ), data );
                             success ( this.gameModel.Leaderboards.Data );
                         }
                         else
@@ -1722,10 +1723,10 @@ namespace Game.Services
         
         private readonly string[] notificationKeys = 
         {
-            "N_PackSlot1",
-            "N_PackSlot2",
-            "N_PackSlot3",
-            "N_PackSlot4"
+            PlayerPreferences.NotificationPackSlot1,
+            PlayerPreferences.NotificationPackSlot2,
+            PlayerPreferences.NotificationPackSlot3,
+            PlayerPreferences.NotificationPackSlot4
         };
 
         private void UpdatePackSlotNotifications ()
@@ -1755,8 +1756,8 @@ namespace Game.Services
                 var remaining = datetime - this.ServerTimeNow;
                 this.notificationManager.ScheduleCancelableLocalNotification (
                     this.notificationKeys [unlockingSlot.Index - 1],
-                    LocalizedStringExtensions.Get ( LocalizedString.APP_NAME ),
-                    LocalizedStringExtensions.Get ( LocalizedString.NOTIFICATIONS_MESSAGE_PACKSLOT_OPEN ),
+                    LocalizedString.APP_NAME.Get (),
+                    LocalizedString.NOTIFICATIONS_MESSAGE_PACKSLOT_OPEN.Get (),
                     DateTime.Now.Add ( remaining ),
                     eNotificationRepeatInterval.NONE );
             }

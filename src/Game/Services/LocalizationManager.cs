@@ -4,6 +4,7 @@ using System.Globalization;
 using Commons.Logging;
 using Game.Localization;
 using Game.Model.Client;
+using Game.Settings;
 using UnityEngine;
 
 namespace Game.Services
@@ -125,10 +126,10 @@ namespace Game.Services
 
 			// The REST client sends the language choice with every request, so server text matches
 			// the UI.
-			Services.Current.RESTManager.Client.CustomHeaders["Accept-Language"] = "en";
+			Services.Current.RESTManager.Client.CustomHeaders[HttpHeaders.ACCEPT_LANGUAGE] = "en";
 			// Saved as 1 for English and 2 for Turkish; the code that reads this setting back must
 			// use the same numbers.
-			PlayerPrefs.SetInt("DisplayLanguage", 1);
+			PlayerPrefs.SetInt(PlayerPreferences.DisplayLanguage, 1);
 			PlayerPrefs.Save();
 		}
 
@@ -140,8 +141,8 @@ namespace Game.Services
 			this.ordinalNumberFormatter = TurkishLocalization.FormatAsOrdinalNumber;
 			this.DisplayLanguage = DisplayLanguage.Turkish;
 
-			Services.Current.RESTManager.Client.CustomHeaders["Accept-Language"] = "tr";
-			PlayerPrefs.SetInt("DisplayLanguage", 2);
+			Services.Current.RESTManager.Client.CustomHeaders[HttpHeaders.ACCEPT_LANGUAGE] = "tr";
+			PlayerPrefs.SetInt(PlayerPreferences.DisplayLanguage, 2);
 			PlayerPrefs.Save();
 		}
 
