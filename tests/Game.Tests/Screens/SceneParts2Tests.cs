@@ -142,6 +142,8 @@ namespace Game.Tests.Screens
             Assert.False(popup.gameObject.activeSelf);
 
             // Shown again with its results deleted: continue goes home with no level-up.
+            // The results are deleted once the server answers the DELETE.
+            Assert.True(Frames(() => Model.LastPlayedGameResults == null));
             UnityEngine.Object.FindObjectOfType<MultiSceneManager>().RequestSwitch(Scene.Results);
             Frames(() => false, 0.5);
             results.OnContinueButtonPressed();
